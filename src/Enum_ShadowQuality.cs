@@ -1,0 +1,11 @@
+/*
+ * Three shadow quality levels valued 0 to 2, Low being the default.
+ */
+using UnityEngine;
+
+public enum Enum_ShadowQuality
+{
+    Low,
+    Medium,
+    High,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StaffData : MonoBehaviour {
+
+	public UILabel Title ;
+	public UILabel NameList ;
+}

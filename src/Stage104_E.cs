@@ -1,0 +1,16 @@
+/*
+ * Plays a cutscene to its end, then sets chapter 1, part 3 before reporting the end event as done.
+ */
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class Stage104_E : EventObject {
+    public override IEnumerator Script()
+    {
+        yield return StartCoroutine(EventCommand.PlayCutscene("EventInfo/SequenceCut2"));
+        EventCommand.SetChapter(1);
+        EventCommand.SetPart(3);
+        EventCommand.EndEventDone();
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Plays a cutscene to its end, adds unit 47 to the army, then reports the end event as done.
+ */
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class Stage1605_E : EventObject {
+    public override IEnumerator Script()
+    {
+        yield return StartCoroutine(EventCommand.PlayCutscene("EventInfo/SequenceCut2"));
+        EventCommand.AddToMyArmys(47);
+        EventCommand.EndEventDone();
+    }
+}

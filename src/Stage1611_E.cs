@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using EventFlowControl;
+
+public class Stage1611_E : EventObject
+{
+	public override IEnumerator Script()
+	{
+		yield return StartCoroutine (EventCommand.PlayCutscene ("EventInfo/SequenceCut2"));
+		EventCommand.AddToMyArmys (54);
+		EventCommand.EndEventDone ();
+	}
+}

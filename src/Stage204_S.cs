@@ -1,0 +1,13 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using EventFlowControl;
+
+public class Stage204_S : EventObject
+{
+	public override IEnumerator Script()
+	{
+		yield return StartCoroutine (EventCommand.PlayCutscene ("EventInfo/SequenceCut1"));
+		EventCommand.StartEventDone ();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using EventFlowControl;
+
+public class Stage304_E : EventObject
+{
+	public override IEnumerator Script()
+	{
+		yield return StartCoroutine (EventCommand.PlayCutscene ("EventInfo/SequenceCut3"));
+		EventCommand.AddToRoleAbilityList (13);  //獲得晶
+		EventCommand.EndEventDone ();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using EventFlowControl;
+
+public class Stage504_S : EventObject
+{
+	public override IEnumerator Script()
+	{
+		yield return StartCoroutine (EventCommand.PlayCutscene ("EventInfo/SequenceCut1"));
+		EventCommand.AddIgnoreList (3);
+		EventCommand.StartEventDone ();
+	}
+}

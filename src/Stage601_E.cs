@@ -1,0 +1,13 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using EventFlowControl;
+
+public class Stage601_E : EventObject
+{
+	public override IEnumerator Script()
+	{
+		yield return StartCoroutine (EventCommand.PlayCutscene ("EventInfo/SequenceCut2"));
+		EventCommand.EndEventDone ();
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using EventFlowControl;
+
+public class Stage601_S : EventObject
+{
+	public override IEnumerator Script()
+	{
+		yield return StartCoroutine (EventCommand.PlayCutscene ("EventInfo/SequenceCut1"));
+		yield return StartCoroutine (EventCommand.PlayCutscene ("EventInfo/SequenceCut1_2"));
+		EventCommand.StartEventDone ();
+	}
+}
