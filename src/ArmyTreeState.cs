@@ -313,7 +313,7 @@ public class ArmyTreeState : EOA4ScenesState
             }
             else
             {
-                okState.SetBoxType(BoxStyle.OK_Cancel);
+                okState.SetBoxType(BoxStyle.OK_OR_CANCEL);
                 okState.SetDisplayMsg(msg);
                 okState.SetButtonOK(GameDataDB.GetString(6057));
                 okState.SetButtonCancel(GameDataDB.GetString(6060));

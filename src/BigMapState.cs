@@ -347,7 +347,7 @@ public class BigMapState : EOA4ScenesState
                 continue;
             }
 
-            if (questDbf.Type == QuestDBF.MissionType.TYPE_MAINSTORY || questDbf.Type == QuestDBF.MissionType.TYPE_ChangeChapter_STORY)
+            if (questDbf.Type == QuestDBF.MissionType.TYPE_MAIN_STORY || questDbf.Type == QuestDBF.MissionType.TYPE_ChangeChapter_STORY)
             {//分類 Quest
                 mainQuests.Add(questId);
             }

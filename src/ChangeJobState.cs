@@ -494,7 +494,7 @@ public class ChangeJobState : EOA4ScenesState
         RoleData roledata = originalRole.roledata;
         roledata.armyGUID = chooseArmyID;
 
-        if (roledata.Type == RoleType.Player)
+        if (roledata.Type == UnitType.Hero)
         {
             SetUIStyle(ChangeJobStyle.Watch);
             ChangeDieAvatar(roledata);

@@ -18,7 +18,7 @@ public class ChangeLeaderState : EOA4ScenesState{
 				newLeaderID = actor.Key;
 			}
 
-			if(true == isNeedChange && RoleType.Player == actor.Value.Type){
+			if(true == isNeedChange && UnitType.Hero == actor.Value.Type){
 				newLeaderID = actor.Key;
 				break;
 			}

@@ -807,7 +807,7 @@ public class EOA4Application : GameApplication
     {
         OKCancelBoxState okboxState = gameStateService.getState("OKCancelBoxState") as OKCancelBoxState;
         string Message = GameDataDB.GetString(MessageID);
-        okboxState.SetBoxType(BoxStyle.OK_Cancel);
+        okboxState.SetBoxType(BoxStyle.OK_OR_CANCEL);
         okboxState.SetDisplayMsg(Message);
         okboxState.SetButtonOK(GameDataDB.GetString(6057));
         okboxState.SetButtonCancel(GameDataDB.GetString(6060));

@@ -5,7 +5,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Utility;
 
 public class Ending06_S : EventObject
 {

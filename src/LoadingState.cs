@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 using System.Collections;
 
 public class LoadingState : EOA4ScenesState {
@@ -21,7 +22,7 @@ public class LoadingState : EOA4ScenesState {
 		gameApplication.guiManager.Initialize();
         uiLoading.Show();
 
-        if (gameApplication.m_ResourceType == ENUM_ResourceType.Editor)
+        if (gameApplication.m_ResourceType == ENUM_ResourceType.Develop)
         {
             gameApplication.StartCoroutine(loadNextStage());
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 
 public class MovieState : EOA4ScenesState {
 	

@@ -215,7 +215,7 @@ public class MusicControlSystem {
         m_EnvironmentSoundController.ResumeEnvironmentMusic();
     }
 
-    public static void PlayBackgroundMusic(AudioClip clip, bool isLoop)
+    public static void PlayBackgroundMusic(AudioClip clip, bool isLoop = true)
     {
         if (m_BackgroundMusicController == null)
         {

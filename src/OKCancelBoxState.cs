@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 
 public class OKCancelBoxState : EOA4ScenesState 
 {

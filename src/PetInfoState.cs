@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 using System;
 
 public class PetInfoState : EOA4ScenesState 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFramework;
 using System.Collections;
 using System.Collections.Generic;
 public class PlayMotionState : EOA4ScenesState
@@ -119,7 +120,7 @@ public class PlayMotionState : EOA4ScenesState
         if (null != environmentObj)
         {
             BFInfo = environmentObj.GetComponent<BattleFieldInfo>();
-            LayerSwitch.changeLayer(environmentObj, nextLayer);
+            LayerSwitch.changeLayer(environmentObj, nextLayer, true);
 
             if (null != BFInfo)
             {
@@ -129,7 +130,7 @@ public class PlayMotionState : EOA4ScenesState
                 {
                     actor = data[0].sourceActor;
                     actor.name = data[0].sourceActor.name;
-                    LayerSwitch.changeLayer(actor, nextLayer);
+                    LayerSwitch.changeLayer(actor, nextLayer, true);
                     actor.transform.position = BFInfo.Attacker.position;
                     actor.transform.rotation = BFInfo.Attacker.rotation;
                 }
@@ -150,7 +151,7 @@ public class PlayMotionState : EOA4ScenesState
         {
             actor = data[1].sourceActor;
             actor.name = data[1].sourceActor.name;
-            LayerSwitch.changeLayer(actor, nextLayer);
+            LayerSwitch.changeLayer(actor, nextLayer, true);
             actor.transform.position = BFInfo.Attacker.position;
             actor.transform.rotation = BFInfo.Attacker.rotation;
         }
@@ -164,7 +165,7 @@ public class PlayMotionState : EOA4ScenesState
         {
             actor2 = data[2].sourceActor;
             actor2.name = data[2].sourceActor.name;
-            LayerSwitch.changeLayer(actor2, nextLayer);
+            LayerSwitch.changeLayer(actor2, nextLayer, true);
             actor2.transform.position = BFInfo.Attacker.position;
             actor2.transform.rotation = BFInfo.Attacker.rotation;
         }

@@ -5,7 +5,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Utility;
 
 public class Quest305 : EventObject {
     public override IEnumerator Script()

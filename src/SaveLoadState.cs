@@ -155,7 +155,7 @@ public class SaveLoadState : EOA4ScenesState
         }
         else
         {
-            okCancelBoxState.SetBoxType(BoxStyle.OK_Cancel);
+            okCancelBoxState.SetBoxType(BoxStyle.OK_OR_CANCEL);
             okCancelBoxState.SetDisplayMsg(GameDataDB.GetString(6252));
 
             okCancelBoxState.SetButtonOK(GameDataDB.GetString(6057));

@@ -153,9 +153,9 @@ public class StoryState : EOA4ScenesState
     {
         if (needFadeOut)
         {
-            gameApplication.StartToFade(null, 0f, 1f, 1f);
+            gameApplication.StartToFade(null, 0f, 1f, 1f, null);
             yield return new WaitForSeconds(1.5f);
-            gameApplication.StartToFade(null, 1f, 0f, 1f);
+            gameApplication.StartToFade(null, 1f, 0f, 1f, null);
             gameApplication.LeaveStoryState();
             yield return new WaitForSeconds(1f);
         }
@@ -167,9 +167,9 @@ public class StoryState : EOA4ScenesState
 
     IEnumerator fadeInBegin()
     {
-        gameApplication.StartToFade(null, 0f, 1f, 1f);
+        gameApplication.StartToFade(null, 0f, 1f, 1f, null);
         yield return new WaitForSeconds(1.5f);
-        gameApplication.StartToFade(null, 1f, 0f, 1f);
+        gameApplication.StartToFade(null, 1f, 0f, 1f, null);
         uiStory.BeginStory(iStartGUID);
         uiStory.StartCoroutine(uiStory.AutoLoadNextStory());
         starUItStory = true;

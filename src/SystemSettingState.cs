@@ -236,7 +236,7 @@ public class SystemSettingState : EOA4ScenesState
 			sysSetting.ToggleFullScreenClose.value = true;
 		}
 	
-		if(qualitySetting.m_QuilitySetting == Enum_QuilitySettingType.Low)
+		if(qualitySetting.m_QuilitySetting == Enum_QuilitySettingType.Fastest)
 		{
 			sysSetting.ToggleQualityL.value = true;
 		}

@@ -160,7 +160,7 @@ public class UIHUD : NGUIChildGUI {
 
 		for (int i = 0; i < playerList.Count; i++)
 		{
-            Role role = playerList[i].ability.Role;
+            RoleData role = playerList[i].ability.Role;
             RoleImageDBF roleimage = role.getRoleImage();
             if (roleimage == null)
             {
@@ -391,7 +391,7 @@ public class UIHUD : NGUIChildGUI {
 			if (petList.Count > i)
 			{
 				PetBtns[i].gameObject.SetActive(true);
-				Role role = petList[i].ability.Role;
+				RoleData role = petList[i].ability.Role;
 				RoleImageDBF roleimage = role.getRoleImage();
 				if (roleimage == null)
 				{

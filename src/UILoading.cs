@@ -20,7 +20,7 @@ public class UILoading : NGUIChildGUI
 			logo.atlas = atlas;
 			logo.spriteName = "LOGO(GBK)";
 		}
-		else if (EOA4Application.instance.m_NowLanguageType == ENUM_LanguageType.TW){
+		else if (EOA4Application.instance.m_NowLanguageType == ENUM_LanguageType.TraditionalChinese){
 			UIAtlas atlas = ResourceManager.Instance.GetAtlas("Atlas_Main01",true);
 			logo.atlas = atlas;
 			logo.spriteName = "LOGO";

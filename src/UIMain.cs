@@ -54,7 +54,7 @@ class UIMain : NGUIChildGUI {
 			if(null != this.labelHealthAdvice ) 
 				this.labelHealthAdvice.text = GameDataDB.GetString( HealthAdvicestringID );
 		}
-		else if (EOA4Application.instance.m_NowLanguageType == ENUM_LanguageType.TW){
+		else if (EOA4Application.instance.m_NowLanguageType == ENUM_LanguageType.TraditionalChinese){
 			
 			spriteLogo.spriteName = "LOGO";
 			if(null != this.labelHealthAdvice ) 

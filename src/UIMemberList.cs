@@ -125,7 +125,7 @@ public class UIMemberList : NGUIChildGUI
 
 		foreach( RoleData RD in roleList.Values )
 		{
-			if( RD.Type != Enum_RoleType.RoleType_Soldier )
+			if( RD.Type != UnitType.Hero )
 			{
 				Debug.Log(string.Format("{0} is {1}", RD.roleGUID, RD.Type.ToString()));
 				continue;

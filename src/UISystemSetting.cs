@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using LitJson;
+using fenrirel;
 using UnityEngine;
 
 class UISystemSetting : NGUIChildGUI
@@ -185,7 +186,7 @@ class UISystemSetting : NGUIChildGUI
     {
         get
         {
-            var resolutions = Screen.GetResolution;
+            var resolutions = Screen.resolutions;
             return resolutions[resolutions.Length - 1].width;
         }
     }
@@ -194,7 +195,7 @@ class UISystemSetting : NGUIChildGUI
     {
         get
         {
-            var resolutions = Screen.GetResolution;
+            var resolutions = Screen.resolutions;
             return resolutions[resolutions.Length - 1].height;
         }
     }

@@ -1,0 +1,27 @@
+// Stands in for NGUI's UIPanel (a group of widgets: alpha and clip region).
+using UnityEngine;
+
+public class UIPanel : UIRect
+{
+    [SerializeField] float mAlpha = 1f;
+    [SerializeField] Vector4 mClipRange = new Vector4();
+    [SerializeField] int mDepth = 0;
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+
+    public override float alpha
+    {
+        get { return mAlpha; }
+        set { mAlpha = Mathf.Clamp01(value); }
+    }
+
+    public Vector4 baseClipRegion
+    {
+        get { return mClipRange; }
+        set { mClipRange = value; }
+    }
+}

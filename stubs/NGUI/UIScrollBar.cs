@@ -1,0 +1,4 @@
+// Stands in for NGUI's UIScrollBar (the bar of a scroll view).
+public class UIScrollBar : UISlider
+{
+}

@@ -1,0 +1,13 @@
+// Stands in for NGUI's UITexture (a widget showing a texture).
+using UnityEngine;
+
+public class UITexture : UIBasicSprite
+{
+    [SerializeField] Texture mTexture;
+
+    public Texture mainTexture
+    {
+        get { return mTexture; }
+        set { if (mTexture != value) { mTexture = value; mChanged = true; } }
+    }
+}

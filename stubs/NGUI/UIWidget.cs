@@ -1,0 +1,66 @@
+// Stands in for NGUI's UIWidget (a drawn UI element: color, alpha, depth and size).
+using UnityEngine;
+
+public class UIWidget : UIRect
+{
+    [SerializeField] protected Color mColor = Color.white;
+    [SerializeField] protected int mWidth = 100;
+    [SerializeField] protected int mHeight = 100;
+    [SerializeField] protected int mDepth = 0;
+    protected bool mChanged = true;
+
+    // Nothing is drawn, so a widget is in no draw call.
+    public UIDrawCall drawCall { get; set; }
+
+    public Color color
+    {
+        get { return mColor; }
+        set { if (mColor != value) { mColor = value; mChanged = true; } }
+    }
+
+    public override float alpha
+    {
+        get { return mColor.a; }
+        set { Color c = mColor; c.a = value; color = c; }
+    }
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+
+    public int width
+    {
+        get { return mWidth; }
+        set { if (mWidth != value) { mWidth = value; mChanged = true; } }
+    }
+
+    public int height
+    {
+        get { return mHeight; }
+        set { if (mHeight != value) { mHeight = value; mChanged = true; } }
+    }
+
+    public virtual Vector4 border
+    {
+        get { return new Vector4(); }
+        set { }
+    }
+
+    // Corners of the drawn rectangle in local space (the pivot is the center): x0, y0, x1, y1.
+    public virtual Vector4 drawingDimensions
+    {
+        get
+        {
+            Vector4 v = new Vector4();
+            v.x = -0.5f * mWidth;
+            v.y = -0.5f * mHeight;
+            v.z = v.x + mWidth;
+            v.w = v.y + mHeight;
+            return v;
+        }
+    }
+
+    public void SetDirty() { mChanged = true; }
+}

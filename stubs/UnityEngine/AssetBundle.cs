@@ -1,0 +1,54 @@
+// Stands in for the Unity engine's UnityEngine.AssetBundle (no bundles are shipped: each loads a blank main asset of its folder's kind).
+using System;
+
+namespace UnityEngine
+{
+    public sealed class AssetBundle : Object
+    {
+        Object main;
+
+        public Object mainAsset { get { return main; } }
+        public void Unload(bool unloadAllLoadedObjects) { }
+
+        public static AssetBundle CreateFromFile(string path)
+        {
+            string[] parts = path.Replace('\\', '/').Split('/');
+            string folder = parts.Length > 1 ? parts[parts.Length - 2].ToLowerInvariant() : "";
+            string name = Resources.LastPart(path);
+            AssetBundle bundle = new AssetBundle();
+            bundle.name = name;
+            bundle.main = BlankAsset(folder, name);
+            return bundle;
+        }
+
+        static Object BlankAsset(string folder, string name)
+        {
+            switch (folder)
+            {
+                case "music":
+                case "sound":
+                case "os":
+                    return Resources.Blank(name, typeof(AudioClip));
+                case "texture":
+                    return Resources.Blank(name, typeof(Texture2D));
+                case "material":
+                    return Resources.Blank(name, typeof(Material));
+                case "actdata":
+                    Type act = EngineLoop.FindType("ActData");
+                    return act != null && typeof(Object).IsAssignableFrom(act) ? Resources.Blank(name, act) : Resources.Blank(name, typeof(GameObject));
+                case "atlas":
+                    return Resources.BlankPrefab(name, Component("UIAtlas"));
+                case "gui":
+                    return Resources.BlankPrefab(name, Component(name));
+                default:
+                    return Resources.BlankPrefab(name, null);
+            }
+        }
+
+        static Type Component(string className)
+        {
+            Type t = EngineLoop.FindType(className);
+            return t != null && EngineLoop.CanMakeBlank(t) ? t : null;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stands in for the Unity engine's UnityEngine.RenderTexture (a render target; nothing is rendered).
+namespace UnityEngine
+{
+    public class RenderTexture : Texture
+    {
+    }
+}

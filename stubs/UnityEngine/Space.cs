@@ -1,0 +1,5 @@
+// Stands in for the Unity engine's UnityEngine.Space (world or local coordinates).
+namespace UnityEngine
+{
+    public enum Space { World = 0, Self = 1 }
+}

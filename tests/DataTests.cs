@@ -1,0 +1,90 @@
+/*
+ * Loads the shipped game/DBF folder the way boot does and checks the rows a new game needs,
+ * the main menu's strings, and what an unknown ID gives.
+ */
+using System;
+using System.IO;
+using Xunit;
+
+public class DataTests
+{
+    static readonly object Lock = new object();
+    static bool s_Loaded;
+
+    // The folder above start that holds game/DBF, or null.
+    static string FindGameRoot(string start)
+    {
+        string dir = start;
+        while (dir != null && !Directory.Exists(Path.Combine(dir, "game", "DBF")))
+            dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+        return dir;
+    }
+
+    // Walks up from the test assembly, or from this source file when the build output lies elsewhere.
+    static void LoadShippedData([System.Runtime.CompilerServices.CallerFilePath] string sourceFile = "")
+    {
+        lock (Lock)
+        {
+            if (s_Loaded) return;
+            string dir = FindGameRoot(AppContext.BaseDirectory) ?? FindGameRoot(Path.GetDirectoryName(sourceFile));
+            Assert.NotNull(dir);
+            GameDataDB.SetConevrt(new GameScriptPlugin.EOAJsonCovertor());
+            GameDataDB.Initialize(Path.Combine(dir, "game", "DBF") + "/");
+            GameDataDB.LoadDBF();
+            s_Loaded = true;
+        }
+    }
+
+    [Fact]
+    public void NewGameRowsAreThere()
+    {
+        LoadShippedData();
+        StageDBF stage = GameDataDB.StageDB.GetData(101);
+        Assert.False(string.IsNullOrEmpty(stage.MapName));
+        Assert.NotEqual(GameDataDB.NotDefine, GameDataDB.StringTableDB.GetData(stage.StageName).Data);
+
+        QuestDBF quest = GameDataDB.QuestDB.GetData(101);
+        Assert.Equal(QuestDBF.MissionType.TYPE_MAIN_STORY, quest.Type);
+        Assert.NotNull(GameDataDB.QuestDB.GetData(quest.NextQuest));
+
+        foreach (int roleID in new[] { 1, 7 })
+        {
+            RoleDBF role = GameDataDB.RoleDB.GetData(roleID);
+            Assert.NotEqual(GameDataDB.NotDefine, GameDataDB.GetString(role.RoleName));
+            Assert.NotNull(GameDataDB.RoleImageDB.GetData(role.RoleImage));
+            Assert.NotNull(GameDataDB.ArmyDB.GetData(role.ArmyID));
+            Assert.NotNull(GameDataDB.ArmyTreeDB.GetData(role.ArmyTreeID1).Armys);
+        }
+        foreach (int armyID in new[] { 2, 9, 16 })
+        {
+            ArmyAbilityDBF ability = GameDataDB.ArmyDB.GetData(armyID).GetArmyAbilityDBF();
+            Assert.NotEqual(0, ability.SkillList[0]);
+            Assert.NotNull(GameDataDB.SkillDB.GetData(ability.SkillList[0]));
+        }
+        Assert.Equal(0, GameDataDB.ArmyTreeDB.GetData(1).LayerOf(2));
+
+        // the ordered walk gives every quest once
+        GameDataDB.QuestDB.ResetByOrder();
+        int count = GameDataDB.QuestDB.GetDataSize();
+        for (int i = 0; i < count; i++)
+            Assert.NotNull(GameDataDB.QuestDB.GetDataByOrder());
+    }
+
+    [Fact]
+    public void MainMenuStringsAreThere()
+    {
+        LoadShippedData();
+        Assert.Equal("New Game", GameDataDB.GetString(2002));
+        foreach (int id in new[] { 2001, 2003, 2004, 2005, 2023 })
+            Assert.False(string.IsNullOrEmpty(GameDataDB.GetString(id)) || GameDataDB.GetString(id) == GameDataDB.NotDefine);
+    }
+
+    [Fact]
+    public void UnknownIDsGiveNullAndNotDefine()
+    {
+        LoadShippedData();
+        Assert.Null(GameDataDB.RoleDB.GetData(0));
+        Assert.Null(GameDataDB.StoryDB.GetData(123456));
+        Assert.Equal("not define!!", GameDataDB.GetString(987654));
+    }
+}
