@@ -26,6 +26,10 @@ namespace UnityEngine
         // The desktop's mode: the largest one.
         public static Resolution currentResolution { get { return modes[modes.Length - 1]; } }
         public static Resolution[] resolutions { get { return (Resolution[])modes.Clone(); } }
-        public static Resolution[] GetResolution { get { return resolutions; } }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            s_Width = width; s_Height = height; fullScreen = fullscreen;
+        }
     }
 }
