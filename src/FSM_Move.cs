@@ -401,7 +401,7 @@ public class FSM_Move : FSM_State
 
         if (null != skill)
         {
-            if (skill.IsAvailable(unit.ability.MP) != SKILL_AVAILABLE_STATUS.AVAILABLE)
+            if (skill.IsAvailable(unit.ability.MP) != _AbilityStatus.Success)
             {
                 return;
             }

@@ -395,13 +395,13 @@ public class GridManager : MonoBehaviour {
 		}
 		
 		if(1 == rangeMax) {
-			List<Tile> ret = new List<Tile>();
+			List<Tile> ret0 = new List<Tile>();
 			
 			for(int i=0; i<rootHT.neighbours.Count; ++i) {
-				ret.Add(rootHT.neighbours[i]);
+				ret0.Add(rootHT.neighbours[i]);
 			}
 			
-			return ret;
+			return ret0;
 		}
 		
 		// 準備要返回的list

@@ -93,7 +93,7 @@ public class SkillSystem : MonoBehaviour
         bool result = false;
         SkillState state = GetSkillByGUID(GUID);
         if (null == state) { return false; }
-        if (state.IsAvailable(Owner.ability.MP) == _ErrorCode.None)
+        if (state.IsAvailable(Owner.ability.MP) == _AbilityStatus.Success)
         {
             CurrentSkill = state;
             result = true;
@@ -120,7 +120,7 @@ public class SkillSystem : MonoBehaviour
             return false;
         }
 
-        if (CurrentSkill.IsAvailable(Owner.ability.MP) != _ErrorCode.None)
+        if (CurrentSkill.IsAvailable(Owner.ability.MP) != _AbilityStatus.Success)
         {
             return false;
         }

@@ -58,7 +58,7 @@ public class StageInfo : MonoBehaviour {
 
         unitsLoader.Initialize();
 
-        Tile[] tiles = gridManager.allTiles;
+        var tiles = gridManager.allTiles;
         foreach (Tile tile in tiles)
         {
             tile.Initialize();

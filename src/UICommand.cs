@@ -104,7 +104,7 @@ public class UICommand : NGUIChildGUI
                 EventDelegate.Add(clone.button.onClick, onClick);
                 EventDelegate.Add(clone.eventTrigger.onHoverOver, onHoverOver);
                 EventDelegate.Add(clone.eventTrigger.onHoverOut, onHoverOut);
-                if (useAble && skill.IsAvailable(unit.ability.MP) == ENUM_TSkillStatus.OK)
+                if (useAble && skill.IsAvailable(unit.ability.MP) == _AbilityStatus.Success)
                 {
                     clone.icon.color = Color.white;
                     buttonCount++;

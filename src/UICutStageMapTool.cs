@@ -69,7 +69,7 @@ public class UICutStageMapTool : NGUIChildGUI
         {
             if (tile.walkable == true)
             {
-                int i = tile.getRow() * EOA4Application.instance.m_StageSystem.gridManager.width + tile.getColumn();
+                int i = tile.getRow() * (int)EOA4Application.instance.m_StageSystem.gridManager.width + tile.getColumn();
                 tolist.Add(i);
             }
         }

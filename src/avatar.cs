@@ -338,17 +338,17 @@ public class Avatar
                 SkinnedMeshRenderer[] meshRenderer = tempBodyClone.GetComponentsInChildren<SkinnedMeshRenderer>();
                 if (null != meshRenderer && meshRenderer.Length > 0)
                 {
-                    List<Material> materialList = new List<Material>();
+                    List<Material> materialList0 = new List<Material>();
                     if (Application.isPlaying)
                     {
-                        materialList.AddRange(meshRenderer[0].materials);
+                        materialList0.AddRange(meshRenderer[0].materials);
                     }
                     else
                     {
-                        materialList.AddRange(meshRenderer[0].sharedMaterials);
+                        materialList0.AddRange(meshRenderer[0].sharedMaterials);
                     }
 
-                    newInfo.addPartOfMaterials(Body, materialList.ToArray());
+                    newInfo.addPartOfMaterials(Body, materialList0.ToArray());
                 }
                 else
                 {

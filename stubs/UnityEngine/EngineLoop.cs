@@ -12,6 +12,8 @@ namespace UnityEngine
 
         /// <summary>Set when Application.Quit went through (OnApplicationQuit sent and not cancelled).</summary>
         public static bool QuitRequested;
+        /// <summary>Application.Quit was called this frame; OnApplicationQuit goes out at its end.</summary>
+        public static bool QuitPending { get { return quitPending; } }
         /// <summary>Exceptions thrown by game code called from the loop (Unity logs them and goes on; so does this).</summary>
         public static List<Exception> Errors = new List<Exception>();
 
