@@ -4,13 +4,11 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
     static void Main()
     {
-        System.Reflection.Assembly.Load("Game");
-        GameObject app = new GameObject("EOA4Application");
-        app.AddComponent("EOA4Application");
+        MakeFirstScene();
         EngineLoop.Frame();
 
         string line;
@@ -44,6 +42,21 @@ static class Program
         }
     }
 
+    // The first scene's objects: the application, and the mouse cursor that the loading screen
+    // and the battle set (its cursor images are blank art, one entry a CursorType).
+    public static EOA4Application MakeFirstScene()
+    {
+        GameObject cursor = new GameObject("GameMouseCursor");
+        GameMouseCursor mouse = cursor.AddComponent<GameMouseCursor>();
+        mouse.AllCursorData = new CursorData[Enum.GetValues(typeof(CursorType)).Length];
+        for (int i = 0; i < mouse.AllCursorData.Length; i++)
+        {
+            mouse.AllCursorData[i] = new CursorData();
+            mouse.AllCursorData[i].image = new[] { new Texture2D(32, 32, TextureFormat.ARGB32, false, false) };
+        }
+        return new GameObject("EOA4Application").AddComponent<EOA4Application>();
+    }
+
     // An active object by name, or by the end of its path ("a/b").
     static GameObject FindActive(string name)
     {
@@ -55,22 +68,29 @@ static class Program
         return null;
     }
 
+    // The widget the object holds, without making one on a blank placeholder.
+    static T Shown<T>(GameObject go) where T : Component
+    {
+        T[] all = go.GetComponents<T>();
+        return all.Length > 0 ? all[0] : null;
+    }
+
     static void Screen()
     {
         foreach (GameObject go in EngineLoop.ActiveObjects())
         {
             string path = EngineLoop.PathOf(go);
-            UILabel label = go.GetComponent<UILabel>();
+            UILabel label = Shown<UILabel>(go);
             if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) Console.WriteLine(path + ": \"" + label.text + "\"");
-            UISprite sprite = go.GetComponent<UISprite>();
+            UISprite sprite = Shown<UISprite>(go);
             if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) Console.WriteLine(path + ": sprite " + sprite.spriteName);
-            UIButton button = go.GetComponent<UIButton>();
+            UIButton button = Shown<UIButton>(go);
             if (button != null) Console.WriteLine(path + ": button" + (button.isEnabled ? "" : " (disabled)"));
-            UIToggle toggle = go.GetComponent<UIToggle>();
+            UIToggle toggle = Shown<UIToggle>(go);
             if (toggle != null) Console.WriteLine(path + ": toggle " + (toggle.value ? "on" : "off"));
-            UIProgressBar bar = go.GetComponent<UIProgressBar>();
+            UIProgressBar bar = Shown<UIProgressBar>(go);
             if (bar != null) Console.WriteLine(path + ": " + (bar is UISlider ? "slider " : "bar ") + bar.value.ToString("0.##", CultureInfo.InvariantCulture));
-            UIPopupList popup = go.GetComponent<UIPopupList>();
+            UIPopupList popup = Shown<UIPopupList>(go);
             if (popup != null) Console.WriteLine(path + ": popup " + popup.value);
         }
     }

@@ -245,7 +245,7 @@ public class AIInfo : MonoBehaviour
 				case 2: 
 						SkillOrders[Index++] = _SkillType.Heal;
 						break;
-				case 4: 
+				case 3: 
 						SkillOrders[Index++] = _SkillType.Buff;
 						break;
 				}

@@ -28,7 +28,7 @@ public class ActSystem
 
     public M_ActProcessor GetActProcessor(string actDataName)
     {
-        ActData actData = null;
+        ActData actData = ResourceManager.Instance.GetActData(actDataName);
         
         return GetActProcessor(actData);
     }

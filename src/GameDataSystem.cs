@@ -234,6 +234,11 @@ public class GameDataSystem : ISerializeGameFileStream
         money += value;
     }
 
+    public void AddFeat(int value)
+    {
+        feat += value;
+    }
+
     public int GetFeat()
     {
         return feat;

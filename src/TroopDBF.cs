@@ -1,5 +1,5 @@
 /*
- * One troop rank: its name and the feat needed to reach it.
+ * One troop rank: its name and the feat that takes the troop past it.
  */
 using System;
 

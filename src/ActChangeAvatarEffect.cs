@@ -1,0 +1,9 @@
+/*
+ * The head change an act puts on its unit.
+ */
+using UnityEngine;
+
+public class ActChangeAvatarEffect : MonoBehaviour
+{
+    public ActEffectClip.ChangeAvatarEffect effect;
+}
