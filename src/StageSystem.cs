@@ -335,6 +335,7 @@ public class StageSystem
             }
 
             currentFaction = i;
+            factions[i].factionDone = false;
             if (isPlayerPhase())
             {
                 gameApplication.PushState("PhaseState");

@@ -11,25 +11,13 @@ public class DataTests
     static readonly object Lock = new object();
     static bool s_Loaded;
 
-    // The folder above start that holds game/DBF, or null.
-    static string FindGameRoot(string start)
-    {
-        string dir = start;
-        while (dir != null && !Directory.Exists(Path.Combine(dir, "game", "DBF")))
-            dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-        return dir;
-    }
-
-    // Walks up from the test assembly, or from this source file when the build output lies elsewhere.
-    static void LoadShippedData([System.Runtime.CompilerServices.CallerFilePath] string sourceFile = "")
+    static void LoadShippedData()
     {
         lock (Lock)
         {
             if (s_Loaded) return;
-            string dir = FindGameRoot(AppContext.BaseDirectory) ?? FindGameRoot(Path.GetDirectoryName(sourceFile));
-            Assert.NotNull(dir);
             GameDataDB.SetConevrt(new GameScriptPlugin.EOAJsonCovertor());
-            GameDataDB.Initialize(Path.Combine(dir, "game", "DBF") + "/");
+            GameDataDB.Initialize(Path.Combine(GameRun.ShippedGame(), "DBF") + "/");
             GameDataDB.LoadDBF();
             s_Loaded = true;
         }
