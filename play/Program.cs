@@ -44,7 +44,8 @@ public static class Program
 
     // The first scene's objects: the application, and the mouse cursor that the loading screen
     // and the battle set (its cursor images are blank art, one entry a CursorType).
-    public static EOA4Application MakeFirstScene()
+    // A test may set the application's inspector fields (setup) before it wakes, as a scene would.
+    public static EOA4Application MakeFirstScene(Action<EOA4Application> setup = null)
     {
         GameObject cursor = new GameObject("GameMouseCursor");
         GameMouseCursor mouse = cursor.AddComponent<GameMouseCursor>();
@@ -54,7 +55,15 @@ public static class Program
             mouse.AllCursorData[i] = new CursorData();
             mouse.AllCursorData[i].image = new[] { new Texture2D(32, 32, TextureFormat.ARGB32, false, false) };
         }
-        return new GameObject("EOA4Application").AddComponent<EOA4Application>();
+        GameObject go = new GameObject("EOA4Application");
+        go.SetActive(setup == null);
+        EOA4Application app = go.AddComponent<EOA4Application>();
+        if (setup != null)
+        {
+            setup(app);
+            go.SetActive(true);
+        }
+        return app;
     }
 
     // An active object by name, or by the end of its path ("a/b").

@@ -70,9 +70,17 @@ public class GameFileStream : IDisposable
         m_Writer = new BinaryWriter(m_Deflate);
     }
 
+    // A header that can't be read (a damaged file) comes back null, which the slot list reports.
     public void ReadHeaderData(out object o)
     {
-        ReadObjData(out o);
+        try
+        {
+            ReadObjData(out o);
+        }
+        catch (Exception e) when (e is EndOfStreamException || e is JsonException)
+        {
+            o = null;
+        }
     }
 
     // Reading goes on from the end of the header into the inflated body.

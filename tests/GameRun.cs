@@ -38,11 +38,11 @@ public static class GameRun
     }
 
     // Boots the application in a new game folder (or the current one) and runs it for that long.
-    public static EOA4Application Boot(float seconds = 5f, bool newFolder = true)
+    public static EOA4Application Boot(float seconds = 5f, bool newFolder = true, Action<EOA4Application> setup = null)
     {
         EngineLoop.Reset();
         if (newFolder) NewGameFolder();
-        EOA4Application app = Program.MakeFirstScene();
+        EOA4Application app = Program.MakeFirstScene(setup);
         EngineLoop.Run(seconds);
         return app;
     }

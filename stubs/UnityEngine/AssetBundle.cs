@@ -38,6 +38,10 @@ namespace UnityEngine
                     return act != null && typeof(Object).IsAssignableFrom(act) ? Resources.Blank(name, act) : Resources.Blank(name, typeof(GameObject));
                 case "atlas":
                     return Resources.BlankPrefab(name, Component("UIAtlas"));
+                case "character":
+                    GameObject body = Resources.BlankPrefab(name, typeof(SkinnedMeshRenderer));
+                    body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+                    return body;
                 case "gui":
                     return Resources.BlankPrefab(name, Component(name));
                 default:

@@ -147,6 +147,9 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: " + type + " is not a component class");
                 return null;
             }
+            // as the engine does, the components a class requires are added (and awoken) first
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null) AddComponent(go, req.m_Type0);
             Component c = NewComponent(type, go);
             go.components.Add(c);
             if (go.activeInHierarchy)

@@ -3,6 +3,8 @@ namespace UnityEngine
 {
     public sealed class MeshFilter : Component
     {
-        public Mesh mesh { get; set; }
+        Mesh m_Mesh;
+        // as the engine does, reading the mesh of an empty filter gives it a new one
+        public Mesh mesh { get { if (m_Mesh == null) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
     }
 }
