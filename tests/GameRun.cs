@@ -22,12 +22,12 @@ public static class GameRun
         throw new DirectoryNotFoundException("game/DBF");
     }
 
-    // A new game folder holding the shipped data, as the working directory.
+    // A new game folder holding the shipped data (not what a run left there), as the working directory.
     public static string NewGameFolder()
     {
         string dir = Path.Combine(Path.GetTempPath(), "eoa4-" + Guid.NewGuid().ToString("N"));
         string shipped = ShippedGame();
-        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        foreach (string file in Directory.GetFiles(Path.Combine(shipped, "DBF"), "*", SearchOption.AllDirectories))
         {
             string copy = Path.Combine(dir, Path.GetRelativePath(shipped, file));
             Directory.CreateDirectory(Path.GetDirectoryName(copy));
