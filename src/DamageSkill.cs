@@ -4,10 +4,9 @@
  * skill's element times its army type's factor against the target's army type, at least 1; a
  * critical hit (chance = the caster's Critical, in percent) does half as much again.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
-public class DamageSkill : BaseSkill
+public class DamageSkill : UnitSkill
 {
 	const float CriticalFactor = 1.5f;
 
@@ -20,23 +19,18 @@ public class DamageSkill : BaseSkill
 		return _SkillType.Damage;
 	}
 
-	protected override void Calculate(SkillDBF skill, GameObject Destination, List<GameObject> Targets)
+	protected override bool CanMiss()
 	{
-		foreach(GameObject Target in Targets)
-		{
-			ValueInfo Value = new ValueInfo(Target, skill);
-			UnitTB TargetUnit = Value.Unit();
-			if(null == TargetUnit)
-				continue;
+		return true;
+	}
 
-			Value.Miss = CalculateMiss(TargetUnit.gameObject);
-			Value.Critical = UnityEngine.Random.Range(0f, 100f) < Owner.Critical();
-			float Damage = Owner.ATK() * ElementFactor(skill.Element) * ArmyTypeFactor(TargetUnit);
-			if(Value.Critical)
-				Damage *= CriticalFactor;
-			Value.Value = Mathf.Max(1, Mathf.RoundToInt(Damage));
-			AddToResult(Value);
-		}
+	protected override void Rate(SkillDBF skill, ValueInfo Value, UnitTB TargetUnit)
+	{
+		Value.Critical = UnityEngine.Random.Range(0f, 100f) < Owner.Critical();
+		float Damage = Owner.ATK() * ElementFactor(skill.Element) * ArmyTypeFactor(TargetUnit);
+		if(Value.Critical)
+			Damage *= CriticalFactor;
+		Value.Value = Mathf.Max(1, Mathf.RoundToInt(Damage));
 	}
 
 	float ElementFactor(ElementType element)
@@ -63,26 +57,8 @@ public class DamageSkill : BaseSkill
 		return Own.getFactor(Other.GUID);
 	}
 
-	public override bool CheckMiss(GameObject Target)
+	protected override void Hit(ValueInfo Value, UnitTB TargetUnit)
 	{
-		ValueInfo Value = GetResultValueByTarget(Target);
-		return null != Value && Value.Miss;
-	}
-
-	public override void Implement(GameObject target)
-	{
-		ValueInfo Value = GetResultValueByTarget(target);
-		if(null == Value)
-			return;
-		UnitTB TargetUnit = Value.Unit();
-		if(null == TargetUnit || TargetUnit.IsDestroyed())
-			return;
-
-		if(Value.Miss)
-		{
-			TargetUnit.DisplayMiss();
-			return;
-		}
 		TargetUnit.AddHP(-Value.Value, true, Value.Critical);
 	}
 }

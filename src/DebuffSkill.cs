@@ -3,10 +3,9 @@
  * has it already gets its duration renewed (BuffSystem.AddBuff). Each target may miss
  * (BaseSkill.CalculateMiss).
  */
-using System.Collections.Generic;
 using UnityEngine;
 
-public class DebuffSkill : BaseSkill
+public class DebuffSkill : UnitSkill
 {
 	public DebuffSkill(UnitTB owner, SkillSystem Sys) : base(owner, Sys)
 	{
@@ -17,39 +16,13 @@ public class DebuffSkill : BaseSkill
 		return _SkillType.Debuff;
 	}
 
-	protected override void Calculate(SkillDBF skill, GameObject Destination, List<GameObject> Targets)
+	protected override bool CanMiss()
 	{
-		foreach(GameObject Target in Targets)
-		{
-			ValueInfo Value = new ValueInfo(Target, skill);
-			UnitTB TargetUnit = Value.Unit();
-			if(null == TargetUnit)
-				continue;
-			Value.Miss = CalculateMiss(TargetUnit.gameObject);
-			AddToResult(Value);
-		}
+		return true;
 	}
 
-	public override bool CheckMiss(GameObject Target)
+	protected override void Hit(ValueInfo Value, UnitTB TargetUnit)
 	{
-		ValueInfo Value = GetResultValueByTarget(Target);
-		return null != Value && Value.Miss;
-	}
-
-	public override void Implement(GameObject target)
-	{
-		ValueInfo Value = GetResultValueByTarget(target);
-		if(null == Value)
-			return;
-		UnitTB TargetUnit = Value.Unit();
-		if(null == TargetUnit || TargetUnit.IsDestroyed())
-			return;
-
-		if(Value.Miss)
-		{
-			TargetUnit.DisplayMiss();
-			return;
-		}
 		TargetUnit.getBuffSystem().AddBuff(Value.Skill);
 	}
 }

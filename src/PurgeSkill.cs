@@ -4,10 +4,9 @@
  * the game's purge count goes up and the stage's PurgeEvent script (StageInfo.PurgeEvent) runs with
  * the monster's role GUID.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
-public class PurgeSkill : BaseSkill
+public class PurgeSkill : UnitSkill
 {
 	public PurgeSkill(UnitTB owner, SkillSystem Sys) : base(owner, Sys)
 	{
@@ -18,40 +17,13 @@ public class PurgeSkill : BaseSkill
 		return _SkillType.Purge;
 	}
 
-	protected override void Calculate(SkillDBF skill, GameObject Destination, List<GameObject> Targets)
+	protected override bool CanMiss()
 	{
-		foreach(GameObject Target in Targets)
-		{
-			ValueInfo Value = new ValueInfo(Target, skill);
-			UnitTB TargetUnit = Value.Unit();
-			if(null == TargetUnit)
-				continue;
-			Value.Miss = CalculateMiss(TargetUnit.gameObject);
-			AddToResult(Value);
-		}
+		return true;
 	}
 
-	public override bool CheckMiss(GameObject Target)
+	protected override void Hit(ValueInfo Value, UnitTB TargetUnit)
 	{
-		ValueInfo Value = GetResultValueByTarget(Target);
-		return null != Value && Value.Miss;
-	}
-
-	public override void Implement(GameObject target)
-	{
-		ValueInfo Value = GetResultValueByTarget(target);
-		if(null == Value)
-			return;
-		UnitTB TargetUnit = Value.Unit();
-		if(null == TargetUnit || TargetUnit.IsDestroyed())
-			return;
-
-		if(Value.Miss)
-		{
-			TargetUnit.DisplayMiss();
-			return;
-		}
-
 		TargetUnit.SetHP(0);
 		TargetUnit.DestroySelf(false, true, true);
 		EOA4Application.instance.m_GameDataSystem.PurgeCount++;

@@ -1,10 +1,9 @@
 /*
  * Gives MP back to the units hit: as much as the caster's Heal; never misses. MP stops at MaxMP.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
-public class RegainMPSkill : BaseSkill
+public class RegainMPSkill : UnitSkill
 {
 	public RegainMPSkill(UnitTB owner, SkillSystem Sys) : base(owner, Sys)
 	{
@@ -15,26 +14,13 @@ public class RegainMPSkill : BaseSkill
 		return _SkillType.RegainMP;
 	}
 
-	protected override void Calculate(SkillDBF skill, GameObject Destination, List<GameObject> Targets)
+	protected override void Rate(SkillDBF skill, ValueInfo Value, UnitTB TargetUnit)
 	{
-		foreach(GameObject Target in Targets)
-		{
-			ValueInfo Value = new ValueInfo(Target, skill);
-			if(null == Value.Unit())
-				continue;
-			Value.Value = Mathf.RoundToInt(Owner.Heal());
-			AddToResult(Value);
-		}
+		Value.Value = Mathf.RoundToInt(Owner.Heal());
 	}
 
-	public override void Implement(GameObject target)
+	protected override void Hit(ValueInfo Value, UnitTB TargetUnit)
 	{
-		ValueInfo Value = GetResultValueByTarget(target);
-		if(null == Value)
-			return;
-		UnitTB TargetUnit = Value.Unit();
-		if(null == TargetUnit || TargetUnit.IsDestroyed())
-			return;
 		TargetUnit.AddMP(Value.Value, true);
 	}
 }

@@ -3,10 +3,9 @@
  * to the stage's money (StageSystem.AddMoney). A unit can be robbed once (UnitTB.StolenMoney). Each
  * target may miss (BaseSkill.CalculateMiss).
  */
-using System.Collections.Generic;
 using UnityEngine;
 
-public class RobSkill : BaseSkill
+public class RobSkill : UnitSkill
 {
 	public RobSkill(UnitTB owner, SkillSystem Sys) : base(owner, Sys)
 	{
@@ -17,44 +16,22 @@ public class RobSkill : BaseSkill
 		return _SkillType.Rob;
 	}
 
-	protected override void Calculate(SkillDBF skill, GameObject Destination, List<GameObject> Targets)
+	protected override bool CanMiss()
 	{
-		foreach(GameObject Target in Targets)
+		return true;
+	}
+
+	protected override void Rate(SkillDBF skill, ValueInfo Value, UnitTB TargetUnit)
+	{
+		LootDrop Loot = TargetUnit.GetLootDrop();
+		if(null != Loot && !TargetUnit.StolenMoney)
 		{
-			ValueInfo Value = new ValueInfo(Target, skill);
-			UnitTB TargetUnit = Value.Unit();
-			if(null == TargetUnit)
-				continue;
-			Value.Miss = CalculateMiss(TargetUnit.gameObject);
-			LootDrop Loot = TargetUnit.GetLootDrop();
-			if(null != Loot && !TargetUnit.StolenMoney)
-			{
-				Value.Value = UnityEngine.Random.Range(Loot.MinMoney, Loot.MaxMoney);
-			}
-			AddToResult(Value);
+			Value.Value = UnityEngine.Random.Range(Loot.MinMoney, Loot.MaxMoney);
 		}
 	}
 
-	public override bool CheckMiss(GameObject Target)
+	protected override void Hit(ValueInfo Value, UnitTB TargetUnit)
 	{
-		ValueInfo Value = GetResultValueByTarget(Target);
-		return null != Value && Value.Miss;
-	}
-
-	public override void Implement(GameObject target)
-	{
-		ValueInfo Value = GetResultValueByTarget(target);
-		if(null == Value)
-			return;
-		UnitTB TargetUnit = Value.Unit();
-		if(null == TargetUnit || TargetUnit.IsDestroyed())
-			return;
-
-		if(Value.Miss)
-		{
-			TargetUnit.DisplayMiss();
-			return;
-		}
 		if(TargetUnit.StolenMoney || 0 >= Value.Value)
 			return;
 

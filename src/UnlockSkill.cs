@@ -2,10 +2,9 @@
  * Opens the locked objects hit (units whose army type can be unlocked, RoleAbility.CanUnlock): the
  * object hands out its loot (LootDrop) and leaves the field without counting as a death. Never misses.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
-public class UnlockSkill : BaseSkill
+public class UnlockSkill : UnitSkill
 {
 	public UnlockSkill(UnitTB owner, SkillSystem Sys) : base(owner, Sys)
 	{
@@ -16,26 +15,8 @@ public class UnlockSkill : BaseSkill
 		return _SkillType.Unlock;
 	}
 
-	protected override void Calculate(SkillDBF skill, GameObject Destination, List<GameObject> Targets)
+	protected override void Hit(ValueInfo Value, UnitTB TargetUnit)
 	{
-		foreach(GameObject Target in Targets)
-		{
-			ValueInfo Value = new ValueInfo(Target, skill);
-			if(null == Value.Unit())
-				continue;
-			AddToResult(Value);
-		}
-	}
-
-	public override void Implement(GameObject target)
-	{
-		ValueInfo Value = GetResultValueByTarget(target);
-		if(null == Value)
-			return;
-		UnitTB TargetUnit = Value.Unit();
-		if(null == TargetUnit || TargetUnit.IsDestroyed())
-			return;
-
 		LootDrop Loot = TargetUnit.GetLootDrop();
 		if(null != Loot)
 			Loot.DropItem(TargetUnit);
