@@ -27,12 +27,13 @@ public static class GameRun
     {
         string dir = Path.Combine(Path.GetTempPath(), "eoa4-" + Guid.NewGuid().ToString("N"));
         string shipped = ShippedGame();
-        foreach (string file in Directory.GetFiles(Path.Combine(shipped, "DBF"), "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(dir, Path.GetRelativePath(shipped, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
+        foreach (string folder in new[] { "DBF", "Assetbundles" })
+            foreach (string file in Directory.GetFiles(Path.Combine(shipped, folder), "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(dir, Path.GetRelativePath(shipped, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
         Environment.CurrentDirectory = dir;
         return dir;
     }

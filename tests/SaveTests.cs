@@ -6,7 +6,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,7 +16,6 @@ public class SaveTests
     static EOA4Application NewGame(bool newFolder = true)
     {
         EOA4Application app = GameRun.Boot(5f, newFolder);
-        FitSaveLoadPrefab();
         app.m_GameDataSystem.NewGame();
         app.m_QuestSystem.NewGame();
         EventCommand.AddToMyArmys(2);
@@ -36,25 +34,6 @@ public class SaveTests
         ((SystemOptionState)app.GetGameStateByName("SysOptionState")).ShowGotoBigMap = inBattle;
         app.PushState("SysOptionState");
         EngineLoop.Run(0.5f);
-    }
-
-    // The shipped save screen holds six slot buttons with their number and chapter labels.
-    static void FitSaveLoadPrefab()
-    {
-        GameObject prefab = ResourceManager.Instance.GetGUI("UISaveLoad");
-        Component ui = prefab.GetComponents<Component>().First(c => c.GetType().Name == "UISaveLoad");
-        foreach (string field in new[] { "ButtonList", "LabelFileNumberList", "LabelFileChapterList" })
-        {
-            FieldInfo f = ui.GetType().GetField(field);
-            Array slots = Array.CreateInstance(f.FieldType.GetElementType(), 6);
-            for (int i = 0; i < 6; i++)
-            {
-                GameObject go = new GameObject(field == "ButtonList" ? "slot" + (i + 1) : field + i);
-                go.transform.parent = prefab.transform;
-                slots.SetValue(typeof(GameObject).GetMethod("AddComponent", new[] { typeof(Type) }).Invoke(go, new object[] { f.FieldType.GetElementType() }), i);
-            }
-            f.SetValue(ui, slots);
-        }
     }
 
     static string Label(string name)
@@ -76,7 +55,7 @@ public class SaveTests
     {
         EOA4Application app = NewGame();
         OpenSystemMenu(app);
-        Run("buttonSysSave slot1");
+        Run("buttonSysSave ButtonList1");
 
         string file = Path.GetFullPath("Data/../Save/Game/S001.SAV");
         Assert.True(File.Exists(file));
@@ -86,7 +65,7 @@ public class SaveTests
         Assert.Equal(1, header.m_ZoneGUID);
         Assert.Equal(101, header.m_QuestGUID);
         Assert.Equal(DateTime.Now.Year + "/" + DateTime.Now.Month + "/" + DateTime.Now.Day, Label("LabelSaveTimeValue"));
-        Assert.Equal(GameDataDB.GetString(6201) + GameDataDB.GetString(6221), Label("LabelFileChapterList0"));
+        Assert.Equal(GameDataDB.GetString(6201) + GameDataDB.GetString(6221), Label("LabelFileChapterList1"));
         Assert.Equal(GameDataDB.StringTableDB.GetData(GameDataDB.ZoneDB.GetData(1).ZoneName).Data, Label("LabelLocationValue"));
         Assert.Matches(@"^0:0:\d+$", Label("LabelPlayTimeValue"));
         Assert.True(File.Exists(Path.GetFullPath("Data/../Save/system.dat")));
@@ -98,7 +77,7 @@ public class SaveTests
     {
         EOA4Application app = NewGame();
         OpenSystemMenu(app);
-        Run("buttonSysSave slot1");
+        Run("buttonSysSave ButtonList1");
         string file = app.m_SaveloadSystem.GetSaveFileName(0);
         byte[] first = File.ReadAllBytes(file);
         app.m_GameDataSystem.AddMoney(250);
@@ -121,12 +100,11 @@ public class SaveTests
         EOA4Application app = NewGame();
         app.m_GameDataSystem.nowNodeID = 3;
         OpenSystemMenu(app);
-        Run("buttonSysSave slot1");
+        Run("buttonSysSave ButtonList1");
 
         app = GameRun.Boot(5f, false);
-        FitSaveLoadPrefab();
         Assert.Empty(app.m_GameDataSystem.roleList);
-        Run("buttonLoadGame slot1");
+        Run("buttonLoadGame ButtonList1");
         EngineLoop.Run(3f);
 
         GameDataSystem data = app.m_GameDataSystem;
@@ -145,13 +123,13 @@ public class SaveTests
     {
         EOA4Application app = NewGame();
         OpenSystemMenu(app);
-        Run("buttonSysSave slot1");
+        Run("buttonSysSave ButtonList1");
         app.PopState();
         app.m_GameDataSystem.AddMoney(1000);
         app.m_QuestSystem.AddAcceptQuest(102);
         EngineLoop.Run(0.5f);
 
-        Run("buttonSysLoad slot1 slot1");
+        Run("buttonSysLoad ButtonList1 ButtonList1");
         EngineLoop.Run(3f);
         Assert.Equal(500, app.m_GameDataSystem.GetMoney());
         Assert.Equal(new[] { 101 }, app.m_QuestSystem.nowQuestList);
@@ -201,7 +179,7 @@ public class SaveTests
         GuideData guide = app.m_AngelGuideSystem.GuideList.Values.First();
         guide.KillCount = 12;
         OpenSystemMenu(app);
-        Run("buttonSysSave slot1");
+        Run("buttonSysSave ButtonList1");
 
         app = GameRun.Boot(5f, false);
         Assert.True(app.FinishTheGame);
@@ -225,10 +203,9 @@ public class SaveTests
     public void AMissingSaveCannotBeLoaded()
     {
         EOA4Application app = GameRun.Boot();
-        FitSaveLoadPrefab();
         Run("buttonLoadGame");
-        Assert.False(GameRun.Find("slot1").GetComponent<UIButton>().isEnabled);
-        Run("slot1 slot1");
+        Assert.False(GameRun.Find("ButtonList1").GetComponent<UIButton>().isEnabled);
+        Run("ButtonList1 ButtonList1");
         Assert.Equal("SaveLoadState", GameRun.StateName(app));
         Assert.Empty(app.m_GameDataSystem.roleList);
         Assert.Empty(EngineLoop.Errors);
@@ -238,13 +215,12 @@ public class SaveTests
     public void ADamagedSaveIsShownAsUnreadableAndNotLoaded()
     {
         EOA4Application app = GameRun.Boot();
-        FitSaveLoadPrefab();
         File.WriteAllBytes(app.m_SaveloadSystem.GetSaveFileName(0), new byte[] { 7, 1, 2, 3, 4, 5 });
         Run("buttonLoadGame");
-        Assert.Equal("", Label("LabelFileChapterList0"));
+        Assert.Equal("", Label("LabelFileChapterList1"));
         Assert.Equal("", Label("LabelSaveTimeValue"));
         Assert.Empty(EngineLoop.Errors);
-        Run("slot1");
+        Run("ButtonList1");
         Assert.Equal("SaveLoadState", GameRun.StateName(app));
         Assert.Empty(app.m_GameDataSystem.roleList);
     }

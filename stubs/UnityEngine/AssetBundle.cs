@@ -1,5 +1,8 @@
 // Stands in for the Unity engine's UnityEngine.AssetBundle (no bundles are shipped: each loads a blank main asset of its folder's kind).
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -17,11 +20,11 @@ namespace UnityEngine
             string name = Resources.LastPart(path);
             AssetBundle bundle = new AssetBundle();
             bundle.name = name;
-            bundle.main = BlankAsset(folder, name);
+            bundle.main = BlankAsset(folder, name, path);
             return bundle;
         }
 
-        static Object BlankAsset(string folder, string name)
+        static Object BlankAsset(string folder, string name, string path)
         {
             switch (folder)
             {
@@ -43,10 +46,19 @@ namespace UnityEngine
                     body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
                     return body;
                 case "gui":
-                    return Resources.BlankPrefab(name, Component(name));
+                    return Resources.BlankPrefab(name, Component(name), View(path));
                 default:
                     return Resources.BlankPrefab(name, null);
             }
+        }
+
+        // The screen's view shipped beside where its bundle would be (<name>.json), or null: each key
+        // "field": n gives a list field n blank elements, and "field/child": "Class" puts a child of
+        // that name with that component under each element of the field.
+        static Dictionary<string, JsonElement> View(string path)
+        {
+            string file = Path.ChangeExtension(path, ".json");
+            return File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)) : null;
         }
 
         static Type Component(string className)
