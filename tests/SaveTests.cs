@@ -1,7 +1,7 @@
 /*
  * Saving and loading: the system menu's save and load screens, the retreat to the big map from the
  * backup taken on entering a stage, the system data file and the P screenshot, run through the
- * application. The save screen's prefab is fitted with its six slots, as the shipped one has.
+ * application. The save screen has its six slots from its shipped view.
  */
 using System;
 using System.IO;
