@@ -6,27 +6,12 @@ using UnityEngine;
 /// fades over time. The volume is the music volume of SoundSetting times the level the music is
 /// faded to (0 to 1).
 /// </summary>
-public class BackgroundMusicController : MonoBehaviour {
-    private AudioSource m_Music;
-
-    // The music volume from the settings and the level the music is at.
-    private float m_MusicVolume;
-    private float m_Level = 1.0f;
-
+public class BackgroundMusicController : FadingAudioController {
     // The A/B pair and which of the two is playing.
     private AudioClip m_ClipA;
     private AudioClip m_ClipB;
     private ENUM_MusicMode m_Mode;
     private bool m_PlayingB;
-
-    // A fade from m_FadeFrom to m_FadeTo over m_FadeTime seconds. When it ends the music stops if
-    // m_StopAtEnd is set, or the waiting music starts if there is one.
-    private bool m_Fading;
-    private float m_FadeFrom;
-    private float m_FadeTo;
-    private float m_FadeTime;
-    private float m_FadeTimer;
-    private bool m_StopAtEnd;
 
     // Music waiting for the current one to fade out, then faded in over m_NextFadeTime.
     private bool m_HasNext;
@@ -36,43 +21,25 @@ public class BackgroundMusicController : MonoBehaviour {
     private float m_NextLevel;
     private float m_NextFadeTime;
 
-	void Awake () 
-	{
-        m_Music = audio;
-        if (m_Music == null)
-        {
-            m_Music = gameObject.AddComponent<AudioSource>();
-        }
-	}
-
     void Update()
     {
-        if (m_Fading)
+        // When a fade ends the music stops if m_StopAtEnd is set, or the waiting music starts.
+        if (UpdateFade())
         {
-            m_FadeTimer += Time.deltaTime;
-            if (m_FadeTimer >= m_FadeTime)
+            if (m_StopAtEnd)
             {
-                m_Fading = false;
-                SetLevel(m_FadeTo);
-                if (m_StopAtEnd)
-                {
-                    StopBackgroundMusic();
-                }
-                else if (m_HasNext)
-                {
-                    m_HasNext = false;
-                    StartMusic(m_NextA, m_NextB, m_NextMode, 0.0f);
-                    FadeBackgroundMusic(m_NextLevel, m_NextFadeTime);
-                }
+                StopBackgroundMusic();
             }
-            else
+            else if (m_HasNext)
             {
-                SetLevel(Mathf.Lerp(m_FadeFrom, m_FadeTo, m_FadeTimer / m_FadeTime));
+                m_HasNext = false;
+                StartMusic(m_NextA, m_NextB, m_NextMode, 0.0f);
+                FadeBackgroundMusic(m_NextLevel, m_NextFadeTime);
             }
         }
 
         // A clip that has ended hands over to the next one of the A/B pair.
-        if (m_ClipA != null && !m_Music.isPlaying)
+        if (m_ClipA != null && !m_Source.isPlaying)
         {
             if (!m_PlayingB && m_ClipB != null)
             {
@@ -94,7 +61,7 @@ public class BackgroundMusicController : MonoBehaviour {
 
     public void UpdateBackgroundMusicVolume(float musicVolume)
     {
-        m_MusicVolume = musicVolume;
+        m_Volume = musicVolume;
         SetLevel(m_Level);
     }
 
@@ -124,8 +91,8 @@ public class BackgroundMusicController : MonoBehaviour {
         m_HasNext = false;
         m_ClipA = null;
         m_ClipB = null;
-        m_Music.Stop();
-        m_Music.clip = null;
+        m_Source.Stop();
+        m_Source.clip = null;
     }
 
     public void Fade_StopBackgroundMusic(float fadeTime)
@@ -193,12 +160,12 @@ public class BackgroundMusicController : MonoBehaviour {
         m_ClipB = clipB;
         m_Mode = mode;
         m_PlayingB = false;
-        m_MusicVolume = SoundSettingSystem.Instance.GetMusicVolume();
+        m_Volume = SoundSettingSystem.Instance.GetMusicVolume();
         SetLevel(level);
         if (clipA == null)
         {
-            m_Music.Stop();
-            m_Music.clip = null;
+            m_Source.Stop();
+            m_Source.clip = null;
             return;
         }
         PlayClip(clipA, clipB == null && mode == ENUM_MusicMode.LAST);
@@ -208,7 +175,7 @@ public class BackgroundMusicController : MonoBehaviour {
     // level, and with nothing playing the new music fades in at once.
     void FadeToMusic(AudioClip clipA, AudioClip clipB, ENUM_MusicMode mode, float level, float fadeTime)
     {
-        if (m_ClipA != null && m_Music.isPlaying && SameClip(m_ClipA, clipA) && SameClip(m_ClipB, clipB) && m_Mode == mode)
+        if (m_ClipA != null && m_Source.isPlaying && SameClip(m_ClipA, clipA) && SameClip(m_ClipB, clipB) && m_Mode == mode)
         {
             FadeBackgroundMusic(level, fadeTime);
             return;
@@ -228,28 +195,12 @@ public class BackgroundMusicController : MonoBehaviour {
         m_NextFadeTime = fadeTime;
     }
 
-    void Fade(float level, float fadeTime)
-    {
-        m_StopAtEnd = false;
-        if (fadeTime <= 0.0f)
-        {
-            m_Fading = false;
-            SetLevel(level);
-            return;
-        }
-        m_Fading = true;
-        m_FadeFrom = m_Level;
-        m_FadeTo = level;
-        m_FadeTime = fadeTime;
-        m_FadeTimer = 0.0f;
-    }
-
     void PlayClip(AudioClip clip, bool loop)
     {
-        m_Music.Stop();
-        m_Music.clip = clip;
-        m_Music.loop = loop;
-        m_Music.Play();
+        m_Source.Stop();
+        m_Source.clip = clip;
+        m_Source.loop = loop;
+        m_Source.Play();
     }
 
     // Clips are loaded again by name after the music cache is released, so the name tells them apart.
@@ -258,11 +209,5 @@ public class BackgroundMusicController : MonoBehaviour {
         if (a == null || b == null)
             return a == b;
         return a.name == b.name;
-    }
-
-    void SetLevel(float level)
-    {
-        m_Level = level;
-        m_Music.volume = m_MusicVolume * m_Level;
     }
 }

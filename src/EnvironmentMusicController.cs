@@ -4,49 +4,18 @@ using UnityEngine;
 /// Plays the ambient sound of a place on its AudioSource. The volume is the environment volume of
 /// SoundSetting times the level the sound is played or faded to (0 to 1).
 /// </summary>
-public class EnvironmentMusicController : MonoBehaviour {
+public class EnvironmentMusicController : FadingAudioController {
     // How long FadeStopEnvironmentMusic and ResumeEnvironmentMusic take.
     private const float FADE_TIME = 1.0f;
 
-    private AudioSource m_Environment;
-    private float m_EnvironmentVolume;
-    private float m_Level = 1.0f;
     // The level the sound was played at, which ResumeEnvironmentMusic fades back to.
     private float m_PlayLevel = 1.0f;
 
-    private bool m_Fading;
-    private float m_FadeFrom;
-    private float m_FadeTo;
-    private float m_FadeTime;
-    private float m_FadeTimer;
-    private bool m_StopAtEnd;
-
-	void Awake () 
-	{
-        m_Environment = audio;
-        if (m_Environment == null)
-        {
-            m_Environment = gameObject.AddComponent<AudioSource>();
-        }
-	}
-
     void Update()
     {
-        if (!m_Fading)
-            return;
-        m_FadeTimer += Time.deltaTime;
-        if (m_FadeTimer >= m_FadeTime)
+        if (UpdateFade() && m_StopAtEnd)
         {
-            m_Fading = false;
-            SetLevel(m_FadeTo);
-            if (m_StopAtEnd)
-            {
-                m_Environment.Stop();
-            }
-        }
-        else
-        {
-            SetLevel(Mathf.Lerp(m_FadeFrom, m_FadeTo, m_FadeTimer / m_FadeTime));
+            m_Source.Stop();
         }
     }
 
@@ -57,7 +26,7 @@ public class EnvironmentMusicController : MonoBehaviour {
 
     public void UpdateEnvironmentMusicVolume(float environmentVolume)
     {
-        m_EnvironmentVolume = environmentVolume;
+        m_Volume = environmentVolume;
         SetLevel(m_Level);
     }
 
@@ -65,18 +34,18 @@ public class EnvironmentMusicController : MonoBehaviour {
     {
         m_Fading = false;
         m_PlayLevel = volume;
-        m_EnvironmentVolume = SoundSettingSystem.Instance.GetEnvironmentVolume();
+        m_Volume = SoundSettingSystem.Instance.GetEnvironmentVolume();
         SetLevel(volume);
-        m_Environment.Stop();
-        m_Environment.clip = clip;
-        m_Environment.loop = isLoop;
-        m_Environment.Play();
+        m_Source.Stop();
+        m_Source.clip = clip;
+        m_Source.loop = isLoop;
+        m_Source.Play();
     }
 
     public void StopEnvironmentMusic()
     {
         m_Fading = false;
-        m_Environment.Stop();
+        m_Source.Stop();
     }
 
     /// <summary>
@@ -84,7 +53,7 @@ public class EnvironmentMusicController : MonoBehaviour {
     /// </summary>
     public void FadeStopEnvironmentMusic()
     {
-        if (!m_Environment.isPlaying)
+        if (!m_Source.isPlaying)
             return;
         Fade(0.0f, FADE_TIME);
         m_StopAtEnd = true;
@@ -104,35 +73,13 @@ public class EnvironmentMusicController : MonoBehaviour {
     /// </summary>
     public void ResumeEnvironmentMusic()
     {
-        if (m_Environment.clip == null)
+        if (m_Source.clip == null)
             return;
-        if (!m_Environment.isPlaying)
+        if (!m_Source.isPlaying)
         {
             SetLevel(0.0f);
-            m_Environment.Play();
+            m_Source.Play();
         }
         Fade(m_PlayLevel, FADE_TIME);
-    }
-
-    void Fade(float level, float fadeTime)
-    {
-        m_StopAtEnd = false;
-        if (fadeTime <= 0.0f)
-        {
-            m_Fading = false;
-            SetLevel(level);
-            return;
-        }
-        m_Fading = true;
-        m_FadeFrom = m_Level;
-        m_FadeTo = level;
-        m_FadeTime = fadeTime;
-        m_FadeTimer = 0.0f;
-    }
-
-    void SetLevel(float level)
-    {
-        m_Level = level;
-        m_Environment.volume = m_EnvironmentVolume * m_Level;
     }
 }
