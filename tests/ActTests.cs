@@ -33,14 +33,18 @@ public class ActTests
         return unit.AddComponent<UnitAnimation>();
     }
 
-    static string Playing(UnitAnimation unit)
+    // Runs frames for that long, noting each animation the unit starts (blank clips end at once).
+    static void Watch(UnitAnimation unit, float seconds, List<string> started)
     {
-        foreach (AnimationState s in unit.GetComponentInChildren<Animation>())
-            if (s.enabled) return s.name;
-        return null;
+        for (float end = Time.time + seconds; Time.time < end;)
+        {
+            EngineLoop.Frame();
+            foreach (AnimationState s in unit.GetComponentInChildren<Animation>())
+                if (s.enabled && (started.Count == 0 || started[started.Count - 1] != s.name)) started.Add(s.name);
+        }
     }
 
-    // An act in the resource cache, as if loaded from its bundle.
+    // An act in the resource cache, as if loaded from its bundle (the cache outlives a boot: each test has its own names).
     static void Ship(string name, float total, params ActClip[] clips)
     {
         ActData act = new ActData { name = name, m_TotalTime = total };
@@ -65,28 +69,29 @@ public class ActTests
     {
         GameRun.Boot(8f);
         // Listed out of time order: the idle after the attack, the second blow before the first.
-        Ship("r001_002", 1.2f, Anim(0.8f, "idle"), Anim(0f, "attack"), Hit(0.6f, "", null), Hit(0.4f, "r002_004", "SE_Hit"));
+        Ship("r001_008", 1.2f, Anim(0.8f, "idle"), Anim(0f, "attack"), Hit(0.6f, "", null), Hit(0.4f, "r002_004", "SE_Hit"));
         UnitAnimation attacker = Unit("Attacker", "r001", "attack", "idle");
         Heard attackerHeard = attacker.gameObject.AddComponent<Heard>();
         Heard hit = new GameObject("T1").AddComponent<Heard>();
         Heard dodger = new GameObject("T2").AddComponent<Heard>();
         attacker.ChekcSkillMiss = target => target == dodger.gameObject;
 
+        List<string> started = new List<string>();
         Assert.Equal(1.2f, attacker.Play((int)AnimationType.AniNormalAttack, hit.gameObject, new List<GameObject> { hit.gameObject, dodger.gameObject }), 3);
-        EngineLoop.Run(0.3f);
-        Assert.Equal("attack", Playing(attacker));
+        Watch(attacker, 0.3f, started);
+        Assert.Equal(new[] { "attack" }, started);
         Assert.Empty(hit.log);
 
-        EngineLoop.Run(0.2f);
+        Watch(attacker, 0.2f, started);
         Assert.Equal(new[] { "Sound SE_Hit", "NotifyHit r002_004" }, hit.log);
         Assert.Equal(new[] { "NotifyMiss" }, dodger.log);
         Assert.Equal(new[] { "ShowDamage T1", "NextSkill T1" }, attackerHeard.log);
 
-        EngineLoop.Run(0.4f);
+        Watch(attacker, 0.4f, started);
         // The second blow hits without a second damage; the idle follows the attack.
         Assert.Equal(new[] { "Sound SE_Hit", "NotifyHit r002_004", "NotifyHit " }, hit.log);
         Assert.Equal(2, attackerHeard.log.Count);
-        Assert.Equal("idle", Playing(attacker));
+        Assert.Equal(new[] { "attack", "idle" }, started);
         Assert.NotNull(attacker.GetComponent<M_ActProcessor>());
 
         EngineLoop.Run(0.5f);
@@ -100,17 +105,18 @@ public class ActTests
         GameRun.Boot(8f);
         ActEffectClip call = new ActEffectClip { startTime = 0.3f, effectType = ActEffectClip.EffectType.CallActData };
         call.callAct = new ActEffectClip.CallActDataEffect { useID = true, actID = 11, blendtime = 0.2f };
-        Ship("r001_010", 0.5f, Anim(0f, "attack"), call);
-        Ship("r001_011", 1f, Anim(0f, "idle"));
-        UnitAnimation unit = Unit("Hero", "r001", "attack", "idle");
+        Ship("r002_010", 0.5f, Anim(0f, "attack"), call);
+        Ship("r002_011", 1f, Anim(0f, "idle"));
+        UnitAnimation unit = Unit("Hero", "r002", "attack", "idle");
 
+        List<string> started = new List<string>();
         Assert.Equal(1.3f, unit.Play(10), 3);
-        EngineLoop.Run(0.4f);
-        GameObject runner = GameRun.Find("r001_011");
+        Watch(unit, 0.4f, started);
+        GameObject runner = GameRun.Find("r002_011");
         Assert.NotNull(runner.GetComponent<M_ActProcessor>());
-        Assert.Equal("attack", Playing(unit));
-        EngineLoop.Run(0.3f);
-        Assert.Equal("idle", Playing(unit));
+        Assert.Equal(new[] { "attack" }, started);
+        Watch(unit, 0.3f, started);
+        Assert.Equal(new[] { "attack", "idle" }, started);
         EngineLoop.Run(1.2f);
         Assert.Null(runner.GetComponent<M_ActProcessor>());
         Assert.Null(unit.GetComponent<M_ActProcessor>());
@@ -160,7 +166,9 @@ public class ActTests
         PlayMusicEvent play = Event<PlayMusicEvent>(seq, 0.5f);
         play.MusicName = "BGM_Battle";
         play.Loop = true;
-        Event<PlaySoundEvent>(seq, 0.5f).SoundName = "SE_Rain";   // no count: a loop
+        PlaySoundEvent loop = Event<PlaySoundEvent>(seq, 0.5f);
+        loop.SoundName = "SE_Rain";
+        loop.Times = 0;   // no count: a loop
         Event<PlaySoundEvent>(seq, 0.5f).SoundName = "SE_Door";
         FadeMusicEvent fade = Event<FadeMusicEvent>(seq, 1f);
         fade.volume = 0.4f;
@@ -192,8 +200,8 @@ public class ActTests
     public void ActCameraAndAvatarEventsDoTheirWorkOnTheirObjects()
     {
         GameRun.Boot(8f);
-        Ship("r001_002", 0.5f, Anim(0f, "attack"));
-        UnitAnimation hero = Unit("Hero", "r001", "attack");
+        Ship("r003_008", 0.5f, Anim(0f, "attack"));
+        UnitAnimation hero = Unit("Hero", "r003", "attack");
         Camera main = new GameObject("Main Camera").AddComponent<Camera>();
         Camera cut = new GameObject("CutCamera").AddComponent<Camera>();
         cut.enabled = false;
@@ -203,7 +211,9 @@ public class ActTests
         info.buildRoleGUID = 1;
         info.buildArmyGUID = 2;
         avatar.SetActive(true);
-        Transform built = avatar.transform.GetChild(0);
+        // What the avatar wore before: a rebuild takes it off and puts the role's new model on.
+        GameObject worn = new GameObject("OldModel");
+        worn.transform.parent = avatar.transform;
 
         USSequencer seq = Sequence("Cut", 3f);
         PlayActDataEvent act = Event<PlayActDataEvent>(seq, 0.2f);
@@ -213,15 +223,16 @@ public class ActTests
         Event<RebuildAvatarEvent>(seq, 2f).AffectedObject = avatar;
         seq.Play();
 
-        EngineLoop.Run(0.4f);
-        Assert.Equal("attack", Playing(hero));
+        List<string> started = new List<string>();
+        Watch(hero, 0.4f, started);
+        Assert.Equal(new[] { "attack" }, started);
         EngineLoop.Run(0.6f);
         Assert.Equal((false, true), (main.enabled, cut.enabled));
         EngineLoop.Run(0.7f);
         Assert.Equal((true, false), (main.enabled, cut.enabled));
         EngineLoop.Run(0.6f);
+        Assert.True(worn == null);
         Assert.Equal(1, avatar.transform.childCount);
-        Assert.NotSame(built, avatar.transform.GetChild(0));
         Assert.Empty(EngineLoop.Errors);
     }
 

@@ -42,11 +42,15 @@ namespace UnityEngine
                 case "atlas":
                     return Resources.BlankPrefab(name, Component("UIAtlas"));
                 case "character":
-                    GameObject body = Resources.BlankPrefab(name, typeof(SkinnedMeshRenderer));
-                    body.GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+                    // a model: its skinned mesh on a child, as a model's parts are
+                    GameObject body = Resources.BlankPrefab(name, null);
+                    EngineLoop.MakeBlankChild(body, name).AddComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh();
+                    body.AddComponent<Animation>();
                     return body;
                 case "gui":
                     return Resources.BlankPrefab(name, Component(name), View(path));
+                case "fight":
+                    return Shape(Resources.BlankPrefab(name, null), path);
                 default:
                     return Resources.BlankPrefab(name, null);
             }
@@ -59,6 +63,22 @@ namespace UnityEngine
         {
             string file = Path.ChangeExtension(path, ".json");
             return File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)) : null;
+        }
+
+        // A battle shape (a skill's reach or area) shipped beside where its bundle would be (<name>.json):
+        // "boxes": [[x, z], ...] puts a box collider at each offset, in world units, from the shape's origin.
+        static GameObject Shape(GameObject go, string path)
+        {
+            string file = Path.ChangeExtension(path, ".json");
+            if (!File.Exists(file)) return go;
+            float[][] boxes = JsonSerializer.Deserialize<Dictionary<string, float[][]>>(File.ReadAllText(file))["boxes"];
+            for (int i = 0; i < boxes.Length; i++)
+            {
+                GameObject box = EngineLoop.MakeBlankChild(go, "Box" + (i + 1));
+                box.transform.localPosition = new Vector3(boxes[i][0], 0f, boxes[i][1]);
+                box.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
+            }
+            return go;
         }
 
         static Type Component(string className)
