@@ -42,11 +42,23 @@ public static class Program
         }
     }
 
-    // The first scene's objects: the application, and the mouse cursor that the loading screen
-    // and the battle set (its cursor images are blank art, one entry a CursorType).
+    // The first scene's objects: the application, the mouse cursor that the loading screen and
+    // the battle set (its cursor images are blank art, one entry a CursorType), and the audio
+    // sources the music system finds, one a controller, with the listener.
     // A test may set the application's inspector fields (setup) before it wakes, as a scene would.
     public static EOA4Application MakeFirstScene(Action<EOA4Application> setup = null)
     {
+        GameObject sources = new GameObject("AudioSources");
+        foreach (Type controller in new[] { typeof(BackgroundMusicController), typeof(EnvironmentMusicController), typeof(SpeechController),
+            typeof(SoundEffectController), typeof(MovieMusicController), typeof(UISoundEffectController) })
+        {
+            GameObject source = new GameObject(controller.Name);
+            source.transform.parent = sources.transform;
+            source.AddComponent<AudioSource>();
+            source.AddComponent(controller);
+        }
+        new GameObject("AudioListener");
+
         GameObject cursor = new GameObject("GameMouseCursor");
         GameMouseCursor mouse = cursor.AddComponent<GameMouseCursor>();
         mouse.AllCursorData = new CursorData[Enum.GetValues(typeof(CursorType)).Length];

@@ -140,26 +140,12 @@ public class ActTests
         return seq;
     }
 
-    static GameObject Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.AddComponent<AudioSource>();
-        go.AddComponent<T>();
-        return go;
-    }
-
     [Fact]
     public void MusicAndSoundEventsWorkTheAudioAsTheSequenceReachesThem()
     {
-        EngineLoop.Reset();
-        GameRun.NewGameFolder();
-        GameObject sources = new GameObject("AudioSources");
-        AudioSource music = Child<BackgroundMusicController>(sources, "BackgroundMusic").GetComponent<AudioSource>();
-        AudioSource environment = Child<EnvironmentMusicController>(sources, "Environment").GetComponent<AudioSource>();
-        Child<SoundEffectController>(sources, "SoundEffect");
-        Program.MakeFirstScene();
-        EngineLoop.Run(8f);
+        GameRun.Boot(8f);
+        AudioSource music = GameObject.Find("AudioSources/BackgroundMusicController").GetComponent<AudioSource>();
+        AudioSource environment = GameObject.Find("AudioSources/EnvironmentMusicController").GetComponent<AudioSource>();
         MusicControlSystem.PlayEnvironmentSound(new AudioClip { name = "Wind" }, 1f, true);
 
         USSequencer seq = Sequence("Cut", 5f);

@@ -271,11 +271,10 @@ public class SettingsTests
         EngineLoop.Reset();
         GameRun.NewGameFolder();
         File.WriteAllText("settings.ini", Saved);
-        GameObject sources = new GameObject("AudioSources");
-        GameObject music = Child<BackgroundMusicController>(sources, "BackgroundMusic");
-        GameObject speech = Child<SpeechController>(sources, "Speech");
-        GameObject environment = Child<EnvironmentMusicController>(sources, "Environment");
         EOA4Application app = Program.MakeFirstScene();
+        GameObject music = GameObject.Find("AudioSources/BackgroundMusicController");
+        GameObject speech = GameObject.Find("AudioSources/SpeechController");
+        GameObject environment = GameObject.Find("AudioSources/EnvironmentMusicController");
         EngineLoop.Run(8f);
         // The menu's music plays at half the saved music rate of 30.
         Assert.Equal(0.15f, music.GetComponent<AudioSource>().volume, 3);
@@ -288,13 +287,5 @@ public class SettingsTests
         Assert.Equal(0.1f, speech.GetComponent<AudioSource>().volume, 3);
         Assert.Equal(0.2f, NGUITools.soundVolume, 3);
         Assert.Equal(1f, environment.GetComponent<AudioSource>().volume, 3);
-    }
-
-    static GameObject Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.AddComponent<AudioSource>();
-        return go.AddComponent<T>().gameObject;
     }
 }
