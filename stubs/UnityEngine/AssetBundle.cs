@@ -38,6 +38,15 @@ namespace UnityEngine
                     return Resources.Blank(name, typeof(Material));
                 case "actdata":
                     Type act = EngineLoop.FindType("ActData");
+                    if (act != null && File.Exists(Path.ChangeExtension(path, ".json")))
+                    {
+                        // an act shipped as data beside where its bundle would be (<name>.json): its fields, enums by name
+                        JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+                        options.Converters.Add(new System.Text.Json.Serialization.JsonStringEnumConverter());
+                        Object shipped = (Object)JsonSerializer.Deserialize(File.ReadAllText(Path.ChangeExtension(path, ".json")), act, options);
+                        shipped.name = name;
+                        return shipped;
+                    }
                     return act != null && typeof(Object).IsAssignableFrom(act) ? Resources.Blank(name, act) : Resources.Blank(name, typeof(GameObject));
                 case "atlas":
                     return Resources.BlankPrefab(name, Component("UIAtlas"));
