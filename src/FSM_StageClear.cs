@@ -110,12 +110,9 @@ public class FSM_StageClear : FSM_State
         bonus.Rank = 0;
 
         int stageExp = 0;
-        foreach (UnitTB unit in stageSystem.getFaction((int)Faction.FACTION.ENEMY).allUnitList)
+        foreach (KeyValuePair<int, int> fallen in stageSystem.fallenEnemies)
         {
-            if (unit.IsDestroyed())
-            {
-                stageExp += unit.ability.Role.Lv * ExpPerEnemyLevel;
-            }
+            stageExp += fallen.Value * ExpPerEnemyLevel;
         }
 
         List<RoleData> fighters = new List<RoleData>();

@@ -53,6 +53,12 @@ public class StageSystem
     public Dictionary<int, bool> victoryConditionList = new Dictionary<int, bool>();
     public Dictionary<int, bool> loseConditionList = new Dictionary<int, bool>();
     public Dictionary<int, bool> bonusConditionList = new Dictionary<int, bool>();
+    /// <summary>
+    /// The enemies fallen in this battle, as (round, level): a fallen enemy leaves the faction's
+    /// list when its object goes, so the stage clear's experience is counted from here. A rewind
+    /// drops those of the rounds taken back; a save does not carry them.
+    /// </summary>
+    public List<KeyValuePair<int, int>> fallenEnemies = new List<KeyValuePair<int, int>>();
 
     public UIHUD uiHUD;
     public UIDamage uiDamage;
@@ -147,6 +153,9 @@ public class StageSystem
         chooseGUID = new List<int>();
         ignoreGUID = new HashSet<int>();
         forceChooseGUID = new HashSet<int>();
+        fallenEnemies.Clear();
+        // The range shapes of the stage before went with its scene.
+        SkillSystem.ClearCollider();
         maxChooseCount = 0;
         addOnMoney = 0;
         addOnAngelGuide = new List<int>();
@@ -359,8 +368,11 @@ public class StageSystem
     {
         getCurrentFaction().allDone();
 
+        // OK on the end-phase box (FSM_Phase) lands here with the box over PhaseState, and the box
+        // pops itself after its callback: that pop takes PhaseState.
         GameState state = gameApplication.GetCurrentGameState();
-        while (null != state && state.name != "RoundState")
+        bool boxPopsLast = null != state && state.name == "OKCancelBoxState";
+        while (null != state && state.name != "RoundState" && !(boxPopsLast && state.name == "PhaseState"))
         {
             gameApplication.PopState();
             state = gameApplication.GetCurrentGameState();
@@ -665,6 +677,10 @@ public class StageSystem
                 faction.deadCount++;
             }
         }
+        if ((int)Faction.FACTION.ENEMY == unit.factionID)
+        {
+            fallenEnemies.Add(new KeyValuePair<int, int>(roundID, unit.ability.Role.Lv));
+        }
 
         LootDrop loot = unit.GetLootDrop();
         if (null != loot)
@@ -814,6 +830,7 @@ public class StageSystem
         }
 
         roundID = data.RoundID;
+        fallenEnemies.RemoveAll(fallen => fallen.Key >= roundID);
         TileEffect = data.TileEffect;
         Array.Copy(data.UserDefalutValue, userDefalutValue, userDefalutValue.Length);
         chooseGUID.Clear();

@@ -132,7 +132,9 @@ namespace GameFramework
         GameState findState(string name)
         {
             GameState state = getState(name);
-            if (state == null)
+            // A unit's state manager registers its states in Start, after UnitTB.Initialize has
+            // already asked for PreFight (Start then changes to it): no states yet is no fault.
+            if (state == null && states.Count > 0)
             {
                 Debug.LogError("GameStateService: no state named " + name);
             }

@@ -1,0 +1,293 @@
+/*
+ * A battle on the few objects a stage scene would hold: a 3x3 grid of tiles with their
+ * neighbours under a GridManager, a camera rig, a units loader with an enemy, and the StageInfo
+ * that binds them. The new game's own flow enters stage 101 over them; the tests then drive the
+ * game's states as the player (or the AI) does. Rolls are made certain through the test's copy of
+ * the data (SetData) or the rules themselves (a blow from behind), never left to chance.
+ */
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    const int Enemy = 501;
+
+    static EOA4Application app;
+    static StageSystem stage { get { return app.m_StageSystem; } }
+
+    // The stage scene: tiles Tile_r_c 2.5 apart, Tile_0_0 open for placement, the enemy on Tile_2_2.
+    static void BuildScene(string enemyTile)
+    {
+        GameObject gmObj = new GameObject("GridManager");
+        GridManager gm = gmObj.AddComponent<GridManager>();
+        gm.width = 3;
+        gm.length = 3;
+        Tile[,] tiles = new Tile[3, 3];
+        for (int r = 0; r < 3; r++)
+            for (int c = 0; c < 3; c++)
+            {
+                GameObject t = new GameObject("Tile_" + r + "_" + c);
+                t.transform.parent = gmObj.transform;
+                t.transform.position = new Vector3(c * gm.gridSize, 0, r * gm.gridSize);
+                t.AddComponent<BoxCollider>().size = new Vector3(gm.gridSize, 0.2f, gm.gridSize);
+                t.AddComponent<MeshRenderer>();
+                Tile tile = t.AddComponent<Tile>();
+                tile.row = r;
+                tile.column = c;
+                tile.openForPlacement = r == 0 && c == 0;
+                tiles[r, c] = tile;
+                gm.allTiles.Add(tile);
+            }
+        for (int r = 0; r < 3; r++)
+            for (int c = 0; c < 3; c++)
+            {
+                if (r > 0) tiles[r, c].neighbours.Add(tiles[r - 1, c]);
+                if (r < 2) tiles[r, c].neighbours.Add(tiles[r + 1, c]);
+                if (c > 0) tiles[r, c].neighbours.Add(tiles[r, c - 1]);
+                if (c < 2) tiles[r, c].neighbours.Add(tiles[r, c + 1]);
+            }
+
+        GameObject camObj = new GameObject("CameraControl");
+        new GameObject("Main Camera").AddComponent<Camera>().transform.parent = camObj.transform;
+        CameraControl cam = camObj.AddComponent<CameraControl>();
+
+        GameObject loaderObj = new GameObject("UnitsLoader");
+        UnitsLoader loader = loaderObj.AddComponent<UnitsLoader>();
+        if (null != enemyTile)
+        {
+            GameObject enemy = new GameObject("Enemy");
+            enemy.transform.parent = loaderObj.transform;
+            UnitInfo info = enemy.AddComponent<UnitInfo>();
+            info.m_GUID = Enemy;
+            info.m_TitleName = enemyTile;
+        }
+
+        GameObject infoObj = new GameObject("StageInfo");
+        StageInfo stageInfo = infoObj.AddComponent<StageInfo>();
+        stageInfo.cameraControl = cam;
+        stageInfo.gridManager = gm;
+        stageInfo.unitsLoader = loader;
+        foreach (GameObject root in new[] { gmObj, camObj, loaderObj, infoObj }) Object.DontDestroyOnLoad(root);
+    }
+
+    // The test's copy of the data: a field of one row (the shipped tables hold a row a line).
+    static void SetData(string table, int guid, string field, int value)
+    {
+        string path = "DBF/Json/" + table + ".json";
+        string[] lines = File.ReadAllLines(path);
+        for (int i = 0; i < lines.Length; i++)
+            if (lines[i].StartsWith("{\"GUID\": " + guid + ","))
+                lines[i] = Regex.Replace(lines[i], "\"" + field + "\": -?[0-9.]+", "\"" + field + "\": " + value);
+        File.WriteAllLines(path, lines);
+    }
+
+    // Both sides are army 2 (Hit 90, AVE 10, Critical 5): Hit 200 makes every blow land, Critical 0 none critical.
+    static readonly System.Action SureBlows = () => { SetData("ArmyAbility", 2, "Hit", 200); SetData("ArmyAbility", 2, "Critical", 0); };
+
+    // New game from the main menu over the built scene: stage 101, placement screen open.
+    static void EnterStage(string enemyTile = "Tile_2_2", System.Action data = null)
+    {
+        GameRun.NewGameFolder();
+        if (null != data) data();
+        app = GameRun.Boot(8, false);
+        BuildScene(enemyTile);
+        GameRun.Click("buttonNewGame");
+        EngineLoop.Run(20);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    // Closes the story and help screens that open on the way, with Esc as a player would.
+    static void SkipStories()
+    {
+        for (int i = 0; i < 20 && GameRun.StateName(app) == "StoryState"; i++)
+        {
+            EngineLoop.PressKey(KeyCode.Escape);
+            EngineLoop.Run(2);
+        }
+    }
+
+    static Tile T(int r, int c) { return stage.gridManager.GetTile(r, c); }
+
+    static FSM_State State() { return app.GetCurrentGameState() as FSM_State; }
+
+    // Places the party's first role on Tile_0_0 as the role list does, starts the battle.
+    static UnitTB PlaceAndStart()
+    {
+        stage.createChooseUnit(stage.tempRoleList[1], true);
+        UnitTB unit = stage.getUnit(1);
+        GameRun.Click("startBattle");
+        EngineLoop.Run(10);
+        SkipStories();
+        return unit;
+    }
+
+    // The player's turn as a player plays it: click a tile to move there, the skill's button in
+    // the command menu (the idle button first, then the skills in order), then the target's tile.
+    static void MoveAndAttack(Tile to, int skillButton, Tile target)
+    {
+        EngineLoop.Click(to.gameObject);
+        EngineLoop.Run(5);
+        GameRun.Click("nodes" + (skillButton + 1) + "/root(Clone)");
+        EngineLoop.Run(1);
+        Assert.Equal("SelectTargetState", GameRun.StateName(app));
+        EngineLoop.Click(target.gameObject);
+        EngineLoop.Run(20);
+    }
+
+    // Entered, placed and started with the fight shown on the map (the cut-in scenes off).
+    static UnitTB StartBattle(System.Action data = null)
+    {
+        EnterStage("Tile_2_2", data);
+        UnitTB player = PlaceAndStart();
+        app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow = false;
+        return player;
+    }
+
+    [Fact]
+    public void NewGameEntersStage101AndFightsOnTheBuiltGrid()
+    {
+        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "Critical", 0));
+        Assert.Equal("SelectRolesState", GameRun.StateName(app));
+        Assert.Equal(101, stage.stageGUID);
+        UnitTB enemy = T(2, 2).unit;
+        Assert.NotNull(enemy);
+
+        UnitTB player = PlaceAndStart();
+        Assert.Same(player, T(0, 0).unit);
+        Assert.Equal(1, stage.roundID);
+        // The player phase selects the only unit by itself.
+        Assert.Equal("MoveState", GameRun.StateName(app));
+        Assert.Same(player, stage.getControlledUnit());
+        app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow = false;
+
+        // From Tile_1_2 the blow comes from behind the enemy (facing +z): Hit 90 - AVE 10 + 25 lands for sure.
+        int hp = enemy.ability.HP, playerHP = player.ability.HP;
+        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        Assert.Empty(EngineLoop.Errors);
+        Assert.Same(player, T(1, 2).unit);
+        // The melee attack does the attacker's ATK (22 at level 1; element and army type factors 1).
+        Assert.Equal(22, hp - enemy.ability.HP);
+        // The enemy's army type has no counter-attack flag, so the player is not hit back.
+        Assert.Equal(playerHP, player.ability.HP);
+    }
+
+    [Fact]
+    public void ACounterAttackComesBackWhereTheDefendersArmyTypeAllowsIt()
+    {
+        UnitTB player = StartBattle(() => { SureBlows(); SetData("ArmyTypeDB", 1, "ArmyTypeflag", 1); });
+        UnitTB enemy = T(2, 2).unit;
+        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        Assert.Empty(EngineLoop.Errors);
+        // The melee skill allows a counter (its flag 0x20) and the enemy's army type does (0x1): one blow each way.
+        Assert.Equal(enemy.ability.MaxHP - 22, enemy.ability.HP);
+        Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
+    }
+
+    [Fact]
+    public void TheHitChanceGrowsFromTheSideAndFromBehind()
+    {
+        UnitTB player = StartBattle();
+        UnitTB enemy = T(2, 2).unit;
+        SkillState melee = new SkillState(GameDataDB.SkillDB.GetData(1));
+        float[] expected = { 80, 90, 100, 90 };
+        // The enemy faces the player (yaw 225), then turns its side, its back, its other side.
+        for (int i = 0; i < 4; i++)
+        {
+            enemy.transform.rotation = Quaternion.Euler(0, 225 + 90 * i, 0);
+            Assert.Equal(expected[i], player.getSkillSystem().GetSkillAVE(melee, enemy));
+        }
+    }
+
+    // Runs frames until the game is in that state (or the time is up).
+    static bool RunUntil(string state, float seconds, int round = 0)
+    {
+        for (float end = Time.time + seconds; Time.time < end; EngineLoop.Frame())
+            if (GameRun.StateName(app) == state && stage.roundID >= round) return true;
+        return false;
+    }
+
+    [Fact]
+    public void KillingTheLastEnemyClearsTheStageWithItsRewards()
+    {
+        UnitTB player = StartBattle();
+        UnitTB enemy = T(2, 2).unit;
+        enemy.AddHP(1 - enemy.ability.HP, false, false);
+        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        Assert.True(enemy.IsDestroyed());
+        Assert.True(RunUntil("StageClearState", 20));
+        // The fallen level-1 enemy gives the one fighter 10 experience.
+        StageBonusData bonus = stage.getStageBonus();
+        Assert.Single(bonus.Roles);
+        Assert.Equal(10, bonus.Roles[0].PrizeExp);
+        Assert.Equal(10, app.m_GameDataSystem.GetRole(player.GetRoleID()).exp);
+        // The clear screen's Next, then the reward's Close, as the player clicks them: the end event, then leaving the stage.
+        GameRun.Click("nextBtn");
+        EngineLoop.Run(2);
+        GameRun.Click("ButtonClose");
+        EngineLoop.Run(2);
+        SkipStories();
+        // The end event and leaving the stage go on to the big map, a scene the test does not build (its only faults).
+        Assert.True(RunUntil("BigMapState", 20));
+        Assert.All(EngineLoop.Errors, e => Assert.Contains("BigMapState", e.ToString()));
+    }
+
+    [Fact]
+    public void AfterThePlayerEndsTheTurnTheEnemyMovesAndAttacks()
+    {
+        UnitTB player = StartBattle(SureBlows);
+        UnitTB enemy = T(2, 2).unit;
+        // The player's unit waits where it is (the idle command); OK on the end-phase box ends the turn.
+        EngineLoop.Click(T(0, 0).gameObject);
+        EngineLoop.Run(2);
+        GameRun.Click("nodes1/root(Clone)");
+        EngineLoop.Run(2);
+        Assert.Equal("OKCancelBoxState", GameRun.StateName(app));
+        GameRun.Click("ButtonOK");
+        // The enemy's phase runs the same states: it walks next to the player and strikes once.
+        Assert.True(RunUntil("FightState", 20));
+        Assert.Equal((int)Faction.FACTION.ENEMY, stage.getCurrentFaction().factionID);
+        // Then round 2 opens with the player's phase.
+        Assert.True(RunUntil("MoveState", 20, 2));
+        Assert.Empty(EngineLoop.Errors);
+        Assert.True(stage.isPlayerPhase());
+        Assert.Equal(3, AStar.Distance(T(2, 2), enemy.occupiedTile));
+        Assert.Equal(1, AStar.Distance(T(0, 0), enemy.occupiedTile));
+        Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
+    }
+
+    [Fact]
+    public void ThePartyFallingFailsTheStage()
+    {
+        UnitTB player = StartBattle(SureBlows);
+        player.AddHP(1 - player.ability.HP, false, false);
+        GameRun.Click("EndTurn");
+        Assert.True(RunUntil("StageFailState", 30));
+        Assert.True(player.IsDestroyed());
+        Assert.Empty(EngineLoop.Errors);
+        // The game-over menu's Main Menu goes back to the main menu.
+        GameRun.Click("buttonMainMenu");
+        Assert.True(RunUntil("GameMenuState", 20));
+    }
+
+    [Fact]
+    public void AUnitMovesOnlyAlongAPathWithinItsMoveRange()
+    {
+        // Move 2, and Tile_0_1 blocked: Tile_0_2 is 2 away, but the path round the block takes 4.
+        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "AP", 2));
+        T(0, 1).walkable = false;
+        UnitTB player = PlaceAndStart();
+        foreach (Tile unreachable in new[] { T(0, 2), T(1, 2), T(0, 1) })
+        {
+            EngineLoop.Click(unreachable.gameObject);
+            EngineLoop.Run(3);
+            Assert.Same(player, T(0, 0).unit);
+        }
+        EngineLoop.Click(T(1, 1).gameObject);
+        EngineLoop.Run(5);
+        Assert.Same(player, T(1, 1).unit);
+        Assert.Empty(EngineLoop.Errors);
+    }
+}
