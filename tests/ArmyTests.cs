@@ -26,35 +26,6 @@ public class ArmyTests
         return app;
     }
 
-    // The panel as its prefab holds it: each list of widgets with n slots (a blank prefab has one).
-    static T Panel<T>(EOA4Application app, int n) where T : Component
-    {
-        T gui = app.guiManager.AddGUI<T>(typeof(T).Name);
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            Type e = f.FieldType.IsArray ? f.FieldType.GetElementType()
-                : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : null;
-            if (e == null || !typeof(Component).IsAssignableFrom(e)) continue;
-            IList slots = f.FieldType.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(f.FieldType);
-            for (int i = 0; i < n; i++)
-            {
-                GameObject go = new GameObject(f.Name + i);
-                go.transform.parent = gui.transform;
-                Component c = typeof(Transform).IsAssignableFrom(e) ? go.transform : go.AddComponent(e);
-                if (f.FieldType.IsArray) slots[i] = c; else slots.Add(c);
-            }
-            f.SetValue(gui, slots);
-        }
-        return gui;
-    }
-
-    // The member list's 8 slots, and the unit panel's skill icons that hear hovering.
-    static void UnitPanels(EOA4Application app)
-    {
-        Panel<UIMemberList>(app, 8);
-        foreach (UISprite icon in Panel<UIUnitInfo>(app, 8).skillIcon) icon.gameObject.AddComponent<UIEventTrigger>();
-    }
-
     static T Gui<T>(EOA4Application app) where T : Component
     {
         return (T)app.guiManager.GetGUI(typeof(T).Name);
@@ -64,7 +35,6 @@ public class ArmyTests
     public void ArmyInfoShowsThePartyAndSetsTheLeader()
     {
         EOA4Application app = LoadedGame(750);
-        UnitPanels(app);
         app.PushState("ArmyInfoState");
         EngineLoop.Run(1f);
         Assert.Equal("ArmyInfoState", GameRun.StateName(app));
@@ -88,8 +58,6 @@ public class ArmyTests
     // Opens the army tree of the first member (role 1, army 2), as the army screen's button does.
     static UIArmyTree OpenTree(EOA4Application app)
     {
-        UnitPanels(app);
-        foreach (UIButton page in Panel<UIArmyTree>(app, 11).PageButtons) page.gameObject.AddComponent<UIToggle>();
         app.PushState("ArmyInfoState");
         EngineLoop.Run(0.5f);
         EngineLoop.Click(Gui<UIArmyInfo>(app).ButtonSelectRole.gameObject);
@@ -110,6 +78,7 @@ public class ArmyTests
         EOA4Application app = LoadedGame(1000);
         app.m_GameDataSystem.AddToMyArmys(9);
         UIArmyTree tree = OpenTree(app);
+        MotionStage();
         EngineLoop.Click(tree.ArmyButtons[ButtonOf(tree, 9)].gameObject);
         EngineLoop.Run(0.5f);
         Assert.Equal("ChangeJobState", GameRun.StateName(app));
@@ -124,10 +93,32 @@ public class ArmyTests
         Assert.Contains(9, role.unLockArmy);
         Assert.Equal(9, role.armyGUID);
         Assert.Empty(EngineLoop.Errors);
-        // the motion's fade then works on the battle field's cameras, a scene's objects not built here
+        // the change motion plays on the fight bundle's stage, then gives back the change-job screen
         bool played = false;
         for (int i = 0; i < 300 && !played; i++) { EngineLoop.Frame(); played = GameRun.StateName(app) == "PlayMotionState"; }
         Assert.True(played, "the change motion plays");
+        EngineLoop.Run(6f);
+        Assert.Equal("ChangeJobState", GameRun.StateName(app));
+        Assert.True(Camera.main.enabled);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    // What the big map's scene and the fight bundle "changearmy" hold for the change motion: the
+    // main camera, and a stage (BattleFieldInfo) with its camera and the actor's spot.
+    static void MotionStage()
+    {
+        GameObject main = new GameObject("Main Camera");
+        main.AddComponent<Camera>();
+        GameObject stage = new GameObject("changearmy");
+        BattleFieldInfo info = stage.AddComponent<BattleFieldInfo>();
+        GameObject cam = new GameObject("Camera");
+        cam.transform.parent = stage.transform;
+        info.AllCamera = new Camera[] { cam.AddComponent<Camera>() };
+        info.Attacker = new GameObject("Attacker").transform;
+        info.Attacker.parent = stage.transform;
+        stage.SetActive(false);
+        object loader = typeof(ResourceManager).GetField("m_FightObjectLoader", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ResourceManager.Instance);
+        ((ResourceLoader)loader).AddAssetbundle("changearmy", stage);
     }
 
     [Fact]
@@ -156,5 +147,122 @@ public class ArmyTests
         GameDataDB.ArmyDB.GetData(9).TroopLv = 1;
         tree.GetSelectRole().roledata.unLockArmy.Remove(2);
         Assert.Equal(ENUM_UnlockResult.Error_Army, tree.CheckUnlockRules(9, out msg));
+    }
+
+    [Fact]
+    public void UnitInfoShowsABattleUnitsFullStatsAndCloses()
+    {
+        EOA4Application app = LoadedGame();
+        app.PushState("ArmyInfoState");
+        EngineLoop.Run(0.5f);
+        // a battle unit (its own frames are the battle's, not run here) that has lost 10 HP
+        GameObject go = new GameObject("unit");
+        go.SetActive(false);
+        UnitTB unit = go.AddComponent<UnitTB>();
+        unit.ability = app.m_GameDataSystem.CreateRoleAbility(1, 2, 1);
+        unit.ability.AddHP(-10);
+        UnitInfoState state = (UnitInfoState)app.GetGameStateByName("UnitInfoState");
+        state.SetUnit(unit);
+        app.PushState("UnitInfoState");
+        EngineLoop.Run(0.5f);
+        UIUnitInfo info = Gui<UIUnitInfo>(app);
+        Assert.Equal("UnitInfoState", GameRun.StateName(app));
+        Assert.True(info.uiFull.gameObject.activeSelf);
+        Assert.Equal(GameDataDB.GetString(5006), info.LabelTitle.text);
+        Assert.Equal((unit.ability.MaxHP - 10) + "/" + unit.ability.MaxHP, info.LabelProgressBarAdvanceHP.text);
+        Assert.Equal(Mathf.Round(unit.ability.ATK).ToString(), info.LabelAdvanceATKValue.text);
+        EngineLoop.Click(info.ButtonClose.gameObject);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("ArmyInfoState", GameRun.StateName(app));
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void AngelGuideShowsAnOpenCardItsCountsAndReplaysItsStory()
+    {
+        EOA4Application app = LoadedGame();
+        AngelGuideSystem guide = app.m_AngelGuideSystem;
+        for (int stage = 101; stage <= 104; stage++) guide.AddNewPictureBit(1, stage);
+        guide.SetMaxLv(1, 12);
+        guide.AddKillCount(1);
+        guide.AddKillCount(1);
+        guide.SetQuestFinish(101);
+        foreach (UIGuideCard card in app.guiManager.AddGUI<UIMainGuide>("UIMainGuide").CardList)
+            while (card.Stars.Count < 4) card.Stars.Add(new GameObject("star").AddComponent<UISprite>());
+        app.PushState("GuideState");
+        EngineLoop.Run(0.5f);
+
+        UIMainGuide main = Gui<UIMainGuide>(app);
+        UIGuideButton buttons = Gui<UIGuideButton>(app);
+        Assert.Equal("1", main.LabelMaxCount.text);
+        Assert.Equal(GameDataDB.GetString(10201), main.CardList[0].LabelName.text);
+        Assert.True(main.CardList[0].Stars[3].gameObject.activeSelf);
+        EngineLoop.Click(buttons.ButtonMonster.gameObject);
+        Assert.Equal("0", main.LabelMaxCount.text);
+        Assert.False(main.CardList[0].gameObject.activeSelf);
+        EngineLoop.Click(buttons.ButtonRole.gameObject);
+
+        EngineLoop.Click(main.CardList[0].gameObject);
+        UIGuideCardInfo card1 = Gui<UIGuideCardInfo>(app);
+        Assert.Equal(GameDataDB.GetString(10201), card1.LabelName.text);
+        Assert.Equal(GameDataDB.GetString(GameDataDB.RoleDB.GetData(1).DynNoteID), card1.LabelStory.text);
+        EngineLoop.Click(buttons.ButtonInfo2.gameObject);
+        Assert.Contains(GameDataDB.GetString(5538) + "12\n", card1.LabelInfo2Note.text);
+        Assert.Contains(GameDataDB.GetString(5541) + "2\n", card1.LabelInfo2Note.text);
+
+        EngineLoop.Click(buttons.ButtonStory.gameObject);
+        UIGuideStory story = Gui<UIGuideStory>(app);
+        Assert.True(story.ButtonStory1.enabled);
+        Assert.False(story.ButtonStory2.enabled);
+        EngineLoop.Click(story.ButtonStory1.gameObject);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("StoryState", GameRun.StateName(app));
+        Assert.Equal(9801, ((StoryState)app.GetGameStateByName("StoryState")).iStartGUID);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void PetTakesAnotherOfItsUnlockedClasses()
+    {
+        EOA4Application app = LoadedGame();
+        EventCommand.SetPetData(1, 501, 2);
+        app.m_GameDataSystem.pet.unLockArmy.Add(9);
+        // the class buttons of the pet panel's prefab: one a class of the pet's trees (2, 9, 16, 9, 16)
+        UIArmyInfoPet pet = app.guiManager.AddGUI<UIArmyInfoPet>("UIArmyInfoPet");
+        FieldInfo field = typeof(UIArmyInfoPet).GetField("ArmyButton", BindingFlags.Instance | BindingFlags.NonPublic);
+        IList buttons = (IList)Activator.CreateInstance(field.FieldType);
+        for (int i = 0; i < 5; i++)
+        {
+            object b = Activator.CreateInstance(field.FieldType.GetGenericArguments()[0]);
+            GameObject root = new GameObject("Army" + i);
+            root.transform.parent = pet.transform;
+            UIToggle selected = root.AddComponent<UIToggle>();
+            selected.activeSprite = new GameObject("check").AddComponent<UISprite>();
+            foreach (FieldInfo f in b.GetType().GetFields())
+                f.SetValue(b, f.Name == "Root" || f.Name == "Current" ? new GameObject(f.Name) : f.Name == "Selected" ? selected
+                    : f.FieldType == typeof(int) ? (object)0 : f.FieldType == typeof(UIButton) ? root.AddComponent<UIButton>() : (object)root.AddComponent<UISprite>());
+            buttons.Add(b);
+        }
+        field.SetValue(pet, buttons);
+        app.PushState("ArmyInfoState");
+        EngineLoop.Run(0.5f);
+        EngineLoop.Click(Gui<UIArmyInfo>(app).ButtonSelectPet.gameObject);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("PetInfoState", GameRun.StateName(app));
+        Assert.False(pet.ButtonChangeArmy.isEnabled);
+
+        EngineLoop.Click(GameObject.Find("Army2"));   // class 16, not unlocked for the pet
+        Assert.False(pet.ButtonChangeArmy.isEnabled);
+        EngineLoop.Click(GameObject.Find("Army0"));   // its own class
+        Assert.False(pet.ButtonChangeArmy.isEnabled);
+        EngineLoop.Click(GameObject.Find("Army1"));
+        Assert.True(pet.ButtonChangeArmy.isEnabled);
+        EngineLoop.Click(pet.ButtonChangeArmy.gameObject);
+        Assert.Equal(9, app.m_GameDataSystem.pet.armyGUID);
+        Assert.False(pet.ButtonChangeArmy.isEnabled);
+        EngineLoop.Click(pet.ButtonClose.gameObject);
+        EngineLoop.Run(0.5f);
+        Assert.Equal("ArmyInfoState", GameRun.StateName(app));
+        Assert.Empty(EngineLoop.Errors);
     }
 }
