@@ -1,5 +1,6 @@
-// The start: makes the first scene's object with the application class and runs the engine
-// stand-in's frames, fed by input lines on stdin (click NAME, key NAME, wait SECONDS, screen).
+// The start: makes the first scene's objects with the application class and runs the engine
+// stand-in's frames, fed by input lines on stdin (click NAME, key NAME or key MouseN for a mouse
+// button, wait SECONDS, screen).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -21,12 +22,18 @@ public static class Program
             {
                 case "click":
                     GameObject target = FindActive(arg);
+                    UIButton button = target == null ? null : Shown<UIButton>(target);
                     if (target == null) Console.WriteLine("no active object " + arg);
+                    else if (button != null && !button.isEnabled) Console.WriteLine("disabled " + arg); // NGUI's camera does not hit it
                     else EngineLoop.Click(target);
                     EngineLoop.Frame();
                     break;
                 case "key":
-                    EngineLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                    KeyCode key;
+                    int mouse;
+                    if (arg.StartsWith("Mouse", StringComparison.OrdinalIgnoreCase) && int.TryParse(arg.Substring(5), out mouse)) EngineLoop.PressMouse(mouse); // Mouse1 = right button
+                    else if (Enum.TryParse(arg, true, out key)) EngineLoop.PressKey(key);
+                    else { Console.WriteLine("unknown key " + arg); break; }
                     EngineLoop.Run(2 * EngineLoop.FrameTime);
                     break;
                 case "wait":

@@ -93,9 +93,9 @@ public class SettingsTests
         OpenSettings(app);
         Assert.False(Widget<UIButton>("ImageButtonOK").isEnabled);
         Widget<UIPopupList>("PopupListResolution").value = "1280x720";
-        GameRun.Click("ToggleFullScreen");
-        GameRun.Click("QualityButtons");        // the first preset: Fastest
-        GameRun.Click("SupSkillShowButtons");   // the first choice: skip
+        GameRun.Click("ToggleFullScreenClose");
+        GameRun.Click("QualityButtons1");       // the first preset: Fastest
+        GameRun.Click("SupSkillShowButtons1");  // the first choice: skip
         GameRun.Click("ToggleAutoPlayON");
         GameRun.Click("ToggleFogON");
         Widget<UISlider>("SliderMusic").value = 0.8f;

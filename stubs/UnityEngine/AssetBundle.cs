@@ -67,7 +67,8 @@ namespace UnityEngine
 
         // The screen's view shipped beside where its bundle would be (<name>.json), or null: each key
         // "field": n gives a list field n blank elements, and "field/child": "Class" puts a child of
-        // that name with that component under each element of the field.
+        // that name with that component under each element of the field; "field.member": value sets a
+        // plain field of the field's component.
         static Dictionary<string, JsonElement> View(string path)
         {
             string file = Path.ChangeExtension(path, ".json");
