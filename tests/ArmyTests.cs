@@ -103,22 +103,11 @@ public class ArmyTests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    // What the big map's scene and the fight bundle "changearmy" hold for the change motion: the
-    // main camera, and a stage (BattleFieldInfo) with its camera and the actor's spot.
+    // What the big map's scene holds for the change motion: the main camera (the fight bundle
+    // "changearmy" gives its stage blank).
     static void MotionStage()
     {
-        GameObject main = new GameObject("Main Camera");
-        main.AddComponent<Camera>();
-        GameObject stage = new GameObject("changearmy");
-        BattleFieldInfo info = stage.AddComponent<BattleFieldInfo>();
-        GameObject cam = new GameObject("Camera");
-        cam.transform.parent = stage.transform;
-        info.AllCamera = new Camera[] { cam.AddComponent<Camera>() };
-        info.Attacker = new GameObject("Attacker").transform;
-        info.Attacker.parent = stage.transform;
-        stage.SetActive(false);
-        object loader = typeof(ResourceManager).GetField("m_FightObjectLoader", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ResourceManager.Instance);
-        ((ResourceLoader)loader).AddAssetbundle("changearmy", stage);
+        new GameObject("Main Camera").AddComponent<Camera>();
     }
 
     [Fact]

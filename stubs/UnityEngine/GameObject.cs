@@ -58,8 +58,16 @@ namespace UnityEngine
         {
             foreach (Component c in components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            if (placeholder && EngineLoop.CanMakeBlank(type)) return AddComponent(type);
+            if (placeholder && EngineLoop.CanMakeBlank(type)) return AddBlank(type);
             return null;
+        }
+
+        // a component a placeholder is asked for: made blank, and the game's own filled as a blank prefab's
+        Component AddBlank(Type type)
+        {
+            Component c = AddComponent(type);
+            if (c != null && type.Assembly != typeof(GameObject).Assembly) Resources.Fill(c, 0);
+            return c;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public T[] GetComponents<T>()
@@ -73,7 +81,7 @@ namespace UnityEngine
         {
             T[] all = GetComponentsInChildren<T>(false);
             if (all.Length > 0) return all[0];
-            if (placeholder && GetComponentsInChildren<T>(true).Length == 0 && EngineLoop.CanMakeBlank(typeof(T))) return (T)(object)AddComponent(typeof(T));
+            if (placeholder && GetComponentsInChildren<T>(true).Length == 0 && EngineLoop.CanMakeBlank(typeof(T))) return (T)(object)AddBlank(typeof(T));
             return default(T);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
