@@ -161,7 +161,8 @@ public class Tile : MonoBehaviour {
 
 	/// <summary>
 	/// A click on the square, as NGUI's camera sends it: the pointer moves onto it (leaving the
-	/// square it was on), then the left button goes down and up over it.
+	/// square it was on, or the menu it clicked in between, even when that was over this square),
+	/// then the left button goes down and up over it.
 	/// </summary>
 	void OnClick() {
 		StageSystem stageSystem = GridManager.stageSystem;
@@ -169,13 +170,11 @@ public class Tile : MonoBehaviour {
 			return;
 		}
 
-		if(pointedTile != this) {
-			if(null != pointedTile) {
-				stageSystem.RaiseTileMouseExit(pointedTile);
-			}
-			pointedTile = this;
-			stageSystem.RaiseTileMouseEnter(this);
+		if(null != pointedTile) {
+			stageSystem.RaiseTileMouseExit(pointedTile);
 		}
+		pointedTile = this;
+		stageSystem.RaiseTileMouseEnter(this);
 
 		stageSystem.RaiseTileMouseDown(this, 0);
 		stageSystem.RaiseTileMouseUp(this, 0);

@@ -290,4 +290,196 @@ public class BattleTests
         Assert.Same(player, T(1, 1).unit);
         Assert.Empty(EngineLoop.Errors);
     }
+
+    [Fact]
+    public void TheStageMapShowsTheGridWithAMarkerPerUnitAndCloses()
+    {
+        UnitTB player = StartBattle();
+        // F1 in the player's move state opens the map; the HUD's StageInfo button does the same.
+        EngineLoop.PressKey(KeyCode.F1);
+        EngineLoop.Run(1);
+        Assert.Equal("StageMapState", GameRun.StateName(app));
+        UIStageMap map = stage.uiMap;
+        Assert.Equal("1", map.PlayerCount.text);
+        Assert.Equal("1", map.EnemyCount.text);
+        Assert.Equal("0", map.FriendlyCount.text);
+        // A marker on each unit's square: the enemy on Tile_2_2 sits two squares (12 apart) right of and above the player.
+        Dictionary<string, Vector3> markers = new Dictionary<string, Vector3>();
+        foreach (Transform marker in map.SquareContainer.transform) markers.Add(marker.GetComponent<UISprite>().spriteName, marker.localPosition);
+        Assert.Equal(new Vector3(24, 24, 0), markers["EnemyIcon"] - markers["PlayerIcon"]);
+        EngineLoop.Click(map.ButtonClose.gameObject);
+        EngineLoop.Run(1);
+        Assert.Equal("MoveState", GameRun.StateName(app));
+        EngineLoop.Click(stage.uiHUD.StageInfo.gameObject);
+        EngineLoop.Run(1);
+        Assert.Equal("StageMapState", GameRun.StateName(app));
+        Assert.Equal(2, map.SquareContainer.transform.childCount);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void RewindingToAnEarlierRoundPutsTheBattleBackAsItWas()
+    {
+        UnitTB player = StartBattle(SureBlows);
+        T(1, 1).tileEffectGUID = 0;
+        EngineLoop.Click(T(0, 0).gameObject);
+        EngineLoop.Run(2);
+        GameRun.Click("nodes1/root(Clone)");
+        EngineLoop.Run(2);
+        GameRun.Click("ButtonOK");
+        Assert.True(RunUntil("MoveState", 40, 2));
+        player = T(0, 0).unit;
+        Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
+        T(1, 1).tileEffectGUID = 1;
+        // F2 lists the rounds, newest first; picking round 1 reloads it.
+        EngineLoop.PressKey(KeyCode.F2);
+        EngineLoop.Run(1);
+        Assert.Equal("RoundHistoryState", GameRun.StateName(app));
+        GameRun.Click("1");
+        Assert.True(RunUntil("MoveState", 20));
+        Assert.Empty(EngineLoop.Errors);
+        Assert.Equal(1, stage.roundID);
+        Assert.True(stage.isPlayerPhase());
+        UnitTB back = T(0, 0).unit, enemy = T(2, 2).unit;
+        Assert.NotNull(enemy);
+        Assert.Equal(back.ability.MaxHP, back.ability.HP);
+        Assert.Equal(0, T(1, 1).tileEffectGUID);
+        Assert.Single(stage.getBackupData().History);
+    }
+
+    // The player's unit stays where it is (the idle command) and OK ends the turn; runs to the player's next round.
+    static void WaitOutTheRound()
+    {
+        int round = stage.roundID;
+        EngineLoop.Click(stage.getControlledUnit().occupiedTile.gameObject);
+        EngineLoop.Run(2);
+        GameRun.Click("nodes1/root(Clone)");
+        EngineLoop.Run(2);
+        GameRun.Click("ButtonOK");
+        Assert.True(RunUntil("MoveState", 30, round + 1));
+    }
+
+    [Fact]
+    public void ABuffRaisesItsStatForItsRoundsWhileTheSkillCoolsDown()
+    {
+        // Skill 11 (the role's own, third button): ATK +5 on the caster's side for 3 rounds, cooldown 2, 3 MP.
+        UnitTB player = StartBattle(SureBlows);
+        MoveAndAttack(T(0, 0), 2, T(0, 0));
+        Assert.True(RunUntil("OKCancelBoxState", 10));
+        Assert.Equal(27, player.ability.ATK);
+        Assert.Equal(player.ability.MaxMP - 3, player.ability.MP);
+        GameRun.Click("ButtonOK");
+        Assert.True(RunUntil("MoveState", 30, 2));
+
+        // Round 2: still cooling down, the button is refused and the command menu stays.
+        EngineLoop.Click(T(0, 0).gameObject);
+        EngineLoop.Run(2);
+        GameRun.Click("nodes3/root(Clone)");
+        EngineLoop.Run(2);
+        Assert.Equal("MoveState", GameRun.StateName(app));
+        Assert.Equal(27, player.ability.ATK);
+        WaitOutTheRound();
+        Assert.Equal(27, player.ability.ATK);
+        WaitOutTheRound();
+        // Round 4: the three rounds are over.
+        Assert.Equal(22, player.ability.ATK);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void ASkillIsRefusedWithoutMPOrOutOfReachOrSight()
+    {
+        // Skill 12 (given to army 2 as its second skill, the third button): 4 MP, reach 3 tiles.
+        UnitTB player = StartBattle(() => { SureBlows(); SetData("ArmyAbility", 2, "Skill2", 12); });
+        UnitTB enemy = T(2, 2).unit;
+        player.AddMP(-7, false);
+        EngineLoop.Click(T(0, 0).gameObject);
+        EngineLoop.Run(2);
+        GameRun.Click("nodes3/root(Clone)");
+        EngineLoop.Run(2);
+        Assert.Equal("MoveState", GameRun.StateName(app));
+
+        // With its MP back it may aim, but Tile_2_2 is 4 tiles away: the click is refused, Esc steps back.
+        player.AddMP(7, false);
+        GameRun.Click("nodes3/root(Clone)");
+        EngineLoop.Run(2);
+        Assert.Equal("SelectTargetState", GameRun.StateName(app));
+        EngineLoop.Click(T(2, 2).gameObject);
+        EngineLoop.Run(2);
+        Assert.Equal("SelectTargetState", GameRun.StateName(app));
+        EngineLoop.PressKey(KeyCode.Escape);
+        EngineLoop.Run(2);
+        Assert.Equal("MoveState", GameRun.StateName(app));
+
+        // From Tile_2_0 it is 2 away, but a wall on Tile_2_1 blocks the line.
+        GameObject wall = new GameObject("Wall");
+        wall.layer = 14;
+        wall.transform.position = T(2, 1).transform.position + new Vector3(0, 2, 0);
+        wall.AddComponent<BoxCollider>();
+        MoveAndAttack(T(2, 0), 2, T(2, 2));
+        Assert.Equal("SelectTargetState", GameRun.StateName(app));
+        Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
+
+        // Without the wall it lands and costs its 4 MP.
+        Object.Destroy(wall);
+        EngineLoop.PressKey(KeyCode.Escape);
+        EngineLoop.Run(2);
+        GameRun.Click("nodes3/root(Clone)");
+        EngineLoop.Run(2);
+        EngineLoop.Click(T(2, 2).gameObject);
+        EngineLoop.Run(20);
+        Assert.True(enemy.ability.HP < enemy.ability.MaxHP);
+        Assert.Equal(player.ability.MaxMP - 4, player.ability.MP);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void AfterAFailLoadOpensTheLoadScreenAndRetryReloadsTheStage()
+    {
+        UnitTB player = StartBattle(SureBlows);
+        player.AddHP(1 - player.ability.HP, false, false);
+        GameRun.Click("EndTurn");
+        Assert.True(RunUntil("StageFailState", 30));
+        // Load opens the load screen over the game-over menu; its Close comes back to it.
+        GameRun.Click("buttonLoadSave");
+        EngineLoop.Run(2);
+        Assert.Equal("SaveLoadState", GameRun.StateName(app));
+        Assert.Equal(SLState.Load, (app.GetGameStateByName("SaveLoadState") as SaveLoadState).GetState());
+        foreach (GameObject close in EngineLoop.ActiveObjects())
+            if (close.name == "ButtonClose" && EngineLoop.PathOf(close).Contains("UISaveLoad")) EngineLoop.Click(close);
+        EngineLoop.Run(2);
+        Assert.Equal("StageFailState", GameRun.StateName(app));
+        // Retry enters stage 101 again: its placement, before round 1, and a fresh enemy.
+        GameRun.Click("buttonRestart");
+        Assert.True(RunUntil("SelectRolesState", 30));
+        SkipStories();
+        Assert.Equal(101, stage.stageGUID);
+        UnitTB enemy = T(2, 2).unit;
+        Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
+        Assert.Equal(0, stage.roundID);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
+    public void AClearWhoseFeatCrossesATroopThresholdRanksUp()
+    {
+        // Quest 101 gives 150 feat: past troop 1's 100.
+        UnitTB player = StartBattle(() => SetData("Quest", 101, "Feat", 150));
+        UnitTB enemy = T(2, 2).unit;
+        enemy.AddHP(1 - enemy.ability.HP, false, false);
+        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        Assert.True(RunUntil("StageClearState", 20));
+        GameRun.Click("nextBtn");
+        EngineLoop.Run(2);
+        GameRun.Click("ButtonClose");
+        EngineLoop.Run(2);
+        Assert.Equal("RankLeavelUp", GameRun.StateName(app));
+        Assert.Equal(150, app.m_GameDataSystem.GetFeat());
+        Assert.Equal(2, app.m_GameDataSystem.GetTroop());
+        Assert.Empty(EngineLoop.Errors);
+        // Its Close goes on through the end event to the big map (a scene the test does not build).
+        GameRun.Click("CloseRankLevelUp");
+        Assert.True(RunUntil("BigMapState", 20));
+        Assert.All(EngineLoop.Errors, e => Assert.Contains("BigMapState", e.ToString()));
+    }
 }
