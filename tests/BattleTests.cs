@@ -482,4 +482,31 @@ public class BattleTests
         Assert.True(RunUntil("BigMapState", 20));
         Assert.All(EngineLoop.Errors, e => Assert.Contains("BigMapState", e.ToString()));
     }
+
+    [Fact]
+    public void WithTheSkillScenesShownTheFightIsPlayedInItsFieldAndComesBack()
+    {
+        // The settings' default: the blow is played in the skill's field (Fight_Melee) after the attacker's close-up.
+        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "Critical", 0));
+        PlaceAndStart();
+        Assert.True(app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow);
+        UnitTB enemy = T(2, 2).unit;
+        int hp = enemy.ability.HP;
+        EngineLoop.Click(T(1, 2).gameObject);
+        EngineLoop.Run(5);
+        GameRun.Click("nodes2/root(Clone)");
+        EngineLoop.Run(1);
+        EngineLoop.Click(T(2, 2).gameObject);
+        EngineLoop.Run(1);
+        Assert.Contains(EngineLoop.ActiveObjects(), g => g.name == "Fight_Melee");
+        EngineLoop.Run(20);
+        Assert.Empty(EngineLoop.Errors);
+        // The field is gone, the map's camera is back, and the blow reached the real enemy as on the map.
+        Assert.DoesNotContain(EngineLoop.ActiveObjects(), g => g.name == "Fight_Melee");
+        Assert.True(CameraControl.instance.mainCam.enabled);
+        Assert.Equal(22, hp - enemy.ability.HP);
+        // Back in the player's phase: its only unit has acted, so the end-of-phase box asks.
+        Assert.True(stage.isPlayerPhase());
+        Assert.Equal("OKCancelBoxState", GameRun.StateName(app));
+    }
 }
