@@ -29,10 +29,6 @@ public class GameDataSystem : ISerializeGameFileStream
     float playTimes;
     float sessionStart;
 
-    public GameDataSystem()
-    {
-    }
-
     public void Initialize()
     {
         NewGame();

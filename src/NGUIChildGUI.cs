@@ -40,16 +40,11 @@ public class NGUIChildGUI : MonoBehaviour
     /// </summary>
     public event System.Action onCloseButtonClick;
 
-    /// <summary>
-    /// Prefab name of the panel.
-    /// </summary>
-    protected string guiName;
-
     private GameObject commonBackground;
 
+    // Each panel passes its prefab name; nothing reads it here.
     protected NGUIChildGUI(string guiName)
     {
-        this.guiName = guiName;
     }
 
     public virtual void Initialize()

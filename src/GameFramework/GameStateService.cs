@@ -15,10 +15,6 @@ namespace GameFramework
         private Dictionary<string, GameState> states = new Dictionary<string, GameState>();
         private List<GameState> stack = new List<GameState>();
 
-        public GameStateService()
-        {
-        }
-
         /// <summary>
         /// Registers a state under its name; a later state of the same name replaces it.
         /// </summary>

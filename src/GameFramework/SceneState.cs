@@ -1,6 +1,7 @@
 /*
  * A game state of the application, bound to the name of the scene it plays in ("" when it needs
- * none). It does not load the scene itself; the loading state reads getSceneName and loads it.
+ * none). It does not load the scene itself; the application reads getSceneName and hands the
+ * name to the loading state, which loads it.
  * On begin it fetches the music clips that getRequireMusics names, so they are cached before use.
  */
 using UnityEngine;

@@ -11,8 +11,6 @@ namespace GameScriptPlugin
 {
     public class EOAJsonCovertor : IConverter
     {
-        public EOAJsonCovertor() { }
-
         public object ToRecord(string JsonString, Type RecordType)
         {
             JsonData data = JsonMapper.ToObject(JsonString);

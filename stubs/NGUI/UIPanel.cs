@@ -5,13 +5,6 @@ public class UIPanel : UIRect
 {
     [SerializeField] float mAlpha = 1f;
     [SerializeField] Vector4 mClipRange = new Vector4();
-    [SerializeField] int mDepth = 0;
-
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
 
     public override float alpha
     {

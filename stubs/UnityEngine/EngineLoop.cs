@@ -106,8 +106,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
         /// <summary>Presses a mouse button the same way (GetMouseButtonDown next frame, GetMouseButtonUp the frame after).</summary>
         public static void PressMouse(int button) { Input.mousePressed.Add(button); }
-        /// <summary>Moves the mouse (Input.mousePosition, in screen pixels).</summary>
-        public static void MoveMouse(float x, float y) { Input.mouse = new Vector3(x, y, 0f); }
 
         /// <summary>Clicks an object as NGUI's camera does: the OnClick message to it, no receiver required.</summary>
         public static void Click(GameObject go) { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }

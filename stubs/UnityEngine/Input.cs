@@ -9,14 +9,14 @@ namespace UnityEngine
         internal static List<KeyCode> pressed = new List<KeyCode>();
         internal static HashSet<int> mouseHeld = new HashSet<int>(), mouseDown = new HashSet<int>(), mouseUp = new HashSet<int>();
         internal static List<int> mousePressed = new List<int>();
-        internal static Vector3 mouse;
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
         public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
-        public static Vector3 mousePosition { get { return mouse; } }
+        // The start feeds no pointer moves, so the pointer stays at the screen's corner.
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
 
         public static void ResetInputAxes()
         {
@@ -43,7 +43,6 @@ namespace UnityEngine
         {
             ResetInputAxes();
             pressed.Clear(); mousePressed.Clear();
-            mouse = new Vector3(0f, 0f, 0f);
         }
     }
 }

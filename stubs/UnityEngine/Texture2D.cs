@@ -34,13 +34,6 @@ namespace UnityEngine
             Array.Copy(colors, pixels, pixels.Length);
         }
 
-        public Color[] GetPixels()
-        {
-            Color[] c = new Color[pixels.Length];
-            for (int i = 0; i < c.Length; i++) c[i] = pixels[i];
-            return c;
-        }
-
         public void SetPixels(Color[] colors)
         {
             if (colors.Length < pixels.Length) throw new ArgumentException("Array size must be at least width*height");
