@@ -152,19 +152,11 @@ public class AISystem : MonoBehaviour
 
 			bool triggered = (null == ai) || ai.TriggerFromRound || ai.TriggerFromGroup || ai.TriggerFromSight || ai.TriggerFromHit;
 
-			Tile dest = null;
 			if (triggered)
 			{
 				plan = FindSkillPlan(stageSystem, unit, ai);
 			}
-			if (null != plan)
-			{
-				dest = plan.standTile;
-			}
-			else
-			{
-				dest = FindMoveTile(stageSystem, unit, ai, triggered);
-			}
+			Tile dest = (null != plan) ? plan.standTile : FindMoveTile(stageSystem, unit, ai, triggered);
 
 			if (null != dest && dest != unit.occupiedTile && !unit.moved && unit.canMoveable(dest))
 			{

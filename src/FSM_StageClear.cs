@@ -19,7 +19,6 @@ public class FSM_StageClear : FSM_State
 
     UIStageClear uiStageClear;
     UIReward uiReward;
-    StageBonusData bonus;
 
     public FSM_StageClear(string name, EOA4Application application)
         : base(name, application)
@@ -32,7 +31,6 @@ public class FSM_StageClear : FSM_State
 
         Debug.Log("Stage Clear begin");
 
-        bonus = stageSystem.getStageBonus();
         GiveBonus();
 
         uiStageClear = gameApplication.guiManager.AddGUI<UIStageClear>(typeof(UIStageClear).Name, 0, true);
@@ -92,13 +90,14 @@ public class FSM_StageClear : FSM_State
     {
         if (uiReward.IsVisible())
         {
-            gameApplication.PushStateAndPopLastState(bonus.IsGotoRankLevelUp ? "RankLeavelUp" : "EndEventState");
+            gameApplication.PushStateAndPopLastState(stageSystem.getStageBonus().IsGotoRankLevelUp ? "RankLeavelUp" : "EndEventState");
         }
     }
 
     void GiveBonus()
     {
         GameDataSystem gameData = gameApplication.m_GameDataSystem;
+        StageBonusData bonus = stageSystem.getStageBonus();
 
         // The loot fields (angel pictures, role, army) are left to whoever fills them.
         if (null == bonus.AngelPictureGUID)

@@ -30,8 +30,14 @@ public class StageSystem
     public GridManager gridManager;
     public List<UnitTB> allUnits = new List<UnitTB>();
 
-    public bool StageClear;
     public STAGE_STATUS stageStatus = STAGE_STATUS.NONE;
+    /// <summary>
+    /// The battle is decided, won or lost.
+    /// </summary>
+    public bool StageClear
+    {
+        get { return STAGE_STATUS.NONE != stageStatus; }
+    }
     public bool EndOfGame;
     public bool StartEventDone;
     public bool EndEventDone;
@@ -142,7 +148,6 @@ public class StageSystem
         lastControlledUnit = null;
         lastPlayerUnit = null;
 
-        StageClear = false;
         stageStatus = STAGE_STATUS.NONE;
         EndOfGame = false;
         StartEventDone = false;
@@ -481,12 +486,10 @@ public class StageSystem
         if (lose)
         {
             stageStatus = STAGE_STATUS.FAIL;
-            StageClear = true;
         }
         else if (win)
         {
             stageStatus = STAGE_STATUS.SUCCESS;
-            StageClear = true;
         }
     }
 
@@ -608,13 +611,9 @@ public class StageSystem
 
         GameObject obj = new GameObject("Unit_" + role.Role.roleGUID);
         obj.transform.parent = stageInfo.unitsLoader.transform;
-        UnitInfo info = obj.AddComponent<UnitInfo>();
-        info.RestoreGameObjectByRoleAbility(role, tile.name);
-
-        UnitTB unit = obj.GetComponent<UnitTB>();
+        UnitTB unit = BuildUnit(obj.AddComponent<UnitInfo>(), role, tile.name);
         if (null == unit)
         {
-            GameObject.Destroy(obj);
             return;
         }
         unit.switchPlacemnet = switchable;
@@ -624,6 +623,22 @@ public class StageSystem
         {
             chooseGUID.Add(role.Role.roleGUID);
         }
+    }
+
+    /// <summary>
+    /// Builds the role's unit on the object of info (UnitInfo: its avatar, its UnitTB, on the named
+    /// tile or a free one near it); the caller initializes it. When no unit comes of it the object
+    /// is destroyed and null returned. Placed, restored and summoned units are built here.
+    /// </summary>
+    public static UnitTB BuildUnit(UnitInfo info, RoleAbility ability, string tileName)
+    {
+        info.RestoreGameObjectByRoleAbility(ability, tileName);
+        UnitTB unit = info.GetComponent<UnitTB>();
+        if (null == unit)
+        {
+            GameObject.Destroy(info.gameObject);
+        }
+        return unit;
     }
 
     /// <summary>
@@ -851,7 +866,6 @@ public class StageSystem
         }
         addOnAngelGuide = new List<int>(data.AddOnAngelGuide);
 
-        StageClear = false;
         stageStatus = STAGE_STATUS.NONE;
         foreach (Dictionary<int, bool> conditions in new Dictionary<int, bool>[] { victoryConditionList, loseConditionList, bonusConditionList })
         {
@@ -900,17 +914,14 @@ public class StageSystem
 
         RoleAbility ability = gameApplication.m_GameDataSystem.CreateRoleAbility(unitData.RoleGUID, unitData.ArmyGUID, unitData.Level);
         ability.Role.Type = unitData.Type;
-        info.RestoreGameObjectByRoleAbility(ability, unitData.CurrentTile);
+        UnitTB unit = BuildUnit(info, ability, unitData.CurrentTile);
         if (null != unitData.unitInfo)
         {
             // The scene's tile name is what a respawn goes back to.
             info.m_TitleName = unitData.unitInfo.TileName;
         }
-
-        UnitTB unit = obj.GetComponent<UnitTB>();
         if (null == unit)
         {
-            GameObject.Destroy(obj);
             return;
         }
 

@@ -42,15 +42,9 @@ public class SummonSkill : BaseSkill
 		GameObject Pet = new GameObject("Summon_" + Value.Skill.SummonRoleID);
 		Pet.transform.parent = Owner.transform.parent;
 		Pet.transform.rotation = Owner.transform.rotation;
-		UnitInfo Info = Pet.AddComponent<UnitInfo>();
-		Info.RestoreGameObjectByRoleAbility(Ability, TargetTile.name);
-
-		UnitTB PetUnit = Pet.GetComponent<UnitTB>();
+		UnitTB PetUnit = StageSystem.BuildUnit(Pet.AddComponent<UnitInfo>(), Ability, TargetTile.name);
 		if(null == PetUnit)
-		{
-			Object.Destroy(Pet);
 			return;
-		}
 		PetUnit.factionID = Owner.factionID;
 		PetUnit.Initialize();
 	}

@@ -1,8 +1,8 @@
 /*
  * One square of the battle grid, a scene object under the GridManager with a collider and a
- * renderer. Its row, column, neighbours (the four squares beside it), walkable flag and the move
- * types it bans are scene data; the unit standing on it and the selection flags are set as the
- * battle runs. SetState shows the shared material of the given look.
+ * renderer. Its row, column, neighbours (the four squares beside it) and walkable flag are scene
+ * data; the unit standing on it and the selection flags are set as the battle runs. SetState
+ * shows the shared material of the given look.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -23,10 +23,6 @@ public class Tile : MonoBehaviour {
 	public List<Tile> neighbours = new List<Tile>();
 
 	public bool walkable = true;
-	/// <summary>
-	/// Move types that cannot enter this square, e.g. Walk on deep water that fliers cross.
-	/// </summary>
-	public List<UnitActionType> bannedActionTypes = new List<UnitActionType>();
 
 	/// <summary>
 	/// TileDB id of the square's effect; 0 is the plain ground (TileDB row 1).
@@ -92,13 +88,9 @@ public class Tile : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// False when this square bans the move type, or when its effect is marked not walkable.
+	/// False when the square's effect is marked not walkable; no square tells move types apart.
 	/// </summary>
 	public bool canWalkThrough(UnitActionType actionType) {
-		if(bannedActionTypes.Contains(actionType)) {
-			return false;
-		}
-
 		if(0 != tileEffectGUID) {
 			TileDBF tileDBF = GameDataDB.TileDB.GetData(tileEffectGUID);
 			if(null != tileDBF && !tileDBF.IsWalk()) {

@@ -1,7 +1,7 @@
 /*
  * What a skill does to one target, worked out before its act plays (BaseSkill.Calculate) and applied
- * when the act hits (BaseSkill.Implement): the target, the skill, the amount (damage, heal or MP),
- * and whether it missed or was a critical hit.
+ * when the act hits (BaseSkill.Implement): the target, the skill, the amount (damage, heal, MP or
+ * money) and whether it missed or was a critical hit.
  */
 using UnityEngine;
 
