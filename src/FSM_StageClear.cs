@@ -3,9 +3,10 @@
  * unit of the party that is on the roster shares the experience of the defeated enemies (10 per
  * enemy level), levelling up at each 100; the evaluation drops one rank (S to D) per bonus
  * condition not met; on the quest's last stage the quest's money and feat are given and the quest
- * is marked as the one just finished. It then shows UIStageClear, which hands over to UIReward by
- * itself (or at once through its Next button). Closing UIReward replaces this state with
- * RankLeavelUp when the feat raised the troop rank, otherwise with EndEventState.
+ * is marked as the one just finished (the main story's last one ends the game). It then shows
+ * UIStageClear, which hands over to UIReward by itself (or at once through its Next button).
+ * Closing UIReward replaces this state with RankLeavelUp when the feat raised the troop rank,
+ * otherwise with EndEventState.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -158,6 +159,8 @@ public class FSM_StageClear : FSM_State
             bonus.Money = quest.Money;
             bonus.Feat = quest.Feat;
             gameApplication.m_QuestSystem.m_finishQuestID = quest.GUID;
+            // The main story's last quest leads to no next one: finishing it ends the game.
+            stageSystem.EndOfGame = QuestDBF.MissionType.TYPE_MAIN_STORY == quest.Type && 0 == quest.NextQuest;
         }
 
         int troop = gameData.GetTroop();

@@ -209,10 +209,13 @@ public class BattleTests
         return false;
     }
 
-    [Fact]
-    public void KillingTheLastEnemyClearsTheStageWithItsRewards()
+    // Stage 101 finishes quest 101; with no next quest, it is the main story's last and ends the game.
+    [Theory]
+    [InlineData(102, "BigMapState")]
+    [InlineData(0, "EndingState")]
+    public void KillingTheLastEnemyClearsTheStageWithItsRewards(int nextQuest, string leaveTo)
     {
-        UnitTB player = StartBattle();
+        UnitTB player = StartBattle(() => SetData("Quest", 101, "NextQuest", nextQuest));
         UnitTB enemy = T(2, 2).unit;
         enemy.AddHP(1 - enemy.ability.HP, false, false);
         MoveAndAttack(T(1, 2), 1, T(2, 2));
@@ -229,9 +232,9 @@ public class BattleTests
         GameRun.Click("ButtonClose");
         EngineLoop.Run(2);
         SkipStories();
-        // The end event and leaving the stage go on to the big map, a scene the test does not build (its only faults).
-        Assert.True(RunUntil("BigMapState", 20));
-        Assert.All(EngineLoop.Errors, e => Assert.Contains("BigMapState", e.ToString()));
+        // The end event and leaving the stage go on to the big map or the ending, scenes the test does not build (their only faults).
+        Assert.True(RunUntil(leaveTo, 20));
+        Assert.All(EngineLoop.Errors, e => Assert.Contains(leaveTo, e.ToString()));
     }
 
     [Fact]
