@@ -30,11 +30,7 @@ public class TweenFOV : UITweener
         TweenFOV comp = UITweener.Begin<TweenFOV>(go, duration);
         comp.from = comp.value;
         comp.to = to;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.SampleIfInstant(duration);
         return comp;
     }
 

@@ -151,4 +151,14 @@ public abstract class UITweener : MonoBehaviour
         comp.enabled = true;
         return comp;
     }
+
+    // A tween begun with no duration takes its end value at once and stops.
+    protected void SampleIfInstant(float duration)
+    {
+        if (duration <= 0f)
+        {
+            Sample(1f, true);
+            enabled = false;
+        }
+    }
 }
