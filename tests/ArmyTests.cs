@@ -216,35 +216,20 @@ public class ArmyTests
         EOA4Application app = LoadedGame();
         EventCommand.SetPetData(1, 501, 2);
         app.m_GameDataSystem.pet.unLockArmy.Add(9);
-        // the class buttons of the pet panel's prefab: one a class of the pet's trees (2, 9, 16, 9, 16)
-        UIArmyInfoPet pet = app.guiManager.AddGUI<UIArmyInfoPet>("UIArmyInfoPet");
-        FieldInfo field = typeof(UIArmyInfoPet).GetField("ArmyButton", BindingFlags.Instance | BindingFlags.NonPublic);
-        IList buttons = (IList)Activator.CreateInstance(field.FieldType);
-        for (int i = 0; i < 5; i++)
-        {
-            object b = Activator.CreateInstance(field.FieldType.GetGenericArguments()[0]);
-            GameObject root = new GameObject("Army" + i);
-            root.transform.parent = pet.transform;
-            UIToggle selected = root.AddComponent<UIToggle>();
-            selected.activeSprite = new GameObject("check").AddComponent<UISprite>();
-            foreach (FieldInfo f in b.GetType().GetFields())
-                f.SetValue(b, f.Name == "Root" || f.Name == "Current" ? new GameObject(f.Name) : f.Name == "Selected" ? selected
-                    : f.FieldType == typeof(int) ? (object)0 : f.FieldType == typeof(UIButton) ? root.AddComponent<UIButton>() : (object)root.AddComponent<UISprite>());
-            buttons.Add(b);
-        }
-        field.SetValue(pet, buttons);
         app.PushState("ArmyInfoState");
         EngineLoop.Run(0.5f);
         EngineLoop.Click(Gui<UIArmyInfo>(app).ButtonSelectPet.gameObject);
         EngineLoop.Run(0.5f);
         Assert.Equal("PetInfoState", GameRun.StateName(app));
+        UIArmyInfoPet pet = Gui<UIArmyInfoPet>(app);
         Assert.False(pet.ButtonChangeArmy.isEnabled);
 
-        EngineLoop.Click(GameObject.Find("Army2"));   // class 16, not unlocked for the pet
+        // the panel's class buttons, one a class of the pet's trees (2, 9, 16, 9, 16)
+        EngineLoop.Click(pet.transform.Find("ArmyButton3/Button").gameObject);   // class 16, not unlocked for the pet
         Assert.False(pet.ButtonChangeArmy.isEnabled);
-        EngineLoop.Click(GameObject.Find("Army0"));   // its own class
+        EngineLoop.Click(pet.transform.Find("ArmyButton1/Button").gameObject);   // its own class
         Assert.False(pet.ButtonChangeArmy.isEnabled);
-        EngineLoop.Click(GameObject.Find("Army1"));
+        EngineLoop.Click(pet.transform.Find("ArmyButton2/Button").gameObject);
         Assert.True(pet.ButtonChangeArmy.isEnabled);
         EngineLoop.Click(pet.ButtonChangeArmy.gameObject);
         Assert.Equal(9, app.m_GameDataSystem.pet.armyGUID);
