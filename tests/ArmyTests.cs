@@ -176,8 +176,6 @@ public class ArmyTests
         guide.AddKillCount(1);
         guide.AddKillCount(1);
         guide.SetQuestFinish(101);
-        foreach (UIGuideCard card in app.guiManager.AddGUI<UIMainGuide>("UIMainGuide").CardList)
-            while (card.Stars.Count < 4) card.Stars.Add(new GameObject("star").AddComponent<UISprite>());
         app.PushState("GuideState");
         EngineLoop.Run(0.5f);
 
