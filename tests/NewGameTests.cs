@@ -1,8 +1,10 @@
 /*
  * New game, story dialogue and event scripts, run through the application as the start joins it;
- * the big map's zone search, quest pick and leader change on the few objects a test builds.
+ * the big map's zone search, quest pick, leader change, travel, quest finish, shortcuts and camera
+ * keys on the few objects a test builds.
  */
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -118,14 +120,17 @@ public class NewGameTests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    // Zones 1-2-3 in a row and 4 linking 1 and 3, nearer to 3 than 2 is.
+    // Zones 1-2-3 in a row, 4 linking 1 and 3, nearer to 3 than 2 is, and 5 beyond 4; each zone's
+    // box reaches the spot where the map stands the avatar on it.
     static Node[] Zones()
     {
-        Node[] n = new Node[5];
-        for (int id = 1; id <= 4; id++)
+        Vector3[] places = { Vector3.zero, Vector3.zero, new Vector3(6f, 0f, 0f), new Vector3(12f, 0f, 0f), new Vector3(8f, 0f, 2f), new Vector3(8f, 0f, 8f) };
+        Node[] n = new Node[6];
+        for (int id = 1; id <= 5; id++)
         {
             GameObject go = new GameObject("zone" + id);
-            go.transform.position = new Vector3(id == 4 ? 4f : (id - 1) * 3f, 0f, id == 4 ? 1f : 0f);
+            go.transform.position = places[id];
+            go.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 4f);
             new GameObject("LevelPos").transform.parent = go.transform;
             n[id] = go.AddComponent<Node>();
             n[id].ZoneDBFGUID = id;
@@ -133,8 +138,15 @@ public class NewGameTests
         n[1].neighbours.AddRange(new[] { n[2], n[4] });
         n[2].neighbours.AddRange(new[] { n[1], n[3] });
         n[3].neighbours.AddRange(new[] { n[2], n[4] });
-        n[4].neighbours.AddRange(new[] { n[1], n[3] });
+        n[4].neighbours.AddRange(new[] { n[1], n[3], n[5] });
+        n[5].neighbours.Add(n[4]);
         return n;
+    }
+
+    // Where the map stands the avatar (and its moveObject) on a zone.
+    static Vector3 Spot(Node zone)
+    {
+        return zone.transform.position + new Vector3(0f, -1.75f, 1.75f);
     }
 
     static int[] Ids(List<Node> path)
@@ -155,7 +167,11 @@ public class NewGameTests
         Assert.Equal(new[] { 3 }, Ids(MapAStar.SearchWalkableNode(n[3], n[3], new List<int> { 3 })));
     }
 
-    // A party of roles 1 and 7 led by 1 at zone 2, with the map's control object and its zones.
+    // The zones of the last BigMap, by ID.
+    static Node[] zones;
+
+    // A party of roles 1 and 7 led by 1 at zone 2 of zones 1-3 open, with the map's control object, its zones and
+    // roads 2→1, 3→2, 3→4, 1→4 and 4→5, each carrying the map's moveObject (under the map, scaled ten) from spot to spot.
     static EOA4Application BigMap(params int[] quests)
     {
         EOA4Application app = GameRun.Boot(8f);
@@ -171,10 +187,29 @@ public class NewGameTests
         app.m_QuestSystem.nowQuestList.AddRange(quests);
         GameObject map = new GameObject("MapControl");
         Component control = map.AddComponent("BigMapControl");
+        zones = Zones();
         List<Node> nodes = (List<Node>)control.GetType().GetField("allNodes").GetValue(control);
-        nodes.AddRange(Zones());
+        nodes.AddRange(zones);
         nodes.RemoveAt(0);
-        control.GetType().GetField("moveObject").SetValue(control, new GameObject("moveObject"));
+        GameObject roads = new GameObject("Roads");
+        List<MapPath> paths = (List<MapPath>)control.GetType().GetField("allPaths").GetValue(control);
+        foreach (int[] road in new[] { new[] { 2, 1 }, new[] { 3, 2 }, new[] { 3, 4 }, new[] { 1, 4 }, new[] { 4, 5 } })
+        {
+            GameObject go = new GameObject("road" + road[0] + road[1]);
+            go.transform.parent = roads.transform;
+            new GameObject("pathTexture").transform.parent = go.transform;
+            go.AddComponent<CameraPathBezierAnimator>().points.AddRange(new[] { Spot(zones[road[0]]), Spot(zones[road[1]]) });
+            MapPath path = go.AddComponent<MapPath>();
+            path.begin = zones[road[0]];
+            path.end = zones[road[1]];
+            path.pathTexture = go.transform.Find("pathTexture").gameObject;
+            paths.Add(path);
+        }
+        GameObject moveObject = new GameObject("moveObject");
+        moveObject.transform.parent = new GameObject("Map").transform;
+        moveObject.transform.parent.localScale = new Vector3(10f, 10f, 10f);
+        control.GetType().GetField("moveObject").SetValue(control, moveObject);
+        control.GetType().GetField("speed").SetValue(control, 3f);
         control.GetType().GetField("mainCamera").SetValue(control, new GameObject("mapCamera").AddComponent<Camera>());
         app.SwitchState("BigMapState", true);
         EngineLoop.Run(1f);
@@ -226,5 +261,45 @@ public class NewGameTests
         EngineLoop.PressKey(KeyCode.Escape);
         EngineLoop.Run(1f);
         Assert.Equal("SysOptionState", GameRun.StateName(app));
+    }
+
+    static Vector3 AvatarAt(EOA4Application app)
+    {
+        object state = app.GetGameStateByName("BigMapState");
+        return ((GameObject)state.GetType().GetField("avatar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(state)).transform.position;
+    }
+
+    static string ZoneName()
+    {
+        return GameRun.Find("LabelZoneName").GetComponent<UILabel>().text;
+    }
+
+    [Fact]
+    public void ClickingAnOpenZoneWalksTheAvatarThereAndOpensItsStageList()
+    {
+        EOA4Application app = BigMap(102, 106);
+        GameDataSystem data = app.m_GameDataSystem;
+        Vector3 start = AvatarAt(app);
+        // Zone 4 is not open, so it is hidden and the click reaches nothing.
+        EngineLoop.Click(zones[4].gameObject);
+        EngineLoop.Run(3f);
+        Assert.Equal(start, AvatarAt(app));
+        Assert.Equal(2, data.nowNodeID);
+        Assert.NotNull(GameRun.Find("UIStageList"));
+
+        data.enableNodeID.Add(4);
+        app.SwitchState("BigMapState", true);
+        EngineLoop.Run(1f);
+        GameRun.Click("zone4");
+        EngineLoop.Run(0.9f);
+        // Most of the way along road 3→2, walked backwards; then 3→4.
+        Assert.InRange(Vector3.Distance(Spot(zones[3]), AvatarAt(app)), 0f, 1f);
+        Assert.Null(GameRun.Find("UIStageList"));
+        EngineLoop.Run(2f);
+        Assert.InRange(Vector3.Distance(Spot(zones[4]), AvatarAt(app)), 0f, 0.5f);
+        Assert.Equal(4, data.nowNodeID);
+        Assert.NotNull(GameRun.Find("UIStageList"));
+        Assert.Equal("Old Fort", ZoneName());
+        Assert.Empty(EngineLoop.Errors);
     }
 }

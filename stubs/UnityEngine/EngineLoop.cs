@@ -107,8 +107,14 @@ namespace UnityEngine
         /// <summary>Presses a mouse button the same way (GetMouseButtonDown next frame, GetMouseButtonUp the frame after).</summary>
         public static void PressMouse(int button) { Input.mousePressed.Add(button); }
 
-        /// <summary>Clicks an object as NGUI's camera does: the OnClick message to it, no receiver required.</summary>
-        public static void Click(GameObject go) { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }
+        /// <summary>Clicks an object: OnMouseDown to its scripts when it has an enabled collider, as the engine sends
+        /// on the press, then the OnClick message as NGUI's camera does, no receiver required.</summary>
+        public static void Click(GameObject go)
+        {
+            foreach (Collider c in go.GetComponents<Collider>())
+                if (c.enabled) { Send(go, "OnMouseDown", null); break; }
+            go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
 
         /// <summary>Every live GameObject that is active in the hierarchy, in creation order.</summary>
         public static List<GameObject> ActiveObjects()

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's UnityEngine.Physics (rays against the box colliders of active objects; nothing else moves or collides).
+// Stands in for the Unity engine's UnityEngine.Physics (rays and spheres against the box colliders of active objects; nothing else moves or collides).
 using System;
 using System.Collections.Generic;
 
@@ -18,10 +18,10 @@ namespace UnityEngine
                 foreach (BoxCollider box in go.GetComponents<BoxCollider>())
                 {
                     if (!box.enabled) continue;
-                    Vector3 c = box.transform.position, s = box.transform.lossyScale;
-                    Vector3 half = new Vector3(Math.Abs(s.x * box.size.x), Math.Abs(s.y * box.size.y), Math.Abs(s.z * box.size.z)) * 0.5f;
+                    Vector3 min, max;
+                    Bounds(box, out min, out max);
                     float t;
-                    if (Hit(origin, direction, c - half, c + half, out t) && t <= distance)
+                    if (Hit(origin, direction, min, max, out t) && t <= distance)
                         found.Add(new KeyValuePair<float, Collider>(t, box));
                 }
             }
@@ -53,6 +53,29 @@ namespace UnityEngine
             return true;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
+        // every enabled box collider of an active object that the sphere meets
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            List<Collider> found = new List<Collider>();
+            foreach (GameObject go in EngineLoop.ActiveObjects())
+                foreach (BoxCollider box in go.GetComponents<BoxCollider>())
+                {
+                    if (!box.enabled) continue;
+                    Vector3 min, max;
+                    Bounds(box, out min, out max);
+                    Vector3 nearest = new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
+                    if ((nearest - position).sqrMagnitude <= radius * radius) found.Add(box);
+                }
+            return found.ToArray();
+        }
+
+        // the box's corners in the world: centred on its object, sized by its scale (no rotation)
+        static void Bounds(BoxCollider box, out Vector3 min, out Vector3 max)
+        {
+            Vector3 c = box.transform.position, s = box.transform.lossyScale;
+            Vector3 half = new Vector3(Math.Abs(s.x * box.size.x), Math.Abs(s.y * box.size.y), Math.Abs(s.z * box.size.z)) * 0.5f;
+            min = c - half;
+            max = c + half;
+        }
     }
 }
