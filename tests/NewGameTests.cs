@@ -302,4 +302,25 @@ public class NewGameTests
         Assert.Equal("Old Fort", ZoneName());
         Assert.Empty(EngineLoop.Errors);
     }
+
+    [Theory]
+    [InlineData(105, 1, 1, null, 4)]
+    [InlineData(106, 2, 0, "The Long Road", 5)]
+    public void FinishingAQuestMovesTheStoryOnAndOpensTheNextQuestsZone(int quest, int chapter, int part, string banner, int zone)
+    {
+        EOA4Application app = BigMap(quest);
+        GameDataSystem data = app.m_GameDataSystem;
+        app.m_QuestSystem.m_finishQuestID = quest;
+        app.SwitchState("BigMapState", true);
+        EngineLoop.Run(3f);
+        GameObject chapterName = GameRun.Find("UIChangeChapter/LabelChapterName");
+        Assert.Equal(banner, chapterName == null ? null : chapterName.GetComponent<UILabel>().text);
+        Assert.Equal(new[] { chapter, part }, new[] { data.Chapter, data.ChapterPart });
+
+        EngineLoop.Run(12f);
+        Assert.Contains(zone, data.enableNodeID);
+        Assert.True(zones[zone].gameObject.activeInHierarchy);
+        Assert.Equal("BigMapState", GameRun.StateName(app));
+        Assert.Empty(EngineLoop.Errors);
+    }
 }
