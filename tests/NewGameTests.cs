@@ -323,4 +323,47 @@ public class NewGameTests
         Assert.Equal("BigMapState", GameRun.StateName(app));
         Assert.Empty(EngineLoop.Errors);
     }
+
+    [Fact]
+    public void BigMapShortcutsOpenTheArmyAndGuideAndTheKeysMoveTheMapWithinItsBounds()
+    {
+        EOA4Application app = BigMap(102);
+        // F1 waits for the army screen to be unlocked; a right click closes each screen.
+        EngineLoop.PressKey(KeyCode.F1);
+        EngineLoop.Run(1f);
+        Assert.Equal("BigMapState", GameRun.StateName(app));
+        app.m_GameDataSystem.EnableArmyUI = true;
+        app.SwitchState("BigMapState", true);
+        EngineLoop.Run(1f);
+        foreach (var (key, button, state) in new[] { (KeyCode.F1, "buttonArmy", "ArmyInfoState"), (KeyCode.F2, "buttonGuide", "GuideState") })
+        {
+            EngineLoop.PressKey(key);
+            EngineLoop.Run(1f);
+            Assert.Equal(state, GameRun.StateName(app));
+            EngineLoop.PressMouse(1);
+            EngineLoop.Run(1f);
+            GameRun.Click(button);
+            EngineLoop.Run(1f);
+            Assert.Equal(state, GameRun.StateName(app));
+            EngineLoop.PressMouse(1);
+            EngineLoop.Run(1f);
+            Assert.Equal("BigMapState", GameRun.StateName(app));
+        }
+
+        // Each key held three seconds runs the map to its bound; Return recentres it on the avatar.
+        Transform map = GameRun.Find("moveObject").transform;
+        foreach (var (key, bound) in new[] { (KeyCode.W, -3.425f), (KeyCode.S, 3.47f), (KeyCode.A, 2.5f), (KeyCode.D, -2.85f) })
+        {
+            for (int frame = 0; frame < 90; frame++)
+            {
+                EngineLoop.PressKey(key);
+                EngineLoop.Frame();
+            }
+            Assert.Equal(bound, key == KeyCode.A || key == KeyCode.D ? map.localPosition.x : map.localPosition.z, 0.1f);
+        }
+        GameRun.Click("buttonReturn");
+        EngineLoop.Run(1.5f);
+        Assert.InRange(Vector3.Distance(new Vector3(AvatarAt(app).x, 0f, AvatarAt(app).z), map.position), 0f, 0.01f);
+        Assert.Empty(EngineLoop.Errors);
+    }
 }
