@@ -34,7 +34,7 @@ public class TweenAlpha : UITweener
         return comp;
     }
 
-    public override void SetStartToCurrentValue() { from = value; }
+    public void SetStartToCurrentValue() { from = value; }
 
-    public override void SetEndToCurrentValue() { to = value; }
+    public void SetEndToCurrentValue() { to = value; }
 }

@@ -33,8 +33,4 @@ public class TweenFOV : UITweener
         comp.SampleIfInstant(duration);
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value; }
-
-    public override void SetEndToCurrentValue() { to = value; }
 }

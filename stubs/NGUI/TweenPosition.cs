@@ -22,8 +22,4 @@ public class TweenPosition : UITweener
         comp.SampleIfInstant(duration);
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value; }
-
-    public override void SetEndToCurrentValue() { to = value; }
 }

@@ -13,8 +13,4 @@ public class TweenScale : UITweener
     }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = from + (to - from) * factor; }
-
-    public override void SetStartToCurrentValue() { from = value; }
-
-    public override void SetEndToCurrentValue() { to = value; }
 }

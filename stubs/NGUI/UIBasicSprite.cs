@@ -3,13 +3,13 @@ using UnityEngine;
 
 public class UIBasicSprite : UIWidget
 {
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Flip { Nothing, Horizontally }
 
     [SerializeField] protected Flip mFlip = Flip.Nothing;
 
     public Flip flip
     {
         get { return mFlip; }
-        set { if (mFlip != value) { mFlip = value; mChanged = true; } }
+        set { mFlip = value; }
     }
 }

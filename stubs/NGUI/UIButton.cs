@@ -15,7 +15,7 @@ public class UIButton : UIButtonColor
     bool mSpriteInit;
     bool mClickable = true;   // stands for the collider NGUI switches on and off
 
-    public override bool isEnabled
+    public bool isEnabled
     {
         get { return enabled && mClickable; }
         set

@@ -25,12 +25,6 @@ public class UIButtonColor : UIWidgetContainer
         set { SetState(value, false); }
     }
 
-    public virtual bool isEnabled
-    {
-        get { return enabled; }
-        set { enabled = value; }
-    }
-
     // The default color is the widget's color when the button is first used.
     void InitColor()
     {

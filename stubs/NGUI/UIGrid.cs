@@ -4,10 +4,8 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal, Vertical }
     public enum Sorting { None, Alphabetic, Horizontal, Vertical }
 
-    public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
@@ -51,9 +49,7 @@ public class UIGrid : UIWidgetContainer
         foreach (Transform t in list)
         {
             float depth = t.localPosition.z;
-            t.localPosition = (arrangement == Arrangement.Horizontal)
-                ? new Vector3(cellWidth * x, -cellHeight * y, depth)
-                : new Vector3(cellWidth * y, -cellHeight * x, depth);
+            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, depth);
             if (++x >= maxPerLine && maxPerLine > 0)
             {
                 x = 0;

@@ -12,7 +12,7 @@ public class UILabel : UIWidget
         set
         {
             if (value == null) value = "";
-            if (mText != value) { mText = value; mChanged = true; }
+            mText = value;
         }
     }
 

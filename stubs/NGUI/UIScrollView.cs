@@ -1,11 +1,9 @@
-// Stands in for NGUI's UIScrollView (a scrolled area: nothing is drawn, so it only keeps whether its bounds are known).
+// Stands in for NGUI's UIScrollView (a scrolled area: nothing is drawn, so it has no bounds to work out).
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
 {
-    bool mCalculatedBounds;
+    public void InvalidateBounds() { }
 
-    public void InvalidateBounds() { mCalculatedBounds = false; }
-
-    public void UpdatePosition() { mCalculatedBounds = true; }
+    public void UpdatePosition() { }
 }

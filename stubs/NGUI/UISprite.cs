@@ -9,12 +9,12 @@ public class UISprite : UIBasicSprite
     public UIAtlas atlas
     {
         get { return mAtlas; }
-        set { if (mAtlas != value) { mAtlas = value; mChanged = true; } }
+        set { mAtlas = value; }
     }
 
     public string spriteName
     {
         get { return mSpriteName; }
-        set { if (mSpriteName != value) { mSpriteName = value; mChanged = true; } }
+        set { mSpriteName = value; }
     }
 }

@@ -8,6 +8,6 @@ public class UITexture : UIBasicSprite
     public Texture mainTexture
     {
         get { return mTexture; }
-        set { if (mTexture != value) { mTexture = value; mChanged = true; } }
+        set { mTexture = value; }
     }
 }

@@ -126,10 +126,6 @@ public abstract class UITweener : MonoBehaviour
 
     protected abstract void OnUpdate(float factor, bool isFinished);
 
-    public virtual void SetStartToCurrentValue() { }
-
-    public virtual void SetEndToCurrentValue() { }
-
     // The tween of type T on go (added if missing), set to play once forward from the start over duration.
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
     {

@@ -7,7 +7,6 @@ public class UIWidget : UIRect
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
     [SerializeField] protected int mDepth = 0;
-    protected bool mChanged = true;
 
     // Nothing is drawn, so a widget is in no draw call.
     public UIDrawCall drawCall { get; set; }
@@ -15,7 +14,7 @@ public class UIWidget : UIRect
     public Color color
     {
         get { return mColor; }
-        set { if (mColor != value) { mColor = value; mChanged = true; } }
+        set { mColor = value; }
     }
 
     public override float alpha
@@ -33,13 +32,13 @@ public class UIWidget : UIRect
     public int width
     {
         get { return mWidth; }
-        set { if (mWidth != value) { mWidth = value; mChanged = true; } }
+        set { mWidth = value; }
     }
 
     public int height
     {
         get { return mHeight; }
-        set { if (mHeight != value) { mHeight = value; mChanged = true; } }
+        set { mHeight = value; }
     }
 
     public virtual Vector4 border
@@ -62,5 +61,6 @@ public class UIWidget : UIRect
         }
     }
 
-    public void SetDirty() { mChanged = true; }
+    // Nothing is drawn, so there is nothing to redraw.
+    public void SetDirty() { }
 }

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's UnityEngine.CameraClearFlags (what a camera clears).
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 }

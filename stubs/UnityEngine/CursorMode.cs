@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's UnityEngine.CursorMode (hardware or software cursor).
 namespace UnityEngine
 {
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum CursorMode { Auto = 0 }
 }

@@ -1,12 +1,10 @@
-// Stands in for the Unity engine's UnityEngine.QualitySettings (the quality level and texture limit, kept, not drawn).
+// Stands in for the Unity engine's UnityEngine.QualitySettings (the quality level and texture limit; nothing is drawn, so a level changes nothing).
 namespace UnityEngine
 {
     public static class QualitySettings
     {
-        internal static int level;
-
         public static int masterTextureLimit { get; set; }
 
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 }

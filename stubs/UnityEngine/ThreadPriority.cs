@@ -1,5 +1,5 @@
 // Stands in for the Unity engine's UnityEngine.ThreadPriority (background loading priority).
 namespace UnityEngine
 {
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum ThreadPriority { Low = 0, BelowNormal = 1 }
 }

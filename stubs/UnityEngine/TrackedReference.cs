@@ -1,11 +1,5 @@
 // Stands in for the Unity engine's UnityEngine.TrackedReference (base of engine-owned handles such as AnimationState).
 namespace UnityEngine
 {
-    public class TrackedReference
-    {
-        public static bool operator ==(TrackedReference x, TrackedReference y) { return ReferenceEquals(x, y); }
-        public static bool operator !=(TrackedReference x, TrackedReference y) { return !ReferenceEquals(x, y); }
-        public override bool Equals(object o) { return ReferenceEquals(this, o); }
-        public override int GetHashCode() { return base.GetHashCode(); }
-    }
+    public class TrackedReference { }
 }
