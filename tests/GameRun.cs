@@ -4,14 +4,32 @@
  * The engine and the game keep static state, so the tests run one at a time.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: GameRun.RemoveGameFolders]
 
 public static class GameRun
 {
+    static readonly List<string> s_Folders = new List<string>();
+
+    // Removes the game folders a test made when it ends (the next test makes its own).
+    [AttributeUsage(AttributeTargets.Assembly)]
+    public class RemoveGameFoldersAttribute : BeforeAfterTestAttribute
+    {
+        public override void After(MethodInfo methodUnderTest)
+        {
+            Environment.CurrentDirectory = AppContext.BaseDirectory;
+            foreach (string dir in s_Folders) Directory.Delete(dir, true);
+            s_Folders.Clear();
+        }
+    }
+
     // The shipped game folder, found upward from the test assembly or from this source file.
     public static string ShippedGame([System.Runtime.CompilerServices.CallerFilePath] string sourceFile = "")
     {
@@ -26,6 +44,7 @@ public static class GameRun
     public static string NewGameFolder()
     {
         string dir = Path.Combine(Path.GetTempPath(), "eoa4-" + Guid.NewGuid().ToString("N"));
+        s_Folders.Add(dir);
         string shipped = ShippedGame();
         foreach (string folder in new[] { "DBF", "Assetbundles" })
             foreach (string file in Directory.GetFiles(Path.Combine(shipped, folder), "*", SearchOption.AllDirectories))

@@ -183,8 +183,10 @@ public class SettingsTests
         using (Process play = Process.Start(start))
         {
             play.StandardInput.Close();
-            play.StandardOutput.ReadToEnd();
-            Assert.True(play.WaitForExit(60000));
+            play.BeginOutputReadLine();
+            bool exited = play.WaitForExit(60000);
+            if (!exited) play.Kill(true);
+            Assert.True(exited);
         }
     }
 
