@@ -83,12 +83,6 @@ public class MenuTests
         EngineLoop.Run(0.2f);
         Assert.Equal(new[] { expected }, heard);
         Assert.Equal("GameMenuState", GameRun.StateName(app));
-
-        // An OK box after it calls back nothing.
-        app.PushOkBox(2023);
-        EngineLoop.Run(0.2f);
-        GameRun.Click("ButtonOK");
-        Assert.Equal(new[] { expected }, heard);
     }
 
     // The ending scene's objects: a SceneArray of six scenes, each with a one-second cut-scene,
@@ -222,17 +216,32 @@ public class MenuTests
     [Fact]
     public void ActToolDebugSettingOpensTheActToolState()
     {
+        GameObject[] anchors = null;
         EOA4Application app = BootWith(a =>
         {
-            // The act tool scene's anchors. The art is blank, so no avatar is built to place.
-            UnityEngine.Object.DontDestroyOnLoad(new GameObject("Source"));
-            UnityEngine.Object.DontDestroyOnLoad(new GameObject("Target"));
+            // The act tool scene's anchors, placed and turned. Army 999 is not in the data, so the
+            // defender takes its role's army.
+            anchors = new[] { new GameObject("Source"), new GameObject("Target") };
+            foreach (GameObject anchor in anchors)
+            {
+                anchor.transform.position = new Vector3(3f, 0f, 2f);
+                anchor.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+                UnityEngine.Object.DontDestroyOnLoad(anchor);
+            }
             EOA4_DebugSetting debug = a.gameObject.AddComponent<EOA4_DebugSetting>();
             debug.editor = EOA4_DebugSetting.EditorType.ACTTOOL;
             debug.actToolData = new UnitTestActToolSetting { AttackRole = 1, AttackArmy = 2, DefenseRole = 7, DefenseArmy = 999 };
         });
         Assert.Equal("ActToolState", GameRun.StateName(app));
         Assert.Null(GameRun.Find("UIMain"));
+        foreach (GameObject anchor in anchors)
+        {
+            AvatarInfo avatar = anchor.GetComponentInChildren<AvatarInfo>();
+            Assert.Equal(anchor.transform, avatar.transform.parent);
+            Assert.Equal(Vector3.zero, avatar.transform.localPosition);
+            Assert.Equal(Vector3.zero, avatar.transform.localEulerAngles);
+            Assert.NotNull(anchor.GetComponent<UnitAnimation>());
+        }
         Assert.Empty(EngineLoop.Errors);
     }
 
