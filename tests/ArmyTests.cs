@@ -118,6 +118,8 @@ public class ArmyTests
         EngineLoop.Click(tree.ArmyButtons[ButtonOf(tree, 16)].gameObject);
         EngineLoop.Run(0.5f);
         Assert.Equal("OKCancelBoxState", GameRun.StateName(app));
+        // class 16 is on the tree's first layer after the root
+        Assert.Equal(GameDataDB.GetString(537), GameRun.Find("LabelMessage").GetComponent<UILabel>().text);
         Assert.Equal(2, app.m_GameDataSystem.GetRole(1).armyGUID);
     }
 
