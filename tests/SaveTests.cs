@@ -94,17 +94,32 @@ public class SaveTests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    [Fact]
-    public void LoadFromTheMainMenuBringsBackPartyMoneyQuestsAndMapPosition()
+    // From the main menu of a new start, or from the system menu after the game moved on.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void LoadFromTheMainMenuOrTheSystemMenuBringsBackPartyMoneyQuestsAndMapPosition(bool fromMainMenu)
     {
         EOA4Application app = NewGame();
         app.m_GameDataSystem.nowNodeID = 3;
         OpenSystemMenu(app);
         Run("buttonSysSave ButtonList1");
 
-        app = GameRun.Boot(5f, false);
-        Assert.Empty(app.m_GameDataSystem.roleList);
-        Run("buttonLoadGame ButtonList1");
+        if (fromMainMenu)
+        {
+            app = GameRun.Boot(5f, false);
+            Assert.Empty(app.m_GameDataSystem.roleList);
+            Run("buttonLoadGame ButtonList1");
+        }
+        else
+        {
+            app.PopState();
+            app.m_GameDataSystem.AddMoney(1000);
+            app.m_GameDataSystem.nowNodeID = 4;
+            app.m_QuestSystem.AddAcceptQuest(102);
+            EngineLoop.Run(0.5f);
+            Run("buttonSysLoad ButtonList1 ButtonList1");
+        }
         EngineLoop.Run(3f);
 
         GameDataSystem data = app.m_GameDataSystem;
@@ -115,24 +130,6 @@ public class SaveTests
         Assert.Equal(3, data.nowNodeID);
         Assert.Equal(new[] { 101 }, app.m_QuestSystem.nowQuestList);
         Assert.True(app.m_QuestSystem.allQuestList[101].isAccept);
-        Assert.Equal("BigMapState", GameRun.StateName(app));
-    }
-
-    [Fact]
-    public void LoadFromTheSystemMenuTakesTheGameBackToTheSave()
-    {
-        EOA4Application app = NewGame();
-        OpenSystemMenu(app);
-        Run("buttonSysSave ButtonList1");
-        app.PopState();
-        app.m_GameDataSystem.AddMoney(1000);
-        app.m_QuestSystem.AddAcceptQuest(102);
-        EngineLoop.Run(0.5f);
-
-        Run("buttonSysLoad ButtonList1 ButtonList1");
-        EngineLoop.Run(3f);
-        Assert.Equal(500, app.m_GameDataSystem.GetMoney());
-        Assert.Equal(new[] { 101 }, app.m_QuestSystem.nowQuestList);
         Assert.Equal("BigMapState", GameRun.StateName(app));
     }
 
