@@ -1,6 +1,6 @@
 /*
- * Loads the shipped game/DBF folder the way boot does and checks the rows a new game needs,
- * the main menu's strings, and what an unknown ID gives.
+ * Loads the shipped game/DBF folder the way boot does and checks the rows a new game needs
+ * and what an unknown ID gives (the main menu's strings are in BootTests).
  */
 using System;
 using System.IO;
@@ -56,15 +56,6 @@ public class DataTests
         int count = GameDataDB.QuestDB.GetDataSize();
         for (int i = 0; i < count; i++)
             Assert.NotNull(GameDataDB.QuestDB.GetDataByOrder());
-    }
-
-    [Fact]
-    public void MainMenuStringsAreThere()
-    {
-        LoadShippedData();
-        Assert.Equal("New Game", GameDataDB.GetString(2002));
-        foreach (int id in new[] { 2001, 2003, 2004, 2005, 2023 })
-            Assert.False(string.IsNullOrEmpty(GameDataDB.GetString(id)) || GameDataDB.GetString(id) == GameDataDB.NotDefine);
     }
 
     [Fact]
