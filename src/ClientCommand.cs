@@ -1,6 +1,5 @@
 /*
- * Registers the GM console commands of UIGMTool. The code names no command, so there is none to
- * register.
+ * Registers the GM console commands of UIGMTool, of which there are none.
  */
 using UnityEngine;
 

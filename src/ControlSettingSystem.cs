@@ -1,5 +1,5 @@
 /*
- * The control settings: the game has no control options to keep, so there is nothing to set up.
+ * The control settings, of which there are none to set up.
  */
 public class ControlSettingSystem
 {

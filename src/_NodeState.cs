@@ -1,5 +1,5 @@
 /*
- * State of a big-map node (Node.state); nothing reads it, Default is its only value.
+ * State of a big-map node (Node.state).
  */
 public enum _NodeState
 {

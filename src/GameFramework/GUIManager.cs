@@ -28,7 +28,7 @@ namespace GameFramework
         /// Creates the panel of that name, or gives the one already held under it.
         /// </summary>
         /// <param name="name">Prefab name, also the key of the panel.</param>
-        /// <param name="depth">Unused: every caller passes 0.</param>
+        /// <param name="depth">Not used.</param>
         /// <param name="isCache">Passed to ResourceManager.GetGUI: keep the prefab cached.</param>
         public T AddGUI<T>(string name, int depth = 0, bool isCache = false) where T : Component
         {
