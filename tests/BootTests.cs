@@ -12,7 +12,9 @@ public class BootTests
     {
         EOA4Application app = GameRun.Boot();
         Assert.Equal("GameMenuState", GameRun.StateName(app));
-        Assert.Equal("New Game", GameRun.Find("labelNewGame").GetComponent<UILabel>().text);
+        string[,] labels = { { "labelNewGame", "New Game" }, { "labelLoadGame", "Load Game" }, { "labelOption", "Options" }, { "labelQuitGame", "Quit" }, { "labelStaff", "Staff" } };
+        for (int i = 0; i < labels.GetLength(0); i++)
+            Assert.Equal(labels[i, 1], GameRun.Find(labels[i, 0]).GetComponent<UILabel>().text);
         Assert.Equal("Ver 1.00", GameRun.Find("labelVersion").GetComponent<UILabel>().text);
         Assert.Empty(EngineLoop.Errors);
     }
