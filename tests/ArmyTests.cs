@@ -3,10 +3,7 @@
  * the unit info panel and the angel guide. The big map's scene is not written, so each test
  * opens the state over a loaded game as the big map's buttons would.
  */
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
