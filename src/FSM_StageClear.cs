@@ -3,8 +3,9 @@
  * unit of the party that is on the roster shares the experience of the defeated enemies (10 per
  * enemy level), levelling up at each 100; the evaluation drops one rank (S to D) per bonus
  * condition not met; on the quest's last stage the quest's money and feat are given and the quest
- * is marked as the one just finished (the main story's last one ends the game). It then shows
- * UIStageClear, which hands over to UIReward by itself (or at once through its Next button).
+ * is marked as the one just finished (the main story's last one ends the game); the angel cards
+ * dropped in the battle are listed. It then shows UIStageClear, which hands over to UIReward by
+ * itself (or at once through its Next button).
  * Closing UIReward replaces this state with RankLeavelUp when the feat raised the troop rank,
  * otherwise with EndEventState.
  */
@@ -100,11 +101,7 @@ public class FSM_StageClear : FSM_State
         GameDataSystem gameData = gameApplication.m_GameDataSystem;
         StageBonusData bonus = stageSystem.getStageBonus();
 
-        // The loot fields (angel pictures, role, army) are left to whoever fills them.
-        if (null == bonus.AngelPictureGUID)
-        {
-            bonus.AngelPictureGUID = new int[0];
-        }
+        bonus.AngelPictureGUID = stageSystem.addOnAngelGuide.ToArray();
         bonus.Money = 0;
         bonus.Feat = 0;
         bonus.Rank = 0;

@@ -104,7 +104,7 @@ public class StageSystem
     StageBonusData stageBonus = new StageBonusData();
 
     int addOnMoney;
-    List<int> addOnAngelGuide = new List<int>();
+    public List<int> addOnAngelGuide = new List<int>();
 
     public StageSystem()
     {

@@ -1,9 +1,10 @@
 /*
  * A battle on the few objects a stage scene would hold: a 3x3 grid of tiles with their
- * neighbours under a GridManager, a camera rig, a units loader with an enemy, and the StageInfo
- * that binds them. The new game's own flow enters stage 101 over them; the tests then drive the
- * game's states as the player (or the AI) does. Rolls are made certain through the test's copy of
- * the data (SetData) or the rules themselves (a blow from behind), never left to chance.
+ * neighbours under a GridManager, a camera rig, a units loader with an enemy and its loot, and
+ * the StageInfo that binds them. The new game's own flow enters stage 101 over them; the tests
+ * then drive the game's states as the player (or the AI) does. Rolls are made certain through the
+ * test's copy of the data (SetData) or the rules themselves (a blow from behind, a loot rate of
+ * 100), never left to chance.
  */
 using System.Collections.Generic;
 using System.IO;
@@ -63,6 +64,10 @@ public class BattleTests
             UnitInfo info = enemy.AddComponent<UnitInfo>();
             info.m_GUID = Enemy;
             info.m_TitleName = enemyTile;
+            // Its loot: angel card 26 (Dara) at rate 100, a drop for sure.
+            LootDrop loot = enemy.AddComponent<LootDrop>();
+            loot.Rate = 100;
+            loot.AngelGuide = 26;
         }
 
         GameObject infoObj = new GameObject("StageInfo");
@@ -229,6 +234,8 @@ public class BattleTests
         // The clear screen's Next, then the reward's Close, as the player clicks them: the end event, then leaving the stage.
         GameRun.Click("nextBtn");
         EngineLoop.Run(2);
+        // The card the enemy dropped is listed by name on the reward panel.
+        Assert.EndsWith("Dara", GameRun.Find("rewards5/Sprite(Label)/Label").GetComponent<UILabel>().text);
         GameRun.Click("ButtonClose");
         EngineLoop.Run(2);
         SkipStories();
