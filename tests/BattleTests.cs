@@ -214,13 +214,14 @@ public class BattleTests
         return false;
     }
 
-    // Stage 101 finishes quest 101; with no next quest, it is the main story's last and ends the game.
+    // Stage 101 finishes quest 101: 150 feat passes troop 1's 100 and the troop ranks up; with no next
+    // quest, it is the main story's last and ends the game.
     [Theory]
-    [InlineData(102, "BigMapState")]
-    [InlineData(0, "EndingState")]
-    public void KillingTheLastEnemyClearsTheStageWithItsRewards(int nextQuest, string leaveTo)
+    [InlineData(102, 150, 2, "BigMapState")]
+    [InlineData(0, 50, 1, "EndingState")]
+    public void KillingTheLastEnemyClearsTheStageWithItsRewardsAndAFeatCrossingATroopThresholdRanksUp(int nextQuest, int feat, int troop, string leaveTo)
     {
-        UnitTB player = StartBattle(() => SetData("Quest", 101, "NextQuest", nextQuest));
+        UnitTB player = StartBattle(() => { SetData("Quest", 101, "NextQuest", nextQuest); SetData("Quest", 101, "Feat", feat); });
         UnitTB enemy = T(2, 2).unit;
         enemy.AddHP(1 - enemy.ability.HP, false, false);
         MoveAndAttack(T(1, 2), 1, T(2, 2));
@@ -231,17 +232,24 @@ public class BattleTests
         Assert.Single(bonus.Roles);
         Assert.Equal(10, bonus.Roles[0].PrizeExp);
         Assert.Equal(10, app.m_GameDataSystem.GetRole(player.GetRoleID()).exp);
-        // The clear screen's Next, then the reward's Close, as the player clicks them: the end event, then leaving the stage.
+        // The clear screen's Next, then the reward's Close, as the player clicks them.
         GameRun.Click("nextBtn");
         EngineLoop.Run(2);
         // The card the enemy dropped is listed by name on the reward panel.
         Assert.EndsWith("Dara", GameRun.Find("rewards5/Sprite(Label)/Label").GetComponent<UILabel>().text);
         GameRun.Click("ButtonClose");
         EngineLoop.Run(2);
+        Assert.Equal(feat, app.m_GameDataSystem.GetFeat());
+        Assert.Equal(troop, app.m_GameDataSystem.GetTroop());
+        // A new rank shows first; its Close goes on as the reward's does: the end event, then leaving the stage.
+        Assert.Equal(troop > 1, GameRun.StateName(app) == "RankLeavelUp");
+        if (troop > 1) GameRun.Click("CloseRankLevelUp");
         SkipStories();
-        // The end event and leaving the stage go on to the big map or the ending, scenes the test does not build (their only faults).
         Assert.True(RunUntil(leaveTo, 20));
-        Assert.All(EngineLoop.Errors, e => Assert.Contains(leaveTo, e.ToString()));
+        // The big map's scene is not built: its begin fails on the missing map control (the one fault). The
+        // ending needs no scene object.
+        string[] faults = leaveTo == "BigMapState" ? new[] { "BigMapState.begin" } : new string[0];
+        Assert.Equal(faults, EngineLoop.Errors.ConvertAll(e => e is System.NullReferenceException ? e.TargetSite.DeclaringType + "." + e.TargetSite.Name : e.ToString()));
     }
 
     [Fact]
@@ -468,29 +476,6 @@ public class BattleTests
         Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
         Assert.Equal(0, stage.roundID);
         Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
-    public void AClearWhoseFeatCrossesATroopThresholdRanksUp()
-    {
-        // Quest 101 gives 150 feat: past troop 1's 100.
-        UnitTB player = StartBattle(() => SetData("Quest", 101, "Feat", 150));
-        UnitTB enemy = T(2, 2).unit;
-        enemy.AddHP(1 - enemy.ability.HP, false, false);
-        MoveAndAttack(T(1, 2), 1, T(2, 2));
-        Assert.True(RunUntil("StageClearState", 20));
-        GameRun.Click("nextBtn");
-        EngineLoop.Run(2);
-        GameRun.Click("ButtonClose");
-        EngineLoop.Run(2);
-        Assert.Equal("RankLeavelUp", GameRun.StateName(app));
-        Assert.Equal(150, app.m_GameDataSystem.GetFeat());
-        Assert.Equal(2, app.m_GameDataSystem.GetTroop());
-        Assert.Empty(EngineLoop.Errors);
-        // Its Close goes on through the end event to the big map (a scene the test does not build).
-        GameRun.Click("CloseRankLevelUp");
-        Assert.True(RunUntil("BigMapState", 20));
-        Assert.All(EngineLoop.Errors, e => Assert.Contains("BigMapState", e.ToString()));
     }
 
     [Fact]
