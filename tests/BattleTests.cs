@@ -276,18 +276,36 @@ public class BattleTests
         Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
     }
 
-    [Fact]
-    public void ThePartyFallingFailsTheStage()
+    // The game-over menu's Main Menu goes back to the main menu; Retry enters stage 101 again.
+    [Theory]
+    [InlineData("buttonMainMenu", "GameMenuState")]
+    [InlineData("buttonRestart", "SelectRolesState")]
+    public void ThePartyFallingFailsTheStageWhereLoadOpensTheLoadScreenAndRetryReloadsTheStageOrMainMenuLeaves(string button, string leaveTo)
     {
         UnitTB player = StartBattle(SureBlows);
         player.AddHP(1 - player.ability.HP, false, false);
         GameRun.Click("EndTurn");
         Assert.True(RunUntil("StageFailState", 30));
         Assert.True(player.IsDestroyed());
+        // Load opens the load screen over the game-over menu; its Close comes back to it.
+        GameRun.Click("buttonLoadSave");
+        EngineLoop.Run(2);
+        Assert.Equal("SaveLoadState", GameRun.StateName(app));
+        Assert.Equal(SLState.Load, (app.GetGameStateByName("SaveLoadState") as SaveLoadState).GetState());
+        foreach (GameObject close in EngineLoop.ActiveObjects())
+            if (close.name == "ButtonClose" && EngineLoop.PathOf(close).Contains("UISaveLoad")) EngineLoop.Click(close);
+        EngineLoop.Run(2);
+        Assert.Equal("StageFailState", GameRun.StateName(app));
+        GameRun.Click(button);
+        Assert.True(RunUntil(leaveTo, 30));
         Assert.Empty(EngineLoop.Errors);
-        // The game-over menu's Main Menu goes back to the main menu.
-        GameRun.Click("buttonMainMenu");
-        Assert.True(RunUntil("GameMenuState", 20));
+        if ("buttonRestart" != button) return;
+        // Retry's stage 101: its placement, before round 1, and a fresh enemy.
+        SkipStories();
+        Assert.Equal(101, stage.stageGUID);
+        UnitTB enemy = T(2, 2).unit;
+        Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
+        Assert.Equal(0, stage.roundID);
     }
 
     [Fact]
@@ -448,33 +466,6 @@ public class BattleTests
         EngineLoop.Run(20);
         Assert.True(enemy.ability.HP < enemy.ability.MaxHP);
         Assert.Equal(player.ability.MaxMP - 4, player.ability.MP);
-        Assert.Empty(EngineLoop.Errors);
-    }
-
-    [Fact]
-    public void AfterAFailLoadOpensTheLoadScreenAndRetryReloadsTheStage()
-    {
-        UnitTB player = StartBattle(SureBlows);
-        player.AddHP(1 - player.ability.HP, false, false);
-        GameRun.Click("EndTurn");
-        Assert.True(RunUntil("StageFailState", 30));
-        // Load opens the load screen over the game-over menu; its Close comes back to it.
-        GameRun.Click("buttonLoadSave");
-        EngineLoop.Run(2);
-        Assert.Equal("SaveLoadState", GameRun.StateName(app));
-        Assert.Equal(SLState.Load, (app.GetGameStateByName("SaveLoadState") as SaveLoadState).GetState());
-        foreach (GameObject close in EngineLoop.ActiveObjects())
-            if (close.name == "ButtonClose" && EngineLoop.PathOf(close).Contains("UISaveLoad")) EngineLoop.Click(close);
-        EngineLoop.Run(2);
-        Assert.Equal("StageFailState", GameRun.StateName(app));
-        // Retry enters stage 101 again: its placement, before round 1, and a fresh enemy.
-        GameRun.Click("buttonRestart");
-        Assert.True(RunUntil("SelectRolesState", 30));
-        SkipStories();
-        Assert.Equal(101, stage.stageGUID);
-        UnitTB enemy = T(2, 2).unit;
-        Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
-        Assert.Equal(0, stage.roundID);
         Assert.Empty(EngineLoop.Errors);
     }
 
