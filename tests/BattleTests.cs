@@ -118,11 +118,22 @@ public class BattleTests
 
     static FSM_State State() { return app.GetCurrentGameState() as FSM_State; }
 
-    // Places the party's first role on Tile_0_0 as the role list does, starts the battle.
+    // Places the party's first role (Aren) as the player does: the roster's toggle puts it on the open
+    // Tile_0_0, clicked again takes it off, a third time puts it back; OK, then Sortie starts the battle.
     static UnitTB PlaceAndStart()
     {
-        stage.createChooseUnit(stage.tempRoleList[1], true);
+        GameRun.Click("roleList");
+        EngineLoop.Run(2);
+        for (int i = 0; i < 3; i++)
+        {
+            foreach (GameObject label in EngineLoop.ActiveObjects())
+                if (label.name == "Label(Name)" && label.GetComponent<UILabel>().text == "Aren") EngineLoop.Click(label.transform.parent.gameObject);
+            EngineLoop.Run(1);
+            Assert.Equal(i != 1, null != T(0, 0).unit);
+        }
         UnitTB unit = stage.getUnit(1);
+        GameRun.Click("UIRoleList/ok");
+        EngineLoop.Run(2);
         GameRun.Click("startBattle");
         EngineLoop.Run(10);
         SkipStories();
