@@ -364,36 +364,6 @@ public class BattleTests
         Assert.Empty(EngineLoop.Errors);
     }
 
-    [Fact]
-    public void RewindingToAnEarlierRoundPutsTheBattleBackAsItWas()
-    {
-        UnitTB player = StartBattle(SureBlows);
-        T(1, 1).tileEffectGUID = 0;
-        EngineLoop.Click(T(0, 0).gameObject);
-        EngineLoop.Run(2);
-        GameRun.Click("nodes1/root(Clone)");
-        EngineLoop.Run(2);
-        GameRun.Click("ButtonOK");
-        Assert.True(RunUntil("MoveState", 40, 2));
-        player = T(0, 0).unit;
-        Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
-        T(1, 1).tileEffectGUID = 1;
-        // F2 lists the rounds, newest first; picking round 1 reloads it.
-        EngineLoop.PressKey(KeyCode.F2);
-        EngineLoop.Run(1);
-        Assert.Equal("RoundHistoryState", GameRun.StateName(app));
-        GameRun.Click("1");
-        Assert.True(RunUntil("MoveState", 20));
-        Assert.Empty(EngineLoop.Errors);
-        Assert.Equal(1, stage.roundID);
-        Assert.True(stage.isPlayerPhase());
-        UnitTB back = T(0, 0).unit, enemy = T(2, 2).unit;
-        Assert.NotNull(enemy);
-        Assert.Equal(back.ability.MaxHP, back.ability.HP);
-        Assert.Equal(0, T(1, 1).tileEffectGUID);
-        Assert.Single(stage.getBackupData().History);
-    }
-
     // The player's unit stays where it is (the idle command) and OK ends the turn; runs to the player's next round.
     static void WaitOutTheRound()
     {
@@ -404,6 +374,31 @@ public class BattleTests
         EngineLoop.Run(2);
         GameRun.Click("ButtonOK");
         Assert.True(RunUntil("MoveState", 30, round + 1));
+    }
+
+    [Fact]
+    public void RewindingToAnEarlierRoundPutsTheBattleBackAsItWas()
+    {
+        // The enemy strikes the waiting player once a round: 22 down when round 2 begins, 44 in round 3.
+        StartBattle(SureBlows);
+        WaitOutTheRound();
+        WaitOutTheRound();
+        Assert.Equal(T(0, 0).unit.ability.MaxHP - 44, T(0, 0).unit.ability.HP);
+        T(1, 1).tileEffectGUID = 1;
+        // F2 lists the rounds, newest first; picking round 2 reloads it.
+        EngineLoop.PressKey(KeyCode.F2);
+        EngineLoop.Run(1);
+        Assert.Equal("RoundHistoryState", GameRun.StateName(app));
+        GameRun.Click("2");
+        Assert.True(RunUntil("MoveState", 20));
+        Assert.Empty(EngineLoop.Errors);
+        Assert.Equal(2, stage.roundID);
+        Assert.True(stage.isPlayerPhase());
+        UnitTB back = T(0, 0).unit, enemy = Assert.Single(stage.getFaction((int)Faction.FACTION.ENEMY).allUnitList);
+        Assert.Equal(1, AStar.Distance(T(0, 0), enemy.occupiedTile));
+        Assert.Equal(back.ability.MaxHP - 22, back.ability.HP);
+        Assert.Equal(0, T(1, 1).tileEffectGUID);
+        Assert.Equal(2, stage.getBackupData().History.Count);
     }
 
     [Fact]
