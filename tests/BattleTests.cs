@@ -19,8 +19,9 @@ public class BattleTests
     static EOA4Application app;
     static StageSystem stage { get { return app.m_StageSystem; } }
 
-    // The stage scene: tiles Tile_r_c 2.5 apart, Tile_0_0 open for placement, the enemy on Tile_2_2.
-    static void BuildScene(string enemyTile)
+    // The stage scene: tiles Tile_r_c 2.5 apart, Tile_0_0 open for placement, the enemy on Tile_2_2
+    // (with what a test adds to it, such as its AI).
+    static void BuildScene(string enemyTile, System.Action<GameObject> enemySetup)
     {
         GameObject gmObj = new GameObject("GridManager");
         GridManager gm = gmObj.AddComponent<GridManager>();
@@ -68,6 +69,7 @@ public class BattleTests
             LootDrop loot = enemy.AddComponent<LootDrop>();
             loot.Rate = 100;
             loot.AngelGuide = 26;
+            if (null != enemySetup) enemySetup(enemy);
         }
 
         GameObject infoObj = new GameObject("StageInfo");
@@ -93,12 +95,12 @@ public class BattleTests
     static readonly System.Action SureBlows = () => { SetData("ArmyAbility", 2, "Hit", 200); SetData("ArmyAbility", 2, "Critical", 0); };
 
     // New game from the main menu over the built scene: stage 101, placement screen open.
-    static void EnterStage(string enemyTile = "Tile_2_2", System.Action data = null)
+    static void EnterStage(string enemyTile = "Tile_2_2", System.Action data = null, System.Action<GameObject> enemySetup = null)
     {
         GameRun.NewGameFolder();
         if (null != data) data();
         app = GameRun.Boot(8, false);
-        BuildScene(enemyTile);
+        BuildScene(enemyTile, enemySetup);
         GameRun.Click("buttonNewGame");
         EngineLoop.Run(20);
         Assert.Empty(EngineLoop.Errors);
@@ -317,6 +319,28 @@ public class BattleTests
         UnitTB enemy = T(2, 2).unit;
         Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
         Assert.Equal(0, stage.roundID);
+    }
+
+    [Fact]
+    public void AnEnemyWithAIInfoHoldsTillItsTriggerRoundThenWalksTowardTheParty()
+    {
+        // The scene's AI attacks from round 2 on, its sight trigger off; with move 2 (both sides are
+        // army 2) it cannot reach the player from Tile_2_2, so it walks as far as it may.
+        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "AP", 2), enemyObj =>
+        {
+            AIInfo ai = enemyObj.AddComponent<AIInfo>();
+            ai.AttackTriggerByRoundNumber = 2;
+            ai.AttackTriggerBySight = 0;
+        });
+        UnitTB player = PlaceAndStart();
+        UnitTB enemy = T(2, 2).unit;
+        WaitOutTheRound();
+        Assert.Same(enemy, T(2, 2).unit);
+        WaitOutTheRound();
+        Assert.Equal(2, AStar.Distance(T(2, 2), enemy.occupiedTile));
+        Assert.Equal(2, AStar.Distance(T(0, 0), enemy.occupiedTile));
+        Assert.Equal(player.ability.MaxHP, player.ability.HP);
+        Assert.Empty(EngineLoop.Errors);
     }
 
     [Fact]
