@@ -344,7 +344,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void AUnitMovesOnlyAlongAPathWithinItsMoveRange()
+    public void AUnitMovesOnlyAlongAPathWithinItsMoveRangeAndEscTakesTheMoveBack()
     {
         // Move 2, and Tile_0_1 blocked: Tile_0_2 is 2 away, but the path round the block takes 4.
         EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "AP", 2));
@@ -359,6 +359,14 @@ public class BattleTests
         EngineLoop.Click(T(1, 1).gameObject);
         EngineLoop.Run(5);
         Assert.Same(player, T(1, 1).unit);
+        // Esc takes the move back; a second Esc, with no move to undo, opens the system menu.
+        EngineLoop.PressKey(KeyCode.Escape);
+        EngineLoop.Run(2);
+        Assert.Same(player, T(0, 0).unit);
+        Assert.Null(T(1, 1).unit);
+        EngineLoop.PressKey(KeyCode.Escape);
+        EngineLoop.Run(2);
+        Assert.Equal("SysOptionState", GameRun.StateName(app));
         Assert.Empty(EngineLoop.Errors);
     }
 
