@@ -434,6 +434,23 @@ public class BattleTests
     }
 
     [Fact]
+    public void SavingInBattleFromTheSystemMenuWritesTheRoundTheSlotShows()
+    {
+        StartBattle(SureBlows);
+        WaitOutTheRound();
+        // Esc (no move to undo) opens the system menu; its Save, then the first slot, writes the save.
+        EngineLoop.PressKey(KeyCode.Escape);
+        EngineLoop.Run(2);
+        GameRun.Click("buttonSysSave");
+        EngineLoop.Run(2);
+        GameRun.Click("ButtonList1");
+        EngineLoop.Run(2);
+        // The slot reads the save's header back as the load screen does: stage 101's name and the round.
+        Assert.Equal("Village Gate Round 2 of battle", GameRun.Find("LabelLocationValue").GetComponent<UILabel>().text);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void ABuffRaisesItsStatForItsRoundsWhileTheSkillCoolsDown()
     {
         // Skill 11 (the role's own, third button): ATK +5 on the caster's side for 3 rounds, cooldown 2, 3 MP.
