@@ -396,6 +396,26 @@ public class BattleTests
         Assert.Empty(EngineLoop.Errors);
     }
 
+    [Fact]
+    public void VTogglesTheUnitsTitleBarsAndAltTheGridLines()
+    {
+        StartBattle();
+        // Tile_2_2 (the enemy's) is out of the move range: a plain tile, drawn without its grid line.
+        GameObject titleBars = stage.uiDamage.TitleBarRoot.gameObject;
+        Assert.True(titleBars.activeSelf);
+        Assert.Equal("SqTile_InVisible", T(2, 2).GetComponent<Renderer>().material.name);
+        // V and Alt (the left one, then the right) hide the bars and draw the lines, then undo it.
+        foreach (KeyCode alt in new[] { KeyCode.LeftAlt, KeyCode.RightAlt })
+        {
+            EngineLoop.PressKey(KeyCode.V);
+            EngineLoop.PressKey(alt);
+            EngineLoop.Run(1);
+            Assert.Equal(KeyCode.RightAlt == alt, titleBars.activeSelf);
+            Assert.Equal(KeyCode.RightAlt == alt ? "SqTile_InVisible" : "SqTile_Default", T(2, 2).GetComponent<Renderer>().material.name);
+        }
+        Assert.Empty(EngineLoop.Errors);
+    }
+
     // The player's unit stays where it is (the idle command) and OK ends the turn; runs to the player's next round.
     static void WaitOutTheRound()
     {
