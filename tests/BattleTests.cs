@@ -118,8 +118,6 @@ public class BattleTests
 
     static Tile T(int r, int c) { return stage.gridManager.GetTile(r, c); }
 
-    static FSM_State State() { return app.GetCurrentGameState() as FSM_State; }
-
     // Places the party's first role (Aren) as the player does: the roster's toggle puts it on the open
     // Tile_0_0, clicked again takes it off, a third time puts it back; OK, then Sortie starts the battle.
     static UnitTB PlaceAndStart()
