@@ -247,7 +247,7 @@ public class BattleTests
         GameRun.Click("nextBtn");
         EngineLoop.Run(2);
         // The card the enemy dropped is listed by name on the reward panel.
-        Assert.EndsWith("Dara", GameRun.Find("rewards5/Sprite(Label)/Label").GetComponent<UILabel>().text);
+        Assert.Equal("Angel cards: Dara", GameRun.Find("rewards5/Sprite(Label)/Label").GetComponent<UILabel>().text);
         GameRun.Click("ButtonClose");
         EngineLoop.Run(2);
         Assert.Equal(feat, app.m_GameDataSystem.GetFeat());
