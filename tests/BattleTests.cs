@@ -21,7 +21,7 @@ public class BattleTests
 
     // The stage scene: tiles Tile_r_c 2.5 apart, Tile_0_0 open for placement, the enemy on Tile_2_2
     // (with what a test adds to it, such as its AI).
-    static void BuildScene(string enemyTile, System.Action<GameObject> enemySetup)
+    static void BuildScene(System.Action<GameObject> enemySetup)
     {
         GameObject gmObj = new GameObject("GridManager");
         GridManager gm = gmObj.AddComponent<GridManager>();
@@ -58,19 +58,16 @@ public class BattleTests
 
         GameObject loaderObj = new GameObject("UnitsLoader");
         UnitsLoader loader = loaderObj.AddComponent<UnitsLoader>();
-        if (null != enemyTile)
-        {
-            GameObject enemy = new GameObject("Enemy");
-            enemy.transform.parent = loaderObj.transform;
-            UnitInfo info = enemy.AddComponent<UnitInfo>();
-            info.m_GUID = Enemy;
-            info.m_TitleName = enemyTile;
-            // Its loot: angel card 26 (Dara) at rate 100, a drop for sure.
-            LootDrop loot = enemy.AddComponent<LootDrop>();
-            loot.Rate = 100;
-            loot.AngelGuide = 26;
-            if (null != enemySetup) enemySetup(enemy);
-        }
+        GameObject enemy = new GameObject("Enemy");
+        enemy.transform.parent = loaderObj.transform;
+        UnitInfo info = enemy.AddComponent<UnitInfo>();
+        info.m_GUID = Enemy;
+        info.m_TitleName = "Tile_2_2";
+        // Its loot: angel card 26 (Dara) at rate 100, a drop for sure.
+        LootDrop loot = enemy.AddComponent<LootDrop>();
+        loot.Rate = 100;
+        loot.AngelGuide = 26;
+        if (null != enemySetup) enemySetup(enemy);
 
         GameObject infoObj = new GameObject("StageInfo");
         StageInfo stageInfo = infoObj.AddComponent<StageInfo>();
@@ -95,12 +92,12 @@ public class BattleTests
     static readonly System.Action SureBlows = () => { SetData("ArmyAbility", 2, "Hit", 200); SetData("ArmyAbility", 2, "Critical", 0); };
 
     // New game from the main menu over the built scene: stage 101, placement screen open.
-    static void EnterStage(string enemyTile = "Tile_2_2", System.Action data = null, System.Action<GameObject> enemySetup = null)
+    static void EnterStage(System.Action data = null, System.Action<GameObject> enemySetup = null)
     {
         GameRun.NewGameFolder();
         if (null != data) data();
         app = GameRun.Boot(8, false);
-        BuildScene(enemyTile, enemySetup);
+        BuildScene(enemySetup);
         GameRun.Click("buttonNewGame");
         EngineLoop.Run(20);
         Assert.Empty(EngineLoop.Errors);
@@ -156,7 +153,7 @@ public class BattleTests
     // Entered, placed and started with the fight shown on the map (the cut-in scenes off).
     static UnitTB StartBattle(System.Action data = null)
     {
-        EnterStage("Tile_2_2", data);
+        EnterStage(data);
         UnitTB player = PlaceAndStart();
         app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow = false;
         return player;
@@ -165,7 +162,7 @@ public class BattleTests
     [Fact]
     public void NewGameEntersStage101AndFightsOnTheBuiltGrid()
     {
-        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "Critical", 0));
+        EnterStage(() => SetData("ArmyAbility", 2, "Critical", 0));
         Assert.Equal("SelectRolesState", GameRun.StateName(app));
         Assert.Equal(101, stage.stageGUID);
         UnitTB enemy = T(2, 2).unit;
@@ -324,7 +321,7 @@ public class BattleTests
     {
         // The scene's AI attacks from round 2 on, its sight trigger off; with move 2 (both sides are
         // army 2) it cannot reach the player from Tile_2_2, so it walks as far as it may.
-        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "AP", 2), enemyObj =>
+        EnterStage(() => SetData("ArmyAbility", 2, "AP", 2), enemyObj =>
         {
             AIInfo ai = enemyObj.AddComponent<AIInfo>();
             ai.AttackTriggerByRoundNumber = 2;
@@ -345,7 +342,7 @@ public class BattleTests
     public void AUnitMovesOnlyAlongAPathWithinItsMoveRangeAndEscTakesTheMoveBack()
     {
         // Move 2, and Tile_0_1 blocked: Tile_0_2 is 2 away, but the path round the block takes 4.
-        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "AP", 2));
+        EnterStage(() => SetData("ArmyAbility", 2, "AP", 2));
         T(0, 1).walkable = false;
         UnitTB player = PlaceAndStart();
         foreach (Tile unreachable in new[] { T(0, 2), T(1, 2), T(0, 1) })
@@ -546,7 +543,7 @@ public class BattleTests
     public void WithTheSkillScenesShownTheFightIsPlayedInItsFieldAndComesBack()
     {
         // The settings' default: the blow is played in the skill's field (Fight_Melee) after the attacker's close-up.
-        EnterStage("Tile_2_2", () => SetData("ArmyAbility", 2, "Critical", 0));
+        EnterStage(() => SetData("ArmyAbility", 2, "Critical", 0));
         PlaceAndStart();
         Assert.True(app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow);
         UnitTB enemy = T(2, 2).unit;
