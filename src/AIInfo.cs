@@ -213,7 +213,7 @@ public class AIInfo : MonoBehaviour
 				switch(TempOrder)
 				{
 				case 0:
-						SkillOrders[Index++] = _SkillType.Damage;
+						SkillOrders[Index++] = _SkillType.Debuff;
 						break;
 				case 1:
 						SkillOrders[Index++] = _SkillType.Buff;
@@ -268,10 +268,9 @@ public class AIInfo : MonoBehaviour
 					SkillState Skill = Skillsys.GetSkillByIndex(i);
 					if(Skill.dbf.skillType == SkillOrders[j])
 					{
-						TempIndex.Add(i);
 						if(TempIndex.Count > 0)
 						{
-							int R = UnityEngine.Random.Range(0, TempIndex.Count);
+							int R = UnityEngine.Random.Range(0, TempIndex.Count + 1);
 							TempIndex.Insert(R, i);
 						}
 						else

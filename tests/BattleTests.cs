@@ -338,6 +338,31 @@ public class BattleTests
         Assert.Empty(EngineLoop.Errors);
     }
 
+    // The enemy's four skills (army 2's): the melee (Damage), 12 made a Debuff in the test's copy, 11
+    // (Buff) and 3 (Heal). Every AI type ranks all four kinds, so its order tries each skill once.
+    [Theory]
+    [InlineData(AIType.Attack)]
+    [InlineData(AIType.Assist)]
+    [InlineData(AIType.Cure)]
+    [InlineData(AIType.Random)]
+    public void AnAIsSkillOrderHoldsEachOfItsUnitsSkillsOnce(AIType type)
+    {
+        EnterStage(() =>
+        {
+            SetData("ArmyAbility", 2, "Skill2", 12);
+            SetData("ArmyAbility", 2, "Skill3", 11);
+            SetData("ArmyAbility", 2, "Skill4", 3);
+            SetData("Skill", 12, "skillType", (int)_SkillType.Debuff);
+        }, enemyObj => enemyObj.AddComponent<AIInfo>().Type = type);
+        PlaceAndStart();
+        AIInfo ai = T(2, 2).unit.GetAIInfo();
+        ai.reset();
+        int[] order = ai.GetSkillOrder();
+        System.Array.Sort(order);
+        Assert.Equal(new[] { 0, 1, 2, 3 }, order);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
     [Fact]
     public void AUnitMovesOnlyAlongAPathWithinItsMoveRangeAndEscTakesTheMoveBack()
     {
