@@ -336,7 +336,7 @@ public class GridManager : MonoBehaviour {
 		
 		// center
 		hits = Physics.RaycastAll(pos1, dir, distance, mask);
-		bool insight = true;
+		bool insight = 0 == hits.Length;
 		if(debugging) {
 			if(false == insight) {
 				Debug.DrawLine(pos1, pos2, Color.red, timer);
@@ -347,7 +347,7 @@ public class GridManager : MonoBehaviour {
 
 		// perpendicular - pos
 		hits = Physics.RaycastAll(pos1+perpendicularDir*GetTileSize()*scale, dir, distance, mask);
-		bool insight2 = true;
+		bool insight2 = 0 == hits.Length;
 		if(debugging) {
 			if(false == insight2) {
 				Debug.DrawLine(pos1+perpendicularDir*GetTileSize()*scale, pos2+perpendicularDir*GetTileSize()*scale, Color.red, timer);
@@ -358,7 +358,7 @@ public class GridManager : MonoBehaviour {
 
 		// perpendicular - neg
 		hits = Physics.RaycastAll(pos1-perpendicularDir*GetTileSize()*scale, dir, distance, mask);
-		bool insight3 = true;
+		bool insight3 = 0 == hits.Length;
 		if(debugging) {
 			if(false == insight3) {
 				Debug.DrawLine(pos1-perpendicularDir*GetTileSize()*scale, pos2-perpendicularDir*GetTileSize()*scale, Color.red, timer);

@@ -565,6 +565,20 @@ public class BattleTests
     }
 
     [Fact]
+    public void AnObstacleAcrossTheLineBlocksTheGridsLineOfSight()
+    {
+        EnterStage();
+        Assert.True(GridManager.IsInLOS(T(0, 1), T(2, 1)));
+        // A wall on the obstacle layer along the middle row, wider than the three rays (the centre and
+        // 0.6 of a tile to either side) that the check sends.
+        GameObject wall = new GameObject("Wall");
+        wall.layer = LayerManager.GetLayerObstacle();
+        wall.transform.position = T(1, 1).pos;
+        wall.AddComponent<BoxCollider>().size = new Vector3(3 * stage.gridManager.gridSize, 1, 0.5f);
+        Assert.False(GridManager.IsInLOS(T(0, 1), T(2, 1)));
+    }
+
+    [Fact]
     public void WithTheSkillScenesShownTheFightIsPlayedInItsFieldAndComesBack()
     {
         // The settings' default: the blow is played in the skill's field (Fight_Melee) after the attacker's close-up.
