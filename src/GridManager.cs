@@ -206,6 +206,8 @@ public class GridManager : MonoBehaviour {
 		// 只作一次初始化, 並另外在放物件
 		if(null != indicatorHostile) {
 			Transform trans		= Instantiate(indicatorHostile) as Transform;
+			trans.position		= Position;
+			trans.gameObject.SetActive(true);
 			
 			// 按實際情況去修改粒子特效大小
 			ParticleSystem ps = trans.gameObject.GetComponent<ParticleSystem>();

@@ -579,6 +579,22 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheHostileMarkersStandOnTheHostileTilesTillCleared()
+    {
+        EnterStage();
+        GridManager gm = stage.gridManager;
+        gm.InitializeindicatorHostile();
+        gm.hostileList.Add(T(2, 2));
+        gm.hostileList.Add(T(1, 2));
+        gm.PlaceIndicatorH();
+        System.Func<List<Vector3>> markers = () => EngineLoop.ActiveObjects().FindAll(g => g.name.StartsWith("SqIndicatorHostile")).ConvertAll(g => g.transform.position);
+        Assert.Equal(new[] { T(2, 2).pos, T(1, 2).pos }, markers());
+        GridManager.ClearIndicatorH(T(2, 2));
+        EngineLoop.Frame();
+        Assert.Equal(new[] { T(1, 2).pos }, markers());
+    }
+
+    [Fact]
     public void WithTheSkillScenesShownTheFightIsPlayedInItsFieldAndComesBack()
     {
         // The settings' default: the blow is played in the skill's field (Fight_Melee) after the attacker's close-up.
