@@ -608,7 +608,7 @@ public bool canSwitch(){
   //check if we need to be displayed or not
   private void AIUnitCheckFogOfWar()
   {
-    if(0 == factionID)//if player unit no check
+    if(0 == factionID || null == occupiedTile)//if player unit, or dead (off the field), no check
       return;
       
     List<UnitTB> playerUnit = stageSystem.getFaction(0).allUnitList;
