@@ -1001,7 +1001,7 @@ public bool canSwitch(){
     //===============================================================================
     public void SetHP(int i)
     {
-        ability.AddHP(-ability.HP);
+        ability.AddHP(i - ability.HP);
     }
     //===============================================================================
     public void AddHP(int value, bool showNumber, bool Critical)
