@@ -29,7 +29,8 @@ public class FSM_DisplayLastUnit : FSM_State
     {
         base.end();
 
-        gameApplication.m_AngelGuideSystem.AddFinalKillCount(stageSystem.getLastPlayerUnit().GetRoleID());
+        if (null != stageSystem.getLastPlayerUnit())
+            gameApplication.m_AngelGuideSystem.AddFinalKillCount(stageSystem.getLastPlayerUnit().GetRoleID());
 
         Debug.Log("End DisplayLastUnit end");
     }
