@@ -283,7 +283,7 @@ public class FSM_Move : FSM_State
     public override void resume()
     {
         UnitTB unit = stageSystem.getControlledUnit();
-        if (stageSystem.isPlayerPhase())
+        if (stageSystem.isPlayerPhase() && null != unit)
         {
             initDelegate();
             uiCommand.click += onSkillClick;
@@ -306,7 +306,7 @@ public class FSM_Move : FSM_State
 
             AddCallBackUIHUD();
         }
-        else
+        else if (!stageSystem.isPlayerPhase())
         {
             Time.timeScale = 2f;
         }
