@@ -154,9 +154,9 @@ public class FSM_Phase : FSM_State
         }//End of if
 
         // Wrap-around scan over indices 0 up to and including the last-controlled index. It runs
-        // only when that index is above zero, and can pick the last unit again if it is still
+        // only when that index is 0 or above, and can pick the last unit again if it is still
         // unfinished.
-        if (null == unit && lastControlledIndex > 0)
+        if (null == unit && lastControlledIndex >= 0)
         {
             for (int i = 0; i < lastControlledIndex + 1; ++i)
             {
