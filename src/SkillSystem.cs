@@ -682,11 +682,15 @@ public class SkillSystem : MonoBehaviour
     public static GetTileHandler GetTile;
     private void NextSkill(GameObject Target)
     {
+        SkillState current = CurrentSkill;
+        Tile destination = DestinationTile;
         SkillDBF skill = GameDataDB.SkillDB.GetData(CurrentSkill.dbf.NextSkill);
         UnitTB unit = Target.GetComponent<UnitTB>();
         Tile tile = Target.GetComponent<Tile>();
         if (null == tile) { tile = unit.occupiedTile; }
         this.DoNextSkill(unit, tile, skill);
+        CurrentSkill = current;
+        DestinationTile = destination;
     }
 
     private void DoNextSkill(UnitTB unit, Tile tile, SkillDBF skill)
@@ -696,6 +700,10 @@ public class SkillSystem : MonoBehaviour
             if(skill.targetArea == _TargetArea.Self)
             {
                 this.DestinationTile = Owner.occupiedTile;
+            }
+            else
+            {
+                this.DestinationTile = tile;
             }
             //建立技能
             BaseSkill baseSkill = CloneSkill(skill.skillType);

@@ -595,6 +595,26 @@ public class BattleTests
     }
 
     [Fact]
+    public void AChainedSkillFollowsEachUnitHitOnThatUnitsTile()
+    {
+        // Skill 12 (third button) over all its reach (flag 0x2) hits two enemies, and each hit chains the
+        // melee skill 1 on that enemy's own tile: 22 from each blow, on each enemy.
+        EnterStage(() => { SureBlows(); SetData("ArmyAbility", 2, "Skill2", 12); SetData("Skill", 12, "Flag", 2); SetData("Skill", 12, "NextSkill", 1); }, enemyObj =>
+        {
+            UnitInfo second = new GameObject("Enemy2").AddComponent<UnitInfo>();
+            second.transform.parent = enemyObj.transform.parent;
+            second.m_GUID = Enemy;
+            second.m_TitleName = "Tile_2_1";
+        });
+        PlaceAndStart();
+        app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow = false;
+        UnitTB[] enemies = { T(2, 2).unit, T(2, 1).unit };
+        MoveAndAttack(T(1, 1), 2, T(2, 2));
+        Assert.Empty(EngineLoop.Errors);
+        foreach (UnitTB enemy in enemies) Assert.Equal(enemy.ability.MaxHP - 44, enemy.ability.HP);
+    }
+
+    [Fact]
     public void WithTheSkillScenesShownTheFightIsPlayedInItsFieldAndComesBack()
     {
         // The settings' default: the blow is played in the skill's field (Fight_Melee) after the attacker's close-up.
