@@ -246,16 +246,16 @@ public class SkillSystem : MonoBehaviour
     private void DetectAttackRange(Tile SourceTile, Tile TargetTile)
     {
         Range = new List<Tile>();
-        DetectAttackRange(CurrentSkill.dbf, SourceTile, TargetTile, Range);
+        DetectAttackRange(CurrentSkill.dbf, SourceTile, TargetTile, Distance, Range);
     }
 
-    private void DetectAttackRange(SkillDBF dbf, Tile SourceTile, Tile TargetTile, List<Tile> OutRange)
+    private void DetectAttackRange(SkillDBF dbf, Tile SourceTile, Tile TargetTile, List<Tile> distance, List<Tile> OutRange)
     {
         UsingRangeCenter = false;
         List<Tile> OutTiles = new List<Tile>();
         if (dbf.IsAllRange())
         {
-            OutTiles.AddRange(this.Distance);
+            OutTiles.AddRange(distance);
         }
         else
         {
@@ -718,7 +718,7 @@ public class SkillSystem : MonoBehaviour
             List<Tile> TempDistance = new List<Tile>();
             DetectAttackDistance(skill, this.Owner.occupiedTile, out TempDistance);
             List<Tile> TempRange = new List<Tile>();
-            DetectAttackRange(skill, this.Owner.occupiedTile, this.DestinationTile, TempRange);
+            DetectAttackRange(skill, this.Owner.occupiedTile, this.DestinationTile, TempDistance, TempRange);
             List<Tile> FinalRange = GetRealRange(skill, TempRange);
             //reset done
 

@@ -615,6 +615,20 @@ public class BattleTests
     }
 
     [Fact]
+    public void AChainedSkillOverAllItsReachTakesItsOwnReach()
+    {
+        // The melee skill 1 chains the heal skill 3 over all its reach (flag 0x2): the heal's reach from
+        // Tile_1_2 holds the attacker's own tile, the melee's does not, so the hurt attacker gains its Heal 10.
+        UnitTB player = StartBattle(() => { SureBlows(); SetData("Skill", 1, "NextSkill", 3); SetData("Skill", 3, "Flag", 2); });
+        UnitTB enemy = T(2, 2).unit;
+        player.AddHP(-30, false, false);
+        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        Assert.Empty(EngineLoop.Errors);
+        Assert.Equal(enemy.ability.MaxHP - 22, enemy.ability.HP);
+        Assert.Equal(player.ability.MaxHP - 20, player.ability.HP);
+    }
+
+    [Fact]
     public void WithTheSkillScenesShownTheFightIsPlayedInItsFieldAndComesBack()
     {
         // The settings' default: the blow is played in the skill's field (Fight_Melee) after the attacker's close-up.
