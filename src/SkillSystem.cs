@@ -740,7 +740,7 @@ public class SkillSystem : MonoBehaviour
             {
                 UnitTB nextUnit = target.GetComponent<UnitTB>();
                 Tile nextTile = target.GetComponent<Tile>();
-                if (null == nextTile) { nextTile = unit.occupiedTile; }
+                if (null == nextTile) { nextTile = nextUnit.occupiedTile; }
 
                 this.DoNextSkill(nextUnit, nextTile, nextSkill);
             }
