@@ -866,7 +866,7 @@ public class BattleFieldController : MonoBehaviour {
 		currentRange.Sort(new Comparison<Tile>((Tile x,Tile y)=>{
 			float ax=(x.transform.position - currentAttacker.transform.position).sqrMagnitude;
 			float ay=(y.transform.position - currentAttacker.transform.position).sqrMagnitude;
-			return Mathf.FloorToInt(ax-ay);
+			return ax.CompareTo(ay);
 		}));
 
 		foreach( Tile range in currentRange ) {
