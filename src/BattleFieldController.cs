@@ -595,7 +595,7 @@ public class BattleFieldController : MonoBehaviour {
 		
 		Camera ActionCamera = CameraControl.instance.actionCam;
 		Camera main = CameraControl.instance.mainCam;
-		ActionCamera.transform.position = main.transform.position;
+		if (null != ActionCamera) { ActionCamera.transform.position = main.transform.position; }
 
 		CameraControl.instance.SetFightCameraTripod(Attacker.transform);
 
@@ -1009,7 +1009,8 @@ public class BattleFieldController : MonoBehaviour {
 			{
 				targeT = tile.transform;
 				if( null != tile.unit ) {
-					targeT = Utility.Find(tile.unit.transform, "point001");
+					Transform face = Utility.Find(tile.unit.transform, "point001");
+					if( null != face ) { targeT = face; }
 				}
 				Vector3 newTripod = CameraControl.instance.actionCam.transform.position
 	                                + ( tile.transform.position-Attacker.transform.position);
