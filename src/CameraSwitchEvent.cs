@@ -21,13 +21,13 @@ public class CameraSwitchEvent : USEventBase
             {
                 turnOffCamera.Add(cam);
                 cam.enabled = false;
-                cam.depthTextureMode = DepthTextureMode.Depth;  // 讓 Camera 產生 Depth 圖
             }
         }
 
         if (null != targetCamera)
         {
             targetCamera.enabled = true;
+            targetCamera.depthTextureMode = DepthTextureMode.Depth;  // 讓 Camera 產生 Depth 圖
         }
     }
 
