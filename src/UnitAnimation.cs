@@ -93,6 +93,8 @@ public class UnitAnimation : MonoBehaviour
 			return 0;
 		
 		Animation an = GetComponentInChildren<Animation>();
+		if(null == an)
+			return 0;
         string unitName = an.gameObject.name;
         string pattern = unitName +"_"+ NumberToString(type);
         return Play(pattern);
@@ -627,6 +629,8 @@ public class UnitAnimation : MonoBehaviour
 				target =info.Targets[lookAtTarget.targetIndex].gameObject;
 			else
 				return;
+			if(null == target)
+				return;
 			
             if (lookAtTarget.duration == 0)
             {
@@ -682,7 +686,7 @@ public class UnitAnimation : MonoBehaviour
 			else
 			{
 		        BattleFieldInfo info = GetBattleFieldInfo();
-                if (info)
+                if (info && (info.Targets.Length > effect.target))
                 {
                     target =info.Targets[effect.target].gameObject;
                 }
