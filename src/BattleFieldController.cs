@@ -1005,7 +1005,7 @@ public class BattleFieldController : MonoBehaviour {
 				Tile tile = skillsys.GetDestinationTile();
 				Transform targeT = null;
 			
-			if( null != tile )
+			if( null != tile && null != CameraControl.instance.actionCam )
 			{
 				targeT = tile.transform;
 				if( null != tile.unit ) {
