@@ -364,6 +364,36 @@ public class BattleTests
     }
 
     [Fact]
+    public void AnEnemyRousedByABlowStillStrikesAfterTheBattleIsRewound()
+    {
+        // The scene's AI waits for round 99, its sight trigger off: only the player's blow rouses it.
+        EnterStage(SureBlows, enemyObj =>
+        {
+            AIInfo ai = enemyObj.AddComponent<AIInfo>();
+            ai.AttackTriggerByRoundNumber = 99;
+            ai.AttackTriggerBySight = 0;
+        });
+        UnitTB player = PlaceAndStart();
+        app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow = false;
+        // Struck, it strikes back in its own phase, once OK on the end-phase box ends the player's turn.
+        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        GameRun.Click("ButtonOK");
+        Assert.True(RunUntil("MoveState", 30, 2));
+        Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
+        WaitOutTheRound();
+        // Round 2 picked from the round list: the enemy, rebuilt from that round's backup, strikes again.
+        EngineLoop.PressKey(KeyCode.F2);
+        EngineLoop.Run(1);
+        GameRun.Click("2");
+        Assert.True(RunUntil("MoveState", 20));
+        UnitTB back = stage.getControlledUnit();
+        Assert.Equal(back.ability.MaxHP - 22, back.ability.HP);
+        WaitOutTheRound();
+        Assert.Equal(back.ability.MaxHP - 44, back.ability.HP);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
+    [Fact]
     public void AUnitMovesOnlyAlongAPathWithinItsMoveRangeAndEscTakesTheMoveBack()
     {
         // Move 2, and Tile_0_1 blocked: Tile_0_2 is 2 away, but the path round the block takes 4.
