@@ -188,7 +188,7 @@ public class AngelGuideSystem
 		foreach(GuideData data in GuideList.Values)
         {
 			var roleDBF = GameDataDB.AngelPictureDB.GetData(data.AngelPictureGUID);
-            if (roleDBF.RoleID == GetGuideID(RoleID))
+            if (roleDBF.GUID == GetGuideID(RoleID))
             {
                 return data;
             }

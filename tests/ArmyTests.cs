@@ -204,6 +204,11 @@ public class ArmyTests
         EngineLoop.Run(0.5f);
         Assert.Equal("StoryState", GameRun.StateName(app));
         Assert.Equal(9801, ((StoryState)app.GetGameStateByName("StoryState")).iStartGUID);
+        // A role's counts go to the card the role names (501 names card 26), here a card whose own
+        // role is 501, so the card's GUID and its role's GUID differ.
+        GameDataDB.AngelPictureDB.GetData(26).RoleID = 501;
+        guide.AddKillCount(501);
+        Assert.Equal(1, guide.GetGuideData(26).KillCount);
         Assert.Empty(EngineLoop.Errors);
     }
 
