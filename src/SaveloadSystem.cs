@@ -261,7 +261,7 @@ public class SaveloadSystem
 
     public void LoadAlbumScreenShot(string name, Texture2D texture)
     {
-        string filename = name + "png";
+        string filename = name + ".png";
         FileStream FS = new FileStream(filename, FileMode.Open, FileAccess.Read);
         if (FS != null)
         {
@@ -274,7 +274,7 @@ public class SaveloadSystem
 
     public string LoadAlbumScreenShotText(string name)
     {
-        string filename = name + "txt";
+        string filename = name + ".txt";
         string text = string.Empty;
 
         StreamReader reader = File.OpenText(filename);
@@ -290,7 +290,7 @@ public class SaveloadSystem
 
     public void SaveAlbumScreenShotText(string name, string text)
     {
-        string filename = name + "txt";
+        string filename = name + ".txt";
         
         StreamWriter writer = File.CreateText(filename);
 

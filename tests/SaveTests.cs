@@ -188,12 +188,23 @@ public class SaveTests
     [Fact]
     public void PSavesAPngScreenshot()
     {
-        GameRun.Boot();
+        EOA4Application app = GameRun.Boot();
         EngineLoop.PressKey(KeyCode.P);
         EngineLoop.Run(1f);
         string[] shots = Directory.GetFiles(Path.GetFullPath("Data/../ScreenShot"), "eoa4*.png");
         Assert.Single(shots);
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(shots[0]).Take(4));
+        // The album lists the shot by name: its picture and its caption go by that name, and deleting
+        // it takes both away.
+        SaveloadSystem album = app.m_SaveloadSystem;
+        string name = Assert.Single(album.GetAlbumScreenShotFileList());
+        Texture2D picture = new Texture2D(1, 1, TextureFormat.RGB24, false, true);
+        album.LoadAlbumScreenShot(name, picture);
+        Assert.Equal(Screen.width, picture.width);
+        album.SaveAlbumScreenShotText(name, "Village Gate");
+        Assert.Equal("Village Gate", album.LoadAlbumScreenShotText(name));
+        album.DelAlbumScreenShot(name);
+        Assert.Empty(Directory.GetFiles(Path.GetFullPath("Data/../ScreenShot")));
     }
 
     [Fact]
