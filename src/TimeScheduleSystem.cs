@@ -49,13 +49,19 @@ public class TimeScheduleSystem
 
     public void update()
     {
-        // Finished names are collected first and removed after the loop, because a Dictionary
-        // cannot be changed while it is being enumerated.
+        // Finished names are collected first and removed after the loop, and the loop walks a copy,
+        // because a Dictionary cannot be changed while it is being enumerated and a callback may add
+        // or remove schedules. One that a callback removed does not run again.
         List<string> removeSchedules = new List<string>();
         DateTime nowTime = DateTime.Now;
 
-        foreach (Schedule schedule in this.schedules.Values)
+        foreach (Schedule schedule in new List<Schedule>(this.schedules.Values))
         {
+            if (!this.schedules.ContainsValue(schedule))
+            {
+                continue;
+            }
+
             schedule.run(nowTime);
 
             if (schedule.isFinishSchedule())
