@@ -20,8 +20,8 @@ public class GameStringInput
     /// <returns></returns>
     public static bool IsChineseLetter(string input)
     {
-        // result is overwritten on every pass, so only the last character decides: "ab中" gives
-        // true and "中a" gives false.
+        // Stops at the first character outside the Chinese block (an emoji stops it at its first
+        // half), so "中文" gives true and "ab中" and "中a" give false.
         bool result = false;
 
         int key = 0;
@@ -37,7 +37,7 @@ public class GameStringInput
                 if (key >= code_start && key <= code_end)
                     result = true;
                 else
-                    result = false;
+                    return false;
             }
         }
         return result;
