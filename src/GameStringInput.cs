@@ -93,17 +93,18 @@ public class GameStringInput
 
         if (input != string.Empty)
         {
-            for (int i = 0; i < input.Length; i++)
+            // A surrogate pair (an emoji, say) is one character, so the step skips its second half.
+            for (int i = 0; i < input.Length; i += Char.IsSurrogatePair(input, i) ? 2 : 1)
             {
                 key = Char.ConvertToUtf32(input, i);
 
-                // Every character outside the Chinese block counts as English, including digits,
-                // spaces and punctuation, so "中1" gives true.
+                // Only the letters that IsEnglishLetter takes count as English; digits, spaces and
+                // punctuation count as neither, so "中1" gives false and "中a1" true.
                 if (key >= code_start && key <= code_end)
                 {
                     containChinese = true;
                 }
-                else
+                else if (IsEnglishLetter(Char.ConvertFromUtf32(key)))
                 {
                     containEnglish = true;
                 }
