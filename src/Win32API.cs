@@ -46,7 +46,7 @@ public static class Win32API
     [DllImport("user32.dll", CharSet = CharSet.Auto)]
     public static extern int GetWindowText(
             IntPtr hWnd,
-            string str, int count);
+            StringBuilder str, int count);
 
     [DllImport("user32.dll", CharSet = CharSet.Auto)]
     public static extern bool SetWindowText(
@@ -82,7 +82,7 @@ public static class Win32API
 
 
     [DllImport("user32.dll", EntryPoint = "SetWindowLong")]
-    public static extern int SetWindowLong(IntPtr hWnd, int nIndex, long dwNewLong);
+    public static extern int SetWindowLong(IntPtr hWnd, int nIndex, uint dwNewLong);
 
 
     [DllImport("user32.dll ", EntryPoint = "ClientToScreen")]
@@ -98,7 +98,13 @@ public static class Win32API
     public static extern bool GetWindowRect(IntPtr hWnd, out RECT rect);
 
     [DllImport("user32.dll", EntryPoint = "SetClassLong")]
-    public static extern int SetClassLong(IntPtr hWnd, int index, long dwNewLong);
+    public static extern int SetClassLong(IntPtr hWnd, int index, int dwNewLong);
+
+    /// <summary>
+    /// The pointer-sized form that a 64-bit process needs for a handle; user32 exports it only there.
+    /// </summary>
+    [DllImport("user32.dll", EntryPoint = "SetClassLongPtr")]
+    public static extern IntPtr SetClassLongPtr(IntPtr hWnd, int index, IntPtr dwNewLong);
 
     /// <summary>
     /// Passing IntPtr.Zero as lpRect invalidates the whole client area, and bErase true also
@@ -174,7 +180,10 @@ public static class Win32API
         // InvalidateRect forces a repaint.
         IntPtr Hwnd = new IntPtr(0);
         Hwnd = GetActiveWindow();           //获取激活窗口
-        SetClassLong(Hwnd, -12, hcur.ToInt64());
+        if (IntPtr.Size == 8)
+            SetClassLongPtr(Hwnd, -12, hcur);
+        else
+            SetClassLong(Hwnd, -12, hcur.ToInt32());
         SetCursor(hcur);
         InvalidateRect(Hwnd, IntPtr.Zero, true);
     }
@@ -187,9 +196,8 @@ public static class Win32API
     /// <returns></returns>
     public static bool PointToScreen(ref Point lpPoint)
     {
-        // The window is looked up from the point itself, so the point serves as a screen position
-        // for the lookup and as client coordinates of the window found there for the conversion.
-        IntPtr hWnd = Win32API.WindowFromPoint(lpPoint);
+        // The point is in the client coordinates of the active window, as for the other helpers.
+        IntPtr hWnd = Win32API.GetActiveWindow();
         return Win32API.ClientToScreen(hWnd, ref lpPoint);
     }
 
