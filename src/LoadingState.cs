@@ -156,7 +156,7 @@ public class LoadingState : EOA4ScenesState {
                     yield return 1;
                 }
 
-                uiLoading.progressbar.value = m_Async.progress;
+                uiLoading.progressbar.value = ((allprogress + m_Async.progress) / nextSceneName.Length);
                 AdditiveLevel = true;
             }
             else
