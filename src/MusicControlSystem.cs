@@ -327,11 +327,21 @@ public class MusicControlSystem {
 
     public static bool IsTheSameBGMusic(AudioClip clip)
     {
+        if (m_BackgroundMusicController == null)
+        {
+            Debug.LogWarning("m_BackgroundMusicController == null");
+            return false;
+        }
         return m_BackgroundMusicController.IsTheSameBGMusic(clip);
     }
 
     public static string GetCurrentBGM()
     {
+        if (m_BackgroundMusicController == null)
+        {
+            Debug.LogWarning("m_BackgroundMusicController == null");
+            return string.Empty;
+        }
         return m_BackgroundMusicController.GetCurrentMusic();
     }
 
