@@ -235,7 +235,7 @@ public class EOA4Application : GameApplication
     private byte[] m_CaptureImageData;
     /// <summary>
     /// The capture texture is reused across screenshots while the screen size stays the same.
-    /// ReSize and ClearScreenShot destroy it.
+    /// ReSize, ClearScreenShot and the two-file SaveScreenShot destroy it.
     /// </summary>
     private Texture2D m_CaptureTexture;
     /// <summary>
@@ -1054,8 +1054,8 @@ public class EOA4Application : GameApplication
     /// <param name="filename">Filename.</param>
     public void SaveScreenShot(string filename, string smallFilename)
     {
-        // Writes the capture at full size, ignoring the scale flag, then drops the texture
-        // reference so the next BeginScreenShot creates a new one.
+        // Writes the capture at full size, ignoring the scale flag, then destroys the texture so
+        // the next BeginScreenShot creates a new one.
         if (m_CaptureTexture == null)
         {
             return;
@@ -1064,6 +1064,7 @@ public class EOA4Application : GameApplication
         m_CaptureTexture.Apply();
         m_CaptureImageData = m_CaptureTexture.EncodeToPNG();
         File.WriteAllBytes(filename, m_CaptureImageData);
+        UnityEngine.Object.Destroy(m_CaptureTexture);
         m_CaptureTexture = null;		
     }	
     /// <summary>
