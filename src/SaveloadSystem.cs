@@ -230,11 +230,14 @@ public class SaveloadSystem
     
     public IEnumerator SaveAlbumScreenShot()
     {
-        string name = System.DateTime.Now.Year.ToString();
-        name += System.DateTime.Now.Month.ToString();
-        name += System.DateTime.Now.Day.ToString();
-        name += System.DateTime.Now.Minute.ToString();
-        name += System.DateTime.Now.Millisecond.ToString();
+        System.DateTime now = System.DateTime.Now;
+        string name = now.Year.ToString();
+        name += now.Month.ToString("00");
+        name += now.Day.ToString("00");
+        name += now.Hour.ToString("00");
+        name += now.Minute.ToString("00");
+        name += now.Second.ToString("00");
+        name += now.Millisecond.ToString("000");
 
         string path = string.Format(m_ScreenShotPath  + "eoa4" + name + ".png");
         string path2 = string.Format(m_ScreenShotPath  + "eoa4" + name + "_s.png");
