@@ -65,6 +65,7 @@ public class SystemSettingState : EOA4ScenesState
 		gameApplication.LoadSettings(false);
 		gameApplication.m_QualitySettingSystem.UpdateGameQuality2();
 		MusicControlSystem.UpdateVolume();
+		changeQualityFlag = false;
 		gameApplication.PopState();
 	}
 	
@@ -121,6 +122,7 @@ public class SystemSettingState : EOA4ScenesState
 		soundSetting.m_SpeechVolumeRate = 50;
 
 		ResetUI();
+		SetButtonOKState(true);
 	}
 
 	void OnClickToggleFullScreen(bool msg)

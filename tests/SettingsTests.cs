@@ -146,6 +146,21 @@ public class SettingsTests
     }
 
     [Fact]
+    public void DefaultThatOnlyRestoresTheQualityCanBeSaved()
+    {
+        EOA4Application app = BootWith(null);
+        OpenSettings(app);
+        GameRun.Click("QualityButtons1");
+        GameRun.Click("ImageButtonOK");
+        GameRun.Click("ButtonOK");          // the box that says the new preset is set
+        Assert.Equal("0", Ini()["QuickQuality"]);
+        GameRun.Click("ImageButtonDefault");
+        Assert.True(Widget<UIButton>("ImageButtonOK").isEnabled);
+        GameRun.Click("ImageButtonOK");
+        Assert.Equal(((int)new QualitySetting().m_QuilitySetting).ToString(), Ini()["QuickQuality"]);
+    }
+
+    [Fact]
     public void SystemOptionsMenuOpensEachEntry()
     {
         EOA4Application app = BootWith(null);
