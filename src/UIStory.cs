@@ -402,6 +402,7 @@ internal class UIStory : NGUIChildGUI
 		if (AutoLoadNextStoryHandle != null)
 		{
 			StopCoroutine(AutoLoadNextStoryHandle);
+			AutoLoadNextStoryHandle = null;
 		}
 		StoryDefine.StoryDBF data = GameDataDB.StoryDB.GetData(NextGUID);
 		if (data == null)

@@ -90,6 +90,22 @@ public class NewGameTests
     }
 
     [Fact]
+    public void AnAutoPlayLineSkippedByHandLeavesNoAutoLoadWaiting()
+    {
+        EOA4Application app = GameRun.Boot(8f);
+        GameDataDB.StoryDB.GetData(10501).AutoPlay = 1;
+        EventCommand.StoryUI(10501, false);
+        EngineLoop.Run(1f);
+        GameRun.Click("UIStory/background");
+        EngineLoop.Run(0.5f);
+        GameRun.Click("UIStory/background");   // on to 10502, a line without auto-play
+        EngineLoop.Run(4f);
+        Assert.Equal("Then the army grows. Let us go on.", Line());
+        Component story = app.guiManager.GetGUI("UIStory");
+        Assert.True((bool)story.GetType().GetMethod("isAutoLoadNextStoryFinish").Invoke(story, null));
+    }
+
+    [Fact]
     public void EscapeEndsTheStoryEarly()
     {
         EOA4Application app = GameRun.Boot(8f);
