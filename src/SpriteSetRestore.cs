@@ -15,7 +15,8 @@ public class SpriteSetRestore : ChangeAndRestore
         if (sp == null)
             return false;
         base.Save(t);
-        m_orgSprite = sp.spriteName;
+        if (m_orgSprite == null)
+            m_orgSprite = sp.spriteName;
         return true;
     }
 

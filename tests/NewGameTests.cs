@@ -106,6 +106,22 @@ public class NewGameTests
     }
 
     [Fact]
+    public void ARoleSpriteChangedTwiceForAWhileGetsItsOwnSpriteBack()
+    {
+        GameRun.Boot(8f);
+        EventCommand.StoryUI(10501, false);
+        EngineLoop.Run(1f);
+        UISprite role = GameRun.Find("UIStory/leftRole").GetComponent<UISprite>();
+        string own = role.spriteName;
+        Assert.True(SpriteSetRestore.ChangeSprite(role.gameObject, 1f, "angry"));
+        EngineLoop.Run(0.5f);
+        Assert.True(SpriteSetRestore.ChangeSprite(role.gameObject, 1f, "shout"));
+        Assert.Equal("shout", role.spriteName);
+        EngineLoop.Run(1.5f);
+        Assert.Equal(own, role.spriteName);
+    }
+
+    [Fact]
     public void EscapeEndsTheStoryEarly()
     {
         EOA4Application app = GameRun.Boot(8f);
