@@ -11,6 +11,7 @@ public class UIShowPic : NGUIChildGUI
     public float Duration = 3f;
     private UISprite currentPlayPic;
     private bool playing = false;
+    private EventDelegate.Callback lastFinish;
 	#endregion
 
 	#region Property - Get / Set 屬性存取
@@ -57,6 +58,8 @@ public class UIShowPic : NGUIChildGUI
         bool needDelayFinish = false;
         if(null != pt)
         {
+            EventDelegate.Remove(pt.onFinished, lastFinish);
+            lastFinish = onFinish;
             EventDelegate.Add(pt.onFinished, onFinish);
             pt.tweenGroup = groupID;
 

@@ -222,6 +222,21 @@ public class BattleTests
         return false;
     }
 
+    // The picture screen (the stage-clear picture 2, a phase banner 3 + faction) calls back the end
+    // of the play it was asked for only, not those of its earlier plays.
+    [Fact]
+    public void AShownPictureCallsBackOnlyTheEndOfItsOwnPlay()
+    {
+        app = GameRun.Boot();
+        UIShowPic pic = app.guiManager.AddGUI<UIShowPic>(typeof(UIShowPic).Name, 0, true);
+        app.guiManager.Initialize();
+        pic.Show();
+        List<string> heard = new List<string>();
+        pic.PlayTween(2, () => heard.Add("clear"));
+        pic.PlayTween(3, () => heard.Add("phase"));
+        Assert.Equal(new[] { "clear", "phase" }, heard);
+    }
+
     // Stage 101 finishes quest 101: 150 feat passes troop 1's 100 and the troop ranks up; with no next
     // quest, it is the main story's last and ends the game.
     [Theory]
