@@ -14,6 +14,9 @@ public class OKCancelBoxState : EOA4ScenesState
 
     int intPare;
 
+    OKCancelCallBack        suspendedOK;
+    OKCancelCallBack_Int    suspendedOK_Int;
+
     UIOKCancelBox   okcancelBox;
 
 	public OKCancelBoxState(string name, string sceneName, GameApplication gameApplication):base(name, sceneName, gameApplication)
@@ -76,6 +79,8 @@ public class OKCancelBoxState : EOA4ScenesState
 
     public override void suspend()
     {
+        suspendedOK = ClickButtonOK;
+        suspendedOK_Int = ClickButtonOK_Int;
         ClickButtonOK = null;
         ClickButtonOK_Int = null;
 
@@ -87,6 +92,8 @@ public class OKCancelBoxState : EOA4ScenesState
 
     public override void resume ()
 	{
+        ClickButtonOK = suspendedOK;
+        ClickButtonOK_Int = suspendedOK_Int;
         UIEventListener.Get(okcancelBox.ButtonOK.gameObject).onClick += ClickButtonOKCallBack;
         UIEventListener.Get(okcancelBox.ButtonCancel.gameObject).onClick += ClickButtonCancelCallBack;
 
