@@ -109,11 +109,10 @@ public class UIGuideStory : NGUIChildGUI
             LabelStoryName3.text = string.Empty;
         }
 
-        // The placeholder uses the quest system, not the angel-guide system. It appears only when
-        // none of the three trigger conditions is finished there.
-        if (EOA4Application.instance.m_QuestSystem.IsFinishQuest(pData.TriggerCondition1) == false
-            && EOA4Application.instance.m_QuestSystem.IsFinishQuest(pData.TriggerCondition2) == false
-            && EOA4Application.instance.m_QuestSystem.IsFinishQuest(pData.TriggerCondition3) == false)
+        // The placeholder appears only when none of the three slots is unlocked.
+        if (ButtonStory1.enabled == false
+            && ButtonStory2.enabled == false
+            && ButtonStory3.enabled == false)
         {
             SpriteNoStory.gameObject.SetActive(true);
         }
