@@ -4,7 +4,7 @@ public class UnitInfoState : EOA4ScenesState
 {
 	UIUnitInfo				uiUnitInfo;
 	UnitTB					uiUnit;
-	UIUnitInfo.UITYPE		uiType;
+	UIUnitInfo.UITYPE		uiType = UIUnitInfo.UITYPE.FULL;
 	UISkillTip				uiSkillTip;
 	public UnitInfoState(string name,string sceneName,GameFramework.GameApplication gameApplication):
 	base(name,sceneName,gameApplication)
@@ -24,7 +24,7 @@ public class UnitInfoState : EOA4ScenesState
 		RoleAbility	newRoleAbility = uiUnit.ability;
 		RoleAbility	oriRoleAbility = gameApplication.m_GameDataSystem.CreateRoleAbility(uiUnit.ability.Role.roleGUID, uiUnit.ability.Role.armyGUID, uiUnit.ability.Role.Lv);
 
-		uiUnitInfo.CompareTwoArmy(oriRoleAbility,newRoleAbility,UIUnitInfo.UITYPE.FULL);
+		uiUnitInfo.CompareTwoArmy(oriRoleAbility,newRoleAbility,uiType);
 
 		uiUnitInfo.OnClickButtonCloseDelegate += OnClickButtonClose;
 		uiUnitInfo.onCloseButtonClick += OnClickButtonClose;
