@@ -119,7 +119,7 @@ public class AngelGuideState : EOA4ScenesState
         if (isStoryState)
         {
             isStoryState = false;
-            GuideButton.SpriteStoryBG.gameObject.SetActive(!isStoryState);
+            GuideButton.SpriteStoryBG.gameObject.SetActive(false);
             GuideButton.PanelCardInfo.gameObject.SetActive(true);
             GuideStory.gameObject.SetActive(true);
         }
