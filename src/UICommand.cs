@@ -129,7 +129,7 @@ public class UICommand : NGUIChildGUI
         }
         if (buttons.Count > 0)
         {
-            currentPage = pages[buttons.Count - 2];
+            currentPage = pages[buttons.Count - 1];
             ArrangeButtons();
             if(MenuToggle.value)
             {

@@ -299,6 +299,17 @@ public class BattleTests
         Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
     }
 
+    [Fact]
+    public void AUnitWithNoSkillGetsTheIdleCommandAloneAndItsActionEnds()
+    {
+        // Army 2 without its melee skill and Aren without his own: the command menu holds the idle button only.
+        StartBattle(() => { SetData("ArmyAbility", 2, "Skill1", 0); SetData("Role", 1, "RoleSkill", 0); });
+        Assert.Empty(EngineLoop.Errors);
+        // With no command to give, the unit's action is over at once and the end-of-phase box asks.
+        Assert.True(stage.getUnit(1).IsActionCompleted());
+        Assert.Equal("OKCancelBoxState", GameRun.StateName(app));
+    }
+
     // The game-over menu's Main Menu goes back to the main menu; Retry enters stage 101 again.
     [Theory]
     [InlineData("buttonMainMenu", "GameMenuState")]
