@@ -236,12 +236,14 @@ public class UIDamage : NGUIChildGUI
         if (anim)
         {
             // The popup is projected again every frame so it follows camera moves. It lives only
-            // while its Animation plays, and without one it is destroyed at once.
-            while (anim.isPlaying)
+            // while its Animation plays, and without one it is destroyed at once. The first check
+            // comes a frame on, after the caller has played the popup's named clip.
+            do
             {
                 obj.transform.position = ConvertPistion(pos);
                 yield return null;
             }
+            while (anim.isPlaying);
         }
         UnityEngine.Object.Destroy(obj);
     }
