@@ -79,6 +79,7 @@ public class UIStageClear : NGUIChildGUI
 
             if (i >= m_EvaluationList.Length)
             {
+                m_beginCountDown = false;
                 StartCoroutine(SwitchUI());
             }
         }
