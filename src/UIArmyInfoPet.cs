@@ -157,10 +157,10 @@ public class UIArmyInfoPet : NGUIChildGUI
 		
 		RoleDBF roleDBF = GameDataDB.RoleDB.GetData(CurrentPet.roleGUID);
 		
-		LabelRoleName.text = GameDataDB.GetString( roleDBF.RoleName );
 		LabelLevel.text = GameDataDB.GetString( 5022 ) + OwnerLV.ToString();
 
 		if(roleDBF != null) {
+			LabelRoleName.text = GameDataDB.GetString( roleDBF.RoleName );
 			ArmyTreeDBF treeDBF = GameDataDB.ArmyTreeDB.GetData(roleDBF.ArmyTreeID1);
 			if(treeDBF !=null)
 			{
@@ -198,7 +198,7 @@ public class UIArmyInfoPet : NGUIChildGUI
 			int armyGUID = sharedArmy[i];
 			bool enable = CurrentPet.unLockArmy.Contains( armyGUID );
 				ArmyPattern army=SetArmyPattern( i, CurrentPet.roleGUID , armyGUID, enable, CurrentPet.armyGUID == armyGUID);
-				army.Selected.value = SelectedArmy == armyGUID;
+				if( army != null ) army.Selected.value = SelectedArmy == armyGUID;
 		}
 		
 		SetInfo(CurrentPet, SelectedArmy);
@@ -398,7 +398,7 @@ public class UIArmyInfoPet : NGUIChildGUI
 			List<int> skillList = new List<int>();
 			skillList.Add(targetRole.RoleSkill);
 			skillList.AddRange(selectedArmyAbility.SkillList);
-			foreach(int i in selectedArmyAbility.SkillList) {
+			foreach(int i in skillList) {
 				SkillDBF dbf = GameDataDB.SkillDB.GetData(i);
 
 				if(dbf != null)

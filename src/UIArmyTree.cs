@@ -230,6 +230,7 @@ public class UIArmyTree : NGUIChildGUI
             else if (!myArmys.Contains(armyId))
             {
                 SpriteLock[index].gameObject.SetActive(true);  // 我沒有当前兵种的标志
+                listlocknum.Add(armyId);
             }
             else
             {
