@@ -198,7 +198,7 @@ public class UIHUD : NGUIChildGUI {
 
 		for (int i = 0; i < playerList.Count; i++)
 		{
-			if(playerList[i].IsActionCompleted()){
+			if(playerList[i].IsActionCompleted() && !playerList[i].IsDestroyed()){
                 Utility.ChangeAtlasSprite(SpriteMasks[i], maskAtlasName, completeMaskSpriteName);
 			}
 	        else if(playerList[i].IsDestroyed())

@@ -14,6 +14,8 @@ public class UILootDrop : NGUIChildGUI {
 
     private int PerMoney = 0;
     private int PerCard = 0;
+    private Coroutine OnceMoneyRoutine;
+    private Coroutine OnceCardRoutine;
 
     private UILootDrop() : base(GUI_SMARTOBJECT_NAME) { }
 	
@@ -41,7 +43,8 @@ public class UILootDrop : NGUIChildGUI {
         {
             PerMoney += Money;
             this.LabelPerMoney.text = "+" + PerMoney.ToString();
-            StartCoroutine(DeleteOnceMoney(this.LabelPerMoney.gameObject));
+            if (null != OnceMoneyRoutine) StopCoroutine(OnceMoneyRoutine);
+            OnceMoneyRoutine = StartCoroutine(DeleteOnceMoney(this.LabelPerMoney.gameObject));
         }
     }
 
@@ -51,7 +54,8 @@ public class UILootDrop : NGUIChildGUI {
         {
             PerCard += Card;
             this.LabelPerCard.text = "+" + PerCard.ToString();
-            StartCoroutine(DeleteOnceCard(this.LabelPerCard.gameObject));
+            if (null != OnceCardRoutine) StopCoroutine(OnceCardRoutine);
+            OnceCardRoutine = StartCoroutine(DeleteOnceCard(this.LabelPerCard.gameObject));
         }
     }
     private IEnumerator DeleteOnceMoney(GameObject Go)

@@ -224,8 +224,8 @@ public class UIRoleList : CommonBackgroundGUI
                     m_chooseList.Add(toggleList[index].GUID);
                     RoleDBF roleDB = GameDataDB.RoleDB.GetData(toggleList[index].GUID);
                     BattleOSDBF battleOSDBF =
-                               GameDataDB.BattleOSDB.GetData(roleDB.BattleOs);
-                    AudioClip clip = ResourceManager.Instance.GetOS(battleOSDBF.Fight, true);
+                               null == roleDB ? null : GameDataDB.BattleOSDB.GetData(roleDB.BattleOs);
+                    AudioClip clip = null == battleOSDBF ? null : ResourceManager.Instance.GetOS(battleOSDBF.Fight, true);
 
                     if (clip != null)
                     {

@@ -27,6 +27,7 @@ public class HealthBar  {
     public void setMax(float max) {
         if (maxValue != max) {
             maxValue = max;
+            valueChange = true;
         }
     }
     public void setPosition(Vector3 position) {
