@@ -59,7 +59,7 @@ public class AvatarEditorInfo : MonoBehaviour
             playArmyGUID = armyData.ForCutSceneArmyGUID;
         }
         RoleDBF roleData = GameDataDB.RoleDB.GetData(buildRoleGUID);
-        ArmyDBF dataOfEditorAvatar = armyData.Clone();
+        ArmyDBF dataOfEditorAvatar = armyData == null ? null : armyData.Clone();
         if (playArmyGUID != armyGUID)
         {
             dataOfEditorAvatar.ClearParts();

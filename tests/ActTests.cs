@@ -219,6 +219,11 @@ public class ActTests
         EngineLoop.Run(0.6f);
         Assert.True(worn == null);
         Assert.Equal(1, avatar.transform.childCount);
+        // An army not in the data: the model comes off and the rebuild reports it, as for a role it can't build.
+        info.buildArmyGUID = 999;
+        info.Rebuild();
+        EngineLoop.Frame();
+        Assert.Equal(0, avatar.transform.childCount);
         Assert.Empty(EngineLoop.Errors);
     }
 
