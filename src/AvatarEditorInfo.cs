@@ -90,7 +90,14 @@ public class AvatarEditorInfo : MonoBehaviour
                     }
                     resultAni.gameObject.name = tempAni.gameObject.name;
                 }
-                Object.Destroy(tempPlayer);
+                if (Application.isPlaying)
+                {
+                    Object.Destroy(tempPlayer);
+                }
+                else
+                {
+                    Object.DestroyImmediate(tempPlayer);
+                }
             }
 
             result.transform.parent = this.transform;
