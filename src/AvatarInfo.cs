@@ -352,6 +352,7 @@ public class AvatarInfo : MonoBehaviour
             if (mariterialData != null)
             {
                 mariterialData.materialName = materialName;
+                mariterialData.Materials = materialsArray;
             }
         }
     }
@@ -381,7 +382,7 @@ public class AvatarInfo : MonoBehaviour
         {
             for (int j = 0; j < sourceMaterials.Length; j++)
             {
-                if (materialList[i].name.Contains(sourceMaterials[j].name))
+                if (null != materialList[i] && null != sourceMaterials[j] && materialList[i].name.Contains(sourceMaterials[j].name))
                 {
                     if (tragetMaterials.Length > j)
                         materialList[i] = tragetMaterials[j];
@@ -546,6 +547,10 @@ public class AvatarInfo : MonoBehaviour
             for (int i = 0; i < materials.Length; i++)
             {
                 Material material = materials[i];
+                if (null == material)
+                {
+                    continue;
+                }
                 if (offMask)
                 {
                     if ( targetData!=null &&material.name.Contains(targetData.materialName) && !string.IsNullOrEmpty(targetData.materialName) && null != mask && targetData.materialName == mask.name)

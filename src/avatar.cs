@@ -637,11 +637,11 @@ public class Avatar
                 renderList.Add(rparts3Mesh);
                 if (Application.isPlaying)
                 {
-                    newInfo.addPartOfMaterials(Parts3, rparts3Mesh.materials);
+                    newInfo.addPartOfMaterials(RParts3, rparts3Mesh.materials);
                 }
                 else
                 {
-                    newInfo.addPartOfMaterials(Parts3, rparts3Mesh.sharedMaterials);
+                    newInfo.addPartOfMaterials(RParts3, rparts3Mesh.sharedMaterials);
                 }
             }
         }

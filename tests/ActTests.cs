@@ -227,6 +227,44 @@ public class ActTests
         Assert.Empty(EngineLoop.Errors);
     }
 
+    // A model as its bundle holds it: its animation, and its skinned mesh, wearing these materials, on a child.
+    static GameObject Model(string name, params string[] materials)
+    {
+        GameObject model = new GameObject(name);
+        model.AddComponent<Animation>();
+        GameObject mesh = new GameObject(name);
+        mesh.transform.parent = model.transform;
+        SkinnedMeshRenderer skin = mesh.AddComponent<SkinnedMeshRenderer>();
+        skin.sharedMesh = new Mesh();
+        skin.materials = System.Array.ConvertAll(materials, m => m == null ? null : new Material { name = m });
+        return model;
+    }
+
+    [Fact]
+    public void AvatarKeepsEachPartsMaterialsAndReplacesAndMasksThemByName()
+    {
+        GameRun.Boot(1f);
+        // The left and the right third part, and a hair with an empty material slot.
+        GameObject avatar = Avatar.GenerateAvatar(Model("a002_b", "a002_b"), Model("r001_f", "r001_f"), Model("r001_h", "r001_h", null), null, null,
+                                                  Model("a002_p3", "a002_p3"), null, null, Model("r001_p3", "r001_p3"), null, null, false);
+        AvatarInfo info = avatar.GetComponent<AvatarInfo>();
+        Assert.Equal(("a002_p3", "r001_p3"), (info.Parts3Material, info.RParts3Material));
+
+        // Materials load by name; the same part's material is replaced a second time.
+        SkinnedMeshRenderer skin = avatar.GetComponent<SkinnedMeshRenderer>();
+        info.replaceMaterial(string.Empty, string.Empty, "r002_h", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, "r002_p3");
+        info.replaceMaterial(string.Empty, string.Empty, "r003_h", string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+        Assert.Equal(new[] { "a002_b", "r003_h", null, "r001_f", "a002_p3", "r002_p3" }, System.Array.ConvertAll(skin.materials, m => m == null ? null : m.name));
+        Assert.Equal(("r003_h", "a002_p3", "r002_p3"), (info.HairMaterial, info.Parts3Material, info.RParts3Material));
+
+        // The mask goes over the face and comes off again.
+        Avatar.ChangeMask(avatar, "r001_mask", false);
+        Assert.Equal("r001_mask", skin.materials[3].name);
+        Avatar.ChangeMask(avatar, "r001_mask", true);
+        Assert.Equal("r001_f", skin.materials[3].name);
+        Assert.Empty(EngineLoop.Errors);
+    }
+
     [Fact]
     public void ScriptAndStoryEventsHoldTheSequenceUntilTheyEnd()
     {
