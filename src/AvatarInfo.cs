@@ -553,7 +553,7 @@ public class AvatarInfo : MonoBehaviour
                 }
                 if (offMask)
                 {
-                    if ( targetData!=null &&material.name.Contains(targetData.materialName) && !string.IsNullOrEmpty(targetData.materialName) && null != mask && targetData.materialName == mask.name)
+                    if ( targetData!=null && null != faceMaterial &&material.name.Contains(targetData.materialName) && !string.IsNullOrEmpty(targetData.materialName) && null != mask && targetData.materialName == mask.name)
                     {
                         materials[i] = faceMaterial;
                         targetData.materialName = faceMaterial.name;
