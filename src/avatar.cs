@@ -81,9 +81,17 @@ public class Avatar
         }
     
         RoleImageDBF roleImage = GameDataDB.RoleImageDB.GetData(role.RoleImage);
+        if (null == roleImage)
+        {
+            return null;
+        }
 
         GameObject obj = GenerateAvatar(army.Body, roleImage.Face, roleImage.Hair, army.Parts1,
         army.Parts2, army.Parts3, roleImage.Parts1, roleImage.Parts2, roleImage.Parts3, army.Fitting, effect, army.isAvatar);
+        if (null == obj)
+        {
+            return null;
+        }
 
         string bodyMaterial = army.BodyMaterial;
         string faceMaterial = roleImage.FaceMaterial;
