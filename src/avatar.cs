@@ -496,7 +496,9 @@ public class Avatar
 
         if (renderList.Count <= 0)
         {
-            return null;
+            UnityEngine.Object.DestroyImmediate(tempBodyClone);
+            tempBodyClone = null;
+            goto Job;
         }
 
         Transform[] bones = null;
@@ -929,6 +931,11 @@ public class Avatar
         if (null != tempFittingObj)
         {
             UnityEngine.Object.DestroyImmediate(tempFittingObj);
+        }
+
+        if (null == tempBodyClone)
+        {
+            return null;
         }
 
         tempBodyClone.animation.playAutomatically = true;
