@@ -680,6 +680,7 @@ public class Avatar
                 if (tempMesh.sharedMesh == null)
                 {
                     Debug.LogError(tempBodyClone.transform.name + " SkinnedMeshRenderer.sharedMesh Error!!");
+                    continue;
                 }
 
                 if (tempMesh.materials == null)
@@ -710,6 +711,7 @@ public class Avatar
                 if (bone == null)
                 {
                     Debug.LogError(tempBodyClone.transform.name + " bone Error!!");
+                    continue;
                 }
                 foreach (var g in bones)
                 {
