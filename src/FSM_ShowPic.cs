@@ -54,8 +54,8 @@ public class FSM_ShowPic : FSM_State
 
     void onFinish()
     {
-        // The tween's finish list keeps the callbacks of earlier plays, so only a call made while
-        // this state is on top pops it.
+        // The tween's finish list keeps the last play's callback until the next play, so only a call
+        // made while this state is on top pops it.
         if (gameApplication.GetCurrentGameState() == this)
         {
             gameApplication.PopState();
