@@ -93,7 +93,7 @@ public class AIInfo : MonoBehaviour
 
 	public static int GetLastestVersion()
 	{
-		return (int)AIInfo.LastestVersion;
+		return AIInfo.LastestVersion;
 	}
 	
 
@@ -206,7 +206,7 @@ public class AIInfo : MonoBehaviour
 			// them; group 2 takes two slots, so all five slots are filled.
 			SkillOrders[Index++] = _SkillType.Heal;
 			int[] OrderArray = new int[3];
-			RandomTool.GenerateIntArray(0, (int)3, out OrderArray);
+			RandomTool.GenerateIntArray(0, 3, out OrderArray);
 			for(int i=0;i<3;++i)
 			{
 				int TempOrder = OrderArray[i];
@@ -229,7 +229,7 @@ public class AIInfo : MonoBehaviour
 		else if(this.Type == AIType.Random)
 		{
 			int[] OrderArray = new int[4];
-			RandomTool.GenerateIntArray(0, (int)4, out OrderArray);
+			RandomTool.GenerateIntArray(0, 4, out OrderArray);
 			for(int i=0;i<OrderArray.Length;++i)
 			{
 				int TempOrder = OrderArray[i];
