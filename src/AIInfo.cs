@@ -209,8 +209,7 @@ public class AIInfo : MonoBehaviour
 			RandomTool.GenerateIntArray(0, 3, out OrderArray);
 			for(int i=0;i<3;++i)
 			{
-				int TempOrder = OrderArray[i];
-				switch(TempOrder)
+				switch(OrderArray[i])
 				{
 				case 0:
 						SkillOrders[Index++] = _SkillType.Debuff;
@@ -232,8 +231,7 @@ public class AIInfo : MonoBehaviour
 			RandomTool.GenerateIntArray(0, 4, out OrderArray);
 			for(int i=0;i<OrderArray.Length;++i)
 			{
-				int TempOrder = OrderArray[i];
-				switch(TempOrder)
+				switch(OrderArray[i])
 				{
 				case 0: 
 						SkillOrders[Index++] = _SkillType.Damage;
@@ -270,8 +268,7 @@ public class AIInfo : MonoBehaviour
 					{
 						if(TempIndex.Count > 0)
 						{
-							int R = UnityEngine.Random.Range(0, TempIndex.Count + 1);
-							TempIndex.Insert(R, i);
+							TempIndex.Insert(UnityEngine.Random.Range(0, TempIndex.Count + 1), i);
 						}
 						else
 						{
