@@ -150,14 +150,14 @@ public class AIInfo : MonoBehaviour
 		// 攻擊型
 		if(this.Type == AIType.Attack)
 		{
-			// Attack: Damage, Rob and Debuff, then Heal and Buff in coin-flip order, e.g. Temp 1
+			// Attack: Damage, Rob and Debuff, then Heal and Buff in coin-flip order, e.g. CoinFlip 1
 			// gives Damage, Rob, Debuff, Buff, Heal.
 			SkillOrders[Index++] = _SkillType.Damage;
 			SkillOrders[Index++] = _SkillType.Rob;
 			SkillOrders[Index++] = _SkillType.Debuff;
-			int Temp = UnityEngine.Random.Range(0, 2);
+			int CoinFlip = UnityEngine.Random.Range(0, 2);
 
-			if(Temp == 0)
+			if(CoinFlip == 0)
 			{
 				SkillOrders[Index++] = _SkillType.Heal;
 				SkillOrders[Index++] = _SkillType.Buff;
@@ -173,8 +173,8 @@ public class AIInfo : MonoBehaviour
 		{
 			// Assist: Debuff and Buff in random order, then either Damage, Heal, Rob or Heal,
 			// Damage, Rob.
-			int Temp = UnityEngine.Random.Range(0, 2);
-			if(Temp == 0)
+			int CoinFlip = UnityEngine.Random.Range(0, 2);
+			if(CoinFlip == 0)
 			{
 				SkillOrders[Index++] = _SkillType.Debuff;
 				SkillOrders[Index++] = _SkillType.Buff;
@@ -185,8 +185,8 @@ public class AIInfo : MonoBehaviour
 				SkillOrders[Index++] = _SkillType.Debuff;
 			}
 
-			Temp = UnityEngine.Random.Range(0, 2);
-			if(Temp == 0)
+			CoinFlip = UnityEngine.Random.Range(0, 2);
+			if(CoinFlip == 0)
 			{
 				SkillOrders[Index++] = _SkillType.Damage;
 				SkillOrders[Index++] = _SkillType.Heal;
