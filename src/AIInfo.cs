@@ -530,16 +530,16 @@ public class AIInfo : MonoBehaviour
 	public bool GenerateMoveDestinationEvent()
 	{
 		// 由字串來找尋目標
-		Tile[] Objs = GridManager.instance.allTiles.ToArray();
+		Tile[] Tiles = GridManager.instance.allTiles.ToArray();
 
 		// The first tile whose name equals Destination is used; if no tile matches, the method
 		// returns false.
 		Tile Dest = null;
-		foreach(Tile obj in Objs)
+		foreach(Tile tile in Tiles)
 		{
-			if(obj.name == Destination)
+			if(tile.name == Destination)
 			{
-				Dest = obj;
+				Dest = tile;
 				break;
 			}
 		}
