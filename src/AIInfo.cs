@@ -635,9 +635,9 @@ public class AIInfo : MonoBehaviour
 		return (CurrentPath.Count > 1);
 	}
 
-	public void AddSkillAffect(int GUID, SkillAffect affectList)
+	public void AddSkillAffect(int GUID, SkillAffect affect)
 	{
-		AllSkillAffect.Add(affectList);
+		AllSkillAffect.Add(affect);
 	}
 
 	public SkillAffect getSkillAffect(int index)
