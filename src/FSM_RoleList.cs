@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using GameFramework;
@@ -23,9 +22,9 @@ public class FSM_RoleList : FSM_State
     {
         Debug.Log("Role List begin");
         base.begin();
-        uiRoleList = gameApplication.guiManager.AddGUI<UIRoleList>(((MemberInfo)typeof(UIRoleList)).Name, 0, true);
+        uiRoleList = gameApplication.guiManager.AddGUI<UIRoleList>(typeof(UIRoleList).Name, 0, true);
 
-        uiUnitInfo = gameApplication.guiManager.AddGUI<UIUnitInfo>(((MemberInfo)typeof(UIUnitInfo)).Name, 0, true);
+        uiUnitInfo = gameApplication.guiManager.AddGUI<UIUnitInfo>(typeof(UIUnitInfo).Name, 0, true);
         uiUnitInfo.enableTween = false;
         uiUnitInfo.enableCommonBackground = false;
         gameApplication.guiManager.Initialize();
@@ -34,7 +33,7 @@ public class FSM_RoleList : FSM_State
         uiUnitInfo.setUnit(LockRoleAB, UIUnitInfo.UITYPE.ADVANCE);
         uiRoleList.SetLockRoleList(0);
         uiUnitInfo.Show();
-        uiSkillTip = gameApplication.guiManager.GetGUI(((MemberInfo)typeof(UISkillTip)).Name) as UISkillTip;
+        uiSkillTip = gameApplication.guiManager.GetGUI(typeof(UISkillTip).Name) as UISkillTip;
 
         AddCallback();
     }
@@ -42,8 +41,8 @@ public class FSM_RoleList : FSM_State
     public override void end()
     {
         RemoveCallback();
-        gameApplication.guiManager.DeleteGUI(((MemberInfo)typeof(UIUnitInfo)).Name);
-        gameApplication.guiManager.DeleteGUI(((MemberInfo)typeof(UIRoleList)).Name);
+        gameApplication.guiManager.DeleteGUI(typeof(UIUnitInfo).Name);
+        gameApplication.guiManager.DeleteGUI(typeof(UIRoleList).Name);
         uiSkillTip.Hide();
         uiSkillTip = null;
         uiUnitInfo.Hide();
