@@ -108,9 +108,9 @@ public class FSM_RoleList : FSM_State
             {
                 if (unit.canSwitch())
                 {
-                    Tile title = unit.occupiedTile;
+                    Tile tile = unit.occupiedTile;
                     unit.DestroySelf(true, false, true);
-                    title.SetState(_TileState.Walkable);
+                    tile.SetState(_TileState.Walkable);
                     stageSystem.createChooseUnit(role, true);
                 }
             }
@@ -124,9 +124,9 @@ public class FSM_RoleList : FSM_State
             UnitTB unit = stageSystem.getUnit(role.Role.roleGUID);
             if ((null != unit)&& (unit.canSwitch()))
             {
-                Tile title = unit.occupiedTile;
+                Tile tile = unit.occupiedTile;
                 unit.DestroySelf(true, false, true);
-                title.SetState(_TileState.Walkable);
+                tile.SetState(_TileState.Walkable);
             }
         }
     }
