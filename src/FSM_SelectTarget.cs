@@ -41,8 +41,7 @@ public class FSM_SelectTarget : FSM_State
 			{
 				selfIsTarget = true;
 				skillSystem.SetDestinationTile(selectedUnit.occupiedTile);
-				bool flag = skillSystem.ActiveSkill (selectedUnit.occupiedTile);
-				if (flag && dbf.isAutoCast()) {
+				if (skillSystem.ActiveSkill (selectedUnit.occupiedTile) && dbf.isAutoCast()) {
 					autoCast = true;
 				}
 			}
@@ -251,8 +250,7 @@ public class FSM_SelectTarget : FSM_State
 					return;
 				}
 			}
-			bool flag = skillSystem.ActiveSkill(target);
-			if(flag)
+			if(skillSystem.ActiveSkill(target))
 			{
 				stageSystem.gridManager.clearTilesInAbilityRange();
 				stageSystem.gridManager.clearAOETileGroup ();
