@@ -262,11 +262,11 @@ public class FSM_SelectTarget : FSM_State
 				Vector3 target_position = target.transform.position;
 				target_position.y = fight.unit.transform.position.y;
 				fight.unit.transform.LookAt (target_position);
-				Vector3 fuck = fight.unit.transform.localEulerAngles;
-				fuck.x = 0.0f;
-				fuck.z = 0.0f;
-				fuck.y = Mathf.Floor(fuck.y / 90.0f) * 90.0f;
-				fight.unit.transform.localEulerAngles = fuck;
+				Vector3 angles = fight.unit.transform.localEulerAngles;
+				angles.x = 0.0f;
+				angles.z = 0.0f;
+				angles.y = Mathf.Floor(angles.y / 90.0f) * 90.0f;
+				fight.unit.transform.localEulerAngles = angles;
 				stageSystem.gridManager.hideIndicatorCursor();
 				gameApplication.PushState ("FightState");
 
