@@ -116,7 +116,7 @@ public abstract class BaseSkill
 		UnitTB TargetUnit = Target.GetComponentInChildren<UnitTB>();
 		SkillState Skill =	System.CurrentSkill;
 		float AVE =GetAVE(Owner, TargetUnit, Skill.dbf);
-		float Seed =UnityEngine.Random.Range((float)0f, (float)100f); // Project B  命中比例 100~0
+		float Seed =UnityEngine.Random.Range(0f, 100f); // Project B  命中比例 100~0
         return !(Seed < AVE); // Project B  命中比例 100~0
 	}
 
