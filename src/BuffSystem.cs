@@ -65,8 +65,7 @@ public class BuffSystem: MonoBehaviour
 		{
 			foreach(BuffState bs in buff.BuffStates)
 			{
-				BuffState Copy = new BuffState(bs.GUID, bs.EffectTime, bs.EffectList.ToArray());
-				BuffList.Add(Copy);
+				BuffList.Add(new BuffState(bs.GUID, bs.EffectTime, bs.EffectList.ToArray()));
 			}
 		}
 
@@ -104,8 +103,7 @@ public class BuffSystem: MonoBehaviour
 
 		foreach(BuffState bs in BuffList)
 		{
-			BuffState Temp = new BuffState(bs.GUID, bs.EffectTime, bs.EffectList.ToArray());
-			Copy.Add(Temp);
+			Copy.Add(new BuffState(bs.GUID, bs.EffectTime, bs.EffectList.ToArray()));
 		}
 		return Copy.ToArray();
 	}
