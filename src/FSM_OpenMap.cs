@@ -39,14 +39,11 @@ public class FSM_OpenMap : FSM_State
             {
                 // The index is row-major: row times width plus column. For example, row 2, column
                 // 3 on a 10-wide grid gives 23.
-                var p = tile.getRow() * (int)stageSystem.gridManager.width + tile.getColumn();
-                path.Add(p);
+                path.Add(tile.getRow() * (int)stageSystem.gridManager.width + tile.getColumn());
             }
         }
 
-        List<UnitTB> teams = stageSystem.allUnits;
-
-        uiMap.setPlayer(teams);
+        uiMap.setPlayer(stageSystem.allUnits);
 
         //關閉按鈕
         EventDelegate.Add(uiMap.ButtonClose.onClick, OnClick);
