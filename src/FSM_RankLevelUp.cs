@@ -29,8 +29,7 @@ public class FSM_RankLevelUp : FSM_State
         uiRankLevelUp.SetStar(gameApplication.m_GameDataSystem.GetTroop());
         uiRankLevelUp.Show();
 
-        AudioClip ac = ResourceManager.Instance.GetSound("s_sys_NewRole", true);
-        MusicControlSystem.PlaySound(ac, 1);
+        MusicControlSystem.PlaySound(ResourceManager.Instance.GetSound("s_sys_NewRole", true), 1);
 
         AddCallback();
 
