@@ -60,7 +60,7 @@ public class FSM_DisplayLastUnit : FSM_State
         // the picture state is pushed.
         if (unit == null || unit.IsDestroyed())
         {
-            Faction faction = stageSystem.getFaction(0);
+            Faction faction = stageSystem.getFaction((int)Faction.FACTION.PLAYER);
             List<UnitTB> liveUnit = new List<UnitTB>();
 
             foreach (UnitTB item in faction.allUnitList)
