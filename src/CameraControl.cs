@@ -59,9 +59,9 @@ public class CameraControl : MonoBehaviour
 		instance = this;
 	}
 
-	public static void controled(bool flag)
+	public static void controled(bool enable)
 	{
-		control = flag;
+		control = enable;
 	}
 
 	/// <summary>
