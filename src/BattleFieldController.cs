@@ -818,10 +818,10 @@ public class BattleFieldController : MonoBehaviour {
 
 		UnitTB defender = null;
 		
-		ArmyTypeDBF armyId = attacker.ability.getArmyType();
+		ArmyTypeDBF armyType = attacker.ability.getArmyType();
 		
 		//是否不反擊
-		if ((armyId.ArmyTypeflag & (int)SkillExecutionFlag.BIT_NO_COUNTER_ATTACK) != 0)
+		if ((armyType.ArmyTypeflag & (int)SkillExecutionFlag.BIT_NO_COUNTER_ATTACK) != 0)
 			return false;
 		
 		// Can no used skill counter attack
