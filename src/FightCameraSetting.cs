@@ -11,14 +11,14 @@ public class FightCameraSetting : MonoBehaviour
 
 	public Transform FindOutCloseNode(Transform camera)
 	{
-		float MaxLength= float.MaxValue;
+		float MinLength= float.MaxValue;
 		Transform result = null;
 		foreach(Transform Node in nodes)										
 		{
 			float Length = (Node.position - camera.position).sqrMagnitude;
-			if(Length < MaxLength )
+			if(Length < MinLength )
 			{
-				MaxLength = Length;
+				MinLength = Length;
 				result = Node;
 			}
 		}
