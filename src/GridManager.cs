@@ -462,15 +462,15 @@ public class GridManager : MonoBehaviour {
 		}
 
 		if(1 == range) {
-			List<Tile> tmp = new List<Tile>();
+			List<Tile> walkableNeighbours = new List<Tile>();
 
 			for(int i=0; i<rootHT.neighbours.Count; ++i) {
 				if(unit.canStandHere(rootHT.neighbours[i])) {
-					tmp.Add(rootHT.neighbours[i]);
+					walkableNeighbours.Add(rootHT.neighbours[i]);
 				}
 			}
 
-			return tmp;
+			return walkableNeighbours;
 		}
 
 		List<Tile>	ret 				= new List<Tile>();
