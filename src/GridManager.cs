@@ -587,8 +587,8 @@ public class GridManager : MonoBehaviour {
 			if(!link.walkable) //只查walkable
 				continue;
 
-			Vector3 temp = link.transform.position - HoverPosition;
-			float val = Mathf.Abs(Vector3.Dot(temp.normalized,Vector3.down)); //只算Y轴是否一样
+			Vector3 offset = link.transform.position - HoverPosition;
+			float val = Mathf.Abs(Vector3.Dot(offset.normalized,Vector3.down)); //只算Y轴是否一样
 
 			if(Mathf.Approximately(val,1.0f))
 			{
