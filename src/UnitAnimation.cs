@@ -412,7 +412,7 @@ public class UnitAnimation : MonoBehaviour
     #region 殘影
     void OnAfterImage(ActEffectClip.AfterImageEffect effect)
     {
-        ActAfterImageEffect act = gameObject.AddComponent<ActAfterImageEffect>() as ActAfterImageEffect;
+        ActAfterImageEffect act = gameObject.AddComponent<ActAfterImageEffect>();
     }
     #endregion
 
@@ -571,12 +571,12 @@ public class UnitAnimation : MonoBehaviour
 	#region 換頭換身換比例(tag, dummy都是看非當下本本)
 	void OnChangeAvatarEffectEventTrigger(ActEffectClip.ChangeAvatarEffect effect)
     {
-        ActChangeAvatarEffect acteffect = gameObject.AddComponent<ActChangeAvatarEffect>() as ActChangeAvatarEffect;
+        ActChangeAvatarEffect acteffect = gameObject.AddComponent<ActChangeAvatarEffect>();
         acteffect.effect = effect;
 	}
 	void OnChangeModelEffectEventTrigger(ActEffectClip.ChangeModelEffect effect)
     {
-		ActChangeModelEffect acteffect = gameObject.AddComponent<ActChangeModelEffect>() as ActChangeModelEffect;
+		ActChangeModelEffect acteffect = gameObject.AddComponent<ActChangeModelEffect>();
         acteffect.effect = effect;
     }
 	void OnLinkEffectEventTrigger(ActEffectClip.LinkEffect effect)
