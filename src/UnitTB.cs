@@ -1117,8 +1117,8 @@ public bool canSwitch(){
     {
         if (null == BoundBox)
         {
-            RoleDBF god = ability.Role.getRole();
-            GameObject obj = ResourceManager.Instance.GetFightObject(god.GetBodyName(), true);//load asset
+            RoleDBF role = ability.Role.getRole();
+            GameObject obj = ResourceManager.Instance.GetFightObject(role.GetBodyName(), true);//load asset
 
             //ペアレント設定と座法設定
             obj.transform.parent = transform;
