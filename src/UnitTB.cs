@@ -1293,8 +1293,8 @@ public bool canSwitch(){
     //===============================================================================
     public bool isShowTitleBar()
     {
-        RoleDBF roleImage = this.ability.Role.getRole();
-        return roleImage.isShowTitleBar();
+        RoleDBF role = this.ability.Role.getRole();
+        return role.isShowTitleBar();
     }
 
     public void PlaySuperSkillOS()
