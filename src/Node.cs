@@ -97,16 +97,16 @@ public class Node : MonoBehaviour {
 	/// re-parented only when the route through here is cheaper. E.g. G 2 here and 3 units to the
 	/// destination gives G 3, H 3, F 6.
 	/// </summary>
-	public void ProcessWalkableNeighbour(Node Node)
+	public void ProcessWalkableNeighbour(Node destNode)
 	{
 		for (int i = 0, il = neighbours.Count; i < il; i++)
 		{
-			if (neighbours[i].walkable || neighbours[i] == Node)
+			if (neighbours[i].walkable || neighbours[i] == destNode)
 			{
 				if (neighbours[i].listState == _ListState.Unassigned)
 				{
 					neighbours[i].scoreG = scoreG + 1;
-					neighbours[i].scoreH = Vector3.Distance(neighbours[i].thisT.position, Node.thisT.position);
+					neighbours[i].scoreH = Vector3.Distance(neighbours[i].thisT.position, destNode.thisT.position);
 					neighbours[i].UpdateScoreF();
 					neighbours[i].parent = this;
 				}
@@ -128,9 +128,9 @@ public class Node : MonoBehaviour {
 	/// Same scoring without the walkable filter, with H measured to the destination's pos field
 	/// instead of its transform position.
 	/// </summary>
-	public void ProcessAllNeighbours(Node Node)
+	public void ProcessAllNeighbours(Node destNode)
 	{
-		Vector3 finalPos = Node.pos;
+		Vector3 finalPos = destNode.pos;
 
 		for (int i = 0, il = neighbours.Count; i < il; i++)
 		{
