@@ -230,8 +230,7 @@ public class SkillSystem : MonoBehaviour
         {
             foreach (Tile tile in OutTiles)
             {
-                bool detectResult = DetectObstacle(SourceTile, tile);
-                if (!detectResult)
+                if (!DetectObstacle(SourceTile, tile))
                 {
                     distance.Add(tile);
                 }
@@ -314,8 +313,7 @@ public class SkillSystem : MonoBehaviour
         {
             foreach (Tile tile in OutTiles)
             {
-                bool detectResult = DetectObstacle(SourceTile, tile);
-                if (!detectResult)
+                if (!DetectObstacle(SourceTile, tile))
                 {
                     OutRange.Add(tile);
                 }
@@ -471,8 +469,7 @@ public class SkillSystem : MonoBehaviour
         Tile[] tile_array = range.ToArray();
         foreach (Tile tile in tile_array)
         {
-            bool validResult = currentSkill.isValidHitTarget(tile, Owner); 
-            if (validResult)
+            if (currentSkill.isValidHitTarget(tile, Owner))
             {
                 result.Add(tile);
             }
