@@ -12,8 +12,7 @@ public class RoundEvent_Stage302 : IntEvent
         int count = EventCommand.GetUserDefaultValue(0);
         if(0 == count)
         {
-            bool TileEffect = EventCommand.IsTileEffect();
-            if(TileEffect)
+            if(EventCommand.IsTileEffect())
             {
                 EventCommand.SetUserDefaultValue(0, -1);
             }
