@@ -9,8 +9,7 @@ public class RoundEvent_Stage602 : IntEvent
 {
     protected override IEnumerator FireEvent(int RoundID)
     {
-            bool TileEffect = EventCommand.IsTileEffect();
-            if(TileEffect)
+            if(EventCommand.IsTileEffect())
             {
                 EventCommand.SetUserDefaultValue(0, -1);
             }
