@@ -115,8 +115,7 @@ public class UnitInfo : MonoBehaviour
 			        transform.eulerAngles = new Vector3(0, tile.angleForPlacement, 0);
 		        }
 		
-		        Boolean isOK = uAI.SetOccupiedTile(tile);
-		        if( isOK )
+		        if( uAI.SetOccupiedTile(tile) )
 		        {
                     outTile = tile;
 		        }
