@@ -453,8 +453,7 @@ public class UnitAnimation : MonoBehaviour
         Camera targetCamera = GetUsingCamera();
         if (null != targetCamera)
         {
-            Vector3 ampose = shakeCamera.Amplitude;
-            iTween.ShakePosition(targetCamera.gameObject, iTween.Hash("amount", ampose, "time", shakeCamera.duration, "islocal", true));
+            iTween.ShakePosition(targetCamera.gameObject, iTween.Hash("amount", shakeCamera.Amplitude, "time", shakeCamera.duration, "islocal", true));
         }
     }
 
