@@ -34,13 +34,13 @@ public class UnitStateManager : MonoBehaviour {
 	void Start () {
 		UnitTB unit = this.GetComponent<UnitTB> ();
 
-		stateService.addState(new StandState ("Stand", unit, 2, this));
+		stateService.addState(new StandState ("Stand", unit, (int)AnimationType.AniStand, this));
 		stateService.addState(new IdleState ("Idle", unit, 1, this));
-		stateService.addState(new PreFightState ("PreFight", unit, 2, this));
-		stateService.addState(new MoveState ("Move", unit, 22, this));
-		stateService.addState(new DieState ("Die", unit, 4, this));
-		stateService.addState(new AttackState("Attack", unit, 8, this));
-		stateService.addState(new HitState("Hit", unit, 17, this));
+		stateService.addState(new PreFightState ("PreFight", unit, (int)AnimationType.AniPrepareFight, this));
+		stateService.addState(new MoveState ("Move", unit, (int)AnimationType.AniMove, this));
+		stateService.addState(new DieState ("Die", unit, (int)AnimationType.AniDie, this));
+		stateService.addState(new AttackState("Attack", unit, (int)AnimationType.AniNormalAttack, this));
+		stateService.addState(new HitState("Hit", unit, (int)AnimationType.AniFrontHurt, this));
 		stateService.addState(new MissState("Miss", unit, -1, this));
 		changeToPreFight ();
 	}
