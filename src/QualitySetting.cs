@@ -25,6 +25,6 @@ public class QualitySetting
     // The presets run Fastest, Good, Fantastic as the texture qualities run Low, Medium, High.
     public void Reset()
     {
-        m_TextureQuality = (Enum_TextureQuality)(int)m_RealQuilitySetting;
+        m_TextureQuality = (Enum_TextureQuality)m_RealQuilitySetting;
     }
 }
