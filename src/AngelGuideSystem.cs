@@ -29,9 +29,9 @@ public class AngelGuideSystem
 	public void Save(GameFileStream gameFilestream ) 
 	{
 		gameFilestream.WriteInt( GuideList.Count );
-		foreach( GuideData i in GuideList.Values )
+		foreach( GuideData guide in GuideList.Values )
         {
-			gameFilestream.WriteObjData(i);
+			gameFilestream.WriteObjData(guide);
         }
 
 		gameFilestream.WriteInt(AllFinishQuest.Count);
@@ -53,11 +53,11 @@ public class AngelGuideSystem
 		Int32 size = gameFilestream.ReadInt();
 		for( Int32 i = 0 ; i < size ; i++ ) 
 		{
-			object gData;
-			gameFilestream.ReadObjData( out gData );
-			if(gData!=null)
+			object guideData;
+			gameFilestream.ReadObjData( out guideData );
+			if(guideData!=null)
             {
-				GuideData  guide = gData as GuideData;
+				GuideData  guide = guideData as GuideData;
 				GuideList.Add(guide.AngelPictureGUID,guide);
             }
 		}
@@ -69,9 +69,9 @@ public class AngelGuideSystem
 		size = gameFilestream.ReadInt();
 		for(Int32 i =0; i < size ; i++ ) 
         {
-			object tData;
-			gameFilestream.ReadObjData(out tData);
-		    QuestState questState = tData as QuestState;
+			object questData;
+			gameFilestream.ReadObjData(out questData);
+		    QuestState questState = questData as QuestState;
 			AllFinishQuest.Add(questState.QuestGUID, questState);
         }
 	}
@@ -187,8 +187,8 @@ public class AngelGuideSystem
     {
 		foreach(GuideData data in GuideList.Values)
         {
-			var roleDBF = GameDataDB.AngelPictureDB.GetData(data.AngelPictureGUID);
-            if (roleDBF.GUID == GetGuideID(RoleID))
+			var angelData = GameDataDB.AngelPictureDB.GetData(data.AngelPictureGUID);
+            if (angelData.GUID == GetGuideID(RoleID))
             {
                 return data;
             }
@@ -301,12 +301,12 @@ public class AngelGuideSystem
     {
         foreach (GuideData data in GuideList.Values)
         {
-            var AngelPictureDBF = GameDataDB.AngelPictureDB.GetData(data.AngelPictureGUID);
+            var angelData = GameDataDB.AngelPictureDB.GetData(data.AngelPictureGUID);
 
-            if (AngelPictureDBF.PictureType == 0)
+            if (angelData.PictureType == 0)
             {
                 RoleList.Add(data.AngelPictureGUID, data);
-            } else if (AngelPictureDBF.PictureType == 1)
+            } else if (angelData.PictureType == 1)
             {
                 MonsterList.Add(data.AngelPictureGUID, data);
             }
