@@ -164,23 +164,17 @@ public class AngelGuideSystem
 	}
 	public GuideData GetGuideData(int index)
     {
-		var result = GuideList[index];
-
-		return result;
+		return GuideList[index];
     }
 
     public GuideData GetGuideRoleData(int index)
     {
-        var result = RoleList[index];
-
-        return result;
+        return RoleList[index];
     }
 
     public GuideData GetGuideMonsterData(int index)
     {
-        var result = MonsterList[index];
-
-        return result;
+        return MonsterList[index];
     }
 
     public GuideData GetGuideRoleDataByRoleGUID(int RoleID)
