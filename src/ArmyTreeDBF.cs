@@ -95,7 +95,7 @@ public class ArmyTreeDBF : BaseDBF
     {
         // For the root, layer 1 candidates whose NeedArmy equals the root are kept, then each kept
         // ID's own results are appended after them. Candidates missing from ArmyDB are skipped.
-        List<int> Array = new List<int>();
+        List<int> sameSideArmies = new List<int>();
         var childData = GetChildArmy(armyID);
         for (int i = 0, max=childData.Length; i < max; i++)
         {
@@ -103,19 +103,19 @@ public class ArmyTreeDBF : BaseDBF
             if (armyDBF == null)
                 continue;
             if (armyID == armyDBF.NeedArmy)
-                Array.Add(childData[i]);
+                sameSideArmies.Add(childData[i]);
         }
-        if (Array.Count>0)
+        if (sameSideArmies.Count>0)
         {
             // max is fixed before the loop, so appended descendants are not walked again here; the
             // recursion already covers them.
-            for (int i = 0, max = Array.Count; i <  max; i++)
+            for (int i = 0, max = sameSideArmies.Count; i <  max; i++)
             {
-                Array.AddRange(GetSameSideChildArmy(Array[i]));
+                sameSideArmies.AddRange(GetSameSideChildArmy(sameSideArmies[i]));
             }
         }
         
-        return Array;
+        return sameSideArmies;
     }
 
     /// <summary>
