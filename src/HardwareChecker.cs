@@ -28,9 +28,9 @@ public class HardwareChecker
 	{
 		bool needExit = false;
 
-		string[] ars = System.Environment.GetCommandLineArgs();
-		for ( int i=0; i<ars.Length; i++ ) {
-			string checkStr = ars[i].ToLower();
+		string[] args = System.Environment.GetCommandLineArgs();
+		for ( int i=0; i<args.Length; i++ ) {
+			string checkStr = args[i].ToLower();
 			switch ( checkStr ) {
 			case "resolution":
 				generateResolutionFile();
@@ -61,11 +61,11 @@ public class HardwareChecker
 			ScreenResolution addRes;
 			addRes.Height = resolutions[i].height.ToString();
 			addRes.Width = resolutions[i].width.ToString();
-			string tmp = string.Format("{0}x{1}",addRes.Width, addRes.Height);
-			if ( uniqueRes.Contains(tmp) ) continue;
+			string resText = string.Format("{0}x{1}",addRes.Width, addRes.Height);
+			if ( uniqueRes.Contains(resText) ) continue;
 			if ( resolutions[i].width < 1024 ) continue;
 			if ( resolutions[i].height < 768 ) continue;
-			uniqueRes.Add(tmp);
+			uniqueRes.Add(resText);
 			outputRes.Add(addRes);
 		}
 		info.outputResolution = outputRes;
