@@ -104,8 +104,7 @@ namespace GameFramework
             {
                 while (this.events.Count > 0)
                 {
-                    Message e1 = this.events.Dequeue();
-                    this.sendSynMessage(e1);
+                    this.sendSynMessage(this.events.Dequeue());
                 }
             };
         }
