@@ -117,9 +117,9 @@ public class ResourceLoader
         // 寫進資源緩存
         if (isCache)
         {
-            GameResource r = new GameResource();
-            r.Resource = obj;
-            m_ResourceDB.Add(name, r);
+            GameResource resource = new GameResource();
+            resource.Resource = obj;
+            m_ResourceDB.Add(name, resource);
         }
 
         // 解除assetbundle記憶體的佔用
@@ -155,9 +155,9 @@ public class ResourceLoader
     {
         if( false == m_ResourceDB.ContainsKey(key))
         {
-            GameResource r = new GameResource();
-            r.Resource = obj;
-            m_ResourceDB[key] = r;
+            GameResource resource = new GameResource();
+            resource.Resource = obj;
+            m_ResourceDB[key] = resource;
         }
     }
 }
