@@ -116,18 +116,18 @@ public class ResourceManager
             StringBuilder st = new StringBuilder();
             for (int i = 0; i < EOA4Application.instance.m_PreLoadAtlasName.Length; i++)
             {
-                string path = EOA4Application.instance.m_PreLoadAtlasName[i];
+                string atlasName = EOA4Application.instance.m_PreLoadAtlasName[i];
                 st.Remove(0, st.Length);
-                st.AppendFormat(@"{0}/../Assetbundles/Atlas/{1}.unity3d", Application.dataPath, path);
+                st.AppendFormat(@"{0}/../Assetbundles/Atlas/{1}.unity3d", Application.dataPath, atlasName);
 
                 assetbundlefont = AssetBundle.CreateFromFile(st.ToString());
                 if (assetbundlefont != null)
                 {
-                    UnityEngine.Object font = assetbundlefont.mainAsset;
-                    if (font != null && false == m_Atlas.ContainsKey(path))
+                    UnityEngine.Object atlas = assetbundlefont.mainAsset;
+                    if (atlas != null && false == m_Atlas.ContainsKey(atlasName))
                     {
-                        m_Atlas.Add(path, font);
-                        m_AtlasLoader.AddAssetbundle(path, font);
+                        m_Atlas.Add(atlasName, atlas);
+                        m_AtlasLoader.AddAssetbundle(atlasName, atlas);
                     }
                 }
             }
