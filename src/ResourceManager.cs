@@ -259,8 +259,7 @@ public class ResourceManager
         if (sourceObj == null)
             return null;
 
-        UIAtlas uiAtlas = (sourceObj as GameObject).GetComponent<UIAtlas>();
-        return uiAtlas;
+        return (sourceObj as GameObject).GetComponent<UIAtlas>();
     }
 
     /// <summary>
