@@ -166,8 +166,8 @@ public class SaveloadSystem
     public int GetSaveNewSlot()
     {
         SaveTime SaveFile = new SaveTime();
-        DateTime DateTimeTemp = new System.DateTime();
-        DateTime DateTimeTemp2;
+        DateTime NewestWriteTime = new System.DateTime();
+        DateTime WriteTime;
         int SaveNewSlot = 0;
         string filepath;
         bool Condition = false;
@@ -177,21 +177,21 @@ public class SaveloadSystem
             filepath = GetSaveFileName(i);
             if(File.Exists(filepath))
             {
-                DateTimeTemp2 = File.GetLastWriteTime(filepath);
+                WriteTime = File.GetLastWriteTime(filepath);
                 if(i == 0)
                 {
                     SaveNewSlot = 0;
-                    DateTimeTemp = DateTimeTemp2;
+                    NewestWriteTime = WriteTime;
                 }
                 else
                 {
                     Condition = false;
-                    if(DateTimeTemp2 > DateTimeTemp)
+                    if(WriteTime > NewestWriteTime)
                         Condition = true;
                     if(Condition == true)
                     {
                         SaveNewSlot = i;
-                        DateTimeTemp = DateTimeTemp2;
+                        NewestWriteTime = WriteTime;
                     }
                 }
             }
