@@ -311,12 +311,12 @@ public class SaveloadSystem
 
         var fileList = Directory.GetFiles(m_ScreenShotPath);
 
-        foreach(string folderPath in fileList)
+        foreach(string filePath in fileList)
         {
-            if (!folderPath.Contains("png") || folderPath.Contains("_s.png"))
+            if (!filePath.Contains("png") || filePath.Contains("_s.png"))
                 continue;
 
-            string name = Path.ChangeExtension(folderPath, string.Empty);
+            string name = Path.ChangeExtension(filePath, string.Empty);
             name = name.Remove(name.Length - 1, 1);
             list.Add(name);
         }
