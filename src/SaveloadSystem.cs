@@ -206,8 +206,7 @@ public class SaveloadSystem
 
     public SystemSaveHeader GenerateSystemSaveHeader()
     {
-        SystemSaveHeader SystemSaveHeaderData = new SystemSaveHeader();
-        return SystemSaveHeaderData;
+        return new SystemSaveHeader();
     }
 
     public void LoadSystemSaveHeaderData(SystemSaveHeader systemSaveHeader)
