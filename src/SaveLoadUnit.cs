@@ -342,9 +342,7 @@ public class RoundData
             return ;
         }
 
-        UnitData unitData = new UnitData(unit);
-
-        AllUnits.Add(unitData);
+        AllUnits.Add(new UnitData(unit));
     }
 
     public void AddTile(Tile tile)
@@ -354,7 +352,6 @@ public class RoundData
             return;
         }
 
-        TileData tileData = new TileData(tile);
-        AllTiles.Add(tileData);
+        AllTiles.Add(new TileData(tile));
     }
 }
