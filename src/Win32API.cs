@@ -211,6 +211,6 @@ public static class Win32API
         Hwnd = GetActiveWindow(); //获取激活窗口
         // Index -16 is GWL_STYLE and 0x80000000 is WS_POPUP; the whole style is replaced, so the
         // caption and border styles are dropped.
-        int tt = SetWindowLong(Hwnd, -16, 0x80000000);
+        SetWindowLong(Hwnd, -16, 0x80000000);
     }
 }
