@@ -1320,12 +1320,12 @@ public class EOA4Application : GameApplication
         // Test roles come from a TestGameData component on this object. Its armyID array must be
         // at least as long as roleID, since both are read at the same index, and every role uses
         // the same Level.
-        TestGameData obj = GetComponent<TestGameData>();
-        if (null != obj)
+        TestGameData testData = GetComponent<TestGameData>();
+        if (null != testData)
         {
-            for (int i = 0; i < obj.roleID.Length; i++)
+            for (int i = 0; i < testData.roleID.Length; i++)
             {
-                RoleData newData = m_GameDataSystem.CreateRoleData(obj.roleID[i], obj.armyID[i], obj.Level, true);
+                RoleData newData = m_GameDataSystem.CreateRoleData(testData.roleID[i], testData.armyID[i], testData.Level, true);
                 m_GameDataSystem.AddToRoleList(newData);
             }
         }
