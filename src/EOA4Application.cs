@@ -788,8 +788,7 @@ public class EOA4Application : GameApplication
     {
         // Resolves the message ID through GameDataDB.GetString and shows the text with the
         // string-based overload.
-        string Message = GameDataDB.GetString(MessageID);
-        PushOkBox(Message);
+        PushOkBox(GameDataDB.GetString(MessageID));
     }
 
     public void PushOkBox(string Message)
@@ -1325,8 +1324,7 @@ public class EOA4Application : GameApplication
         {
             for (int i = 0; i < testData.roleID.Length; i++)
             {
-                RoleData newData = m_GameDataSystem.CreateRoleData(testData.roleID[i], testData.armyID[i], testData.Level, true);
-                m_GameDataSystem.AddToRoleList(newData);
+                m_GameDataSystem.AddToRoleList(m_GameDataSystem.CreateRoleData(testData.roleID[i], testData.armyID[i], testData.Level, true));
             }
         }
     }
