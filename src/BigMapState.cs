@@ -37,11 +37,11 @@ public class BigMapState : EOA4ScenesState
 
         bigMapControl = GameObject.Find("MapControl").GetComponent<BigMapControl>();
 
-        stageList = gameApplication.guiManager.AddGUI<UIStageList>(typeof(UIStageList).Name, 0) as UIStageList;
+        stageList = gameApplication.guiManager.AddGUI<UIStageList>(typeof(UIStageList).Name, 0);
 
-        QuestIcon = gameApplication.guiManager.AddGUI<UIQuestIcon>(typeof(UIQuestIcon).Name, 0) as UIQuestIcon;
+        QuestIcon = gameApplication.guiManager.AddGUI<UIQuestIcon>(typeof(UIQuestIcon).Name, 0);
 
-        bigMapMenu = gameApplication.guiManager.AddGUI<UIBigMapMenu>(typeof(UIBigMapMenu).Name, 0) as UIBigMapMenu;
+        bigMapMenu = gameApplication.guiManager.AddGUI<UIBigMapMenu>(typeof(UIBigMapMenu).Name, 0);
 
         gameApplication.guiManager.Initialize();
 
