@@ -34,7 +34,7 @@ public class GameMenuState : EOA4ScenesState{
         {
             if (gameApplication.FinishTheGame)
             {
-                gameApplication.StartToFade((Texture2D)null, 1.0f, 0.0f, 3f, (UIFade.onFinish)null);
+                gameApplication.StartToFade(null, 1.0f, 0.0f, 3f, null);
                 gameApplication.PlayMovie("Staff");
                 gameApplication.PushState("StaffState");
                 MusicControlSystem.FadeBackgroundMusic(0.0f, 0.5f);
