@@ -36,7 +36,7 @@ public class LogoState : EOA4ScenesState
     {
 		string[] MovieList = new string[2];
 		string MovieName = "Openning";
-		if((int)gameApplication.m_NowLanguageType == (int)ENUM_LanguageType.SimplifiedChinese)
+		if(gameApplication.m_NowLanguageType == ENUM_LanguageType.SimplifiedChinese)
 		{
 			MovieList[0] = "telsalia&ixtavia";
 			MovieName += "_GBK";
