@@ -117,9 +117,9 @@ public class SystemSettingState : EOA4ScenesState
 		}
         normalSetting.m_bSupSkillShow = true;
         normalSetting.m_bAutoPlayUIStory = true;
-		soundSetting.m_MusicVolumeRate= 50;
-		soundSetting.m_EffectVolumeRate = 50;
-		soundSetting.m_SpeechVolumeRate = 50;
+		soundSetting.m_MusicVolumeRate= UISystemSetting.DefaultMusicVol;
+		soundSetting.m_EffectVolumeRate = UISystemSetting.DefaultEffectVol;
+		soundSetting.m_SpeechVolumeRate = UISystemSetting.DefaultSpeechVol;
 
 		ResetUI();
 		SetButtonOKState(true);
