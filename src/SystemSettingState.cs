@@ -262,9 +262,9 @@ public class SystemSettingState : EOA4ScenesState
 	    text+="x";
 	    text+=qualitySetting.m_ResolutionHeight;
 		sysSetting.PopupListResolution.value = text;
-		sysSetting.SliderMusic.value = (float)((float)soundSetting.m_MusicVolumeRate/100);
-		sysSetting.SliderSound.value = (float)((float)soundSetting.m_EffectVolumeRate/100);
-		sysSetting.SliderVoice.value = (float)((float)soundSetting.m_SpeechVolumeRate/100);
+		sysSetting.SliderMusic.value = (float)soundSetting.m_MusicVolumeRate/100;
+		sysSetting.SliderSound.value = (float)soundSetting.m_EffectVolumeRate/100;
+		sysSetting.SliderVoice.value = (float)soundSetting.m_SpeechVolumeRate/100;
         sysSetting.ToggleAutoPlayON.value = normalSetting.m_bAutoPlayUIStory;
         sysSetting.ToggleFogON.value = qualitySetting.m_EnableFog;
     }
