@@ -301,16 +301,16 @@ public class SystemSettingState : EOA4ScenesState
 	void OnQualityButtonClick(GameObject go)
 	{
 		UIButton ubutton = go.GetComponent<UIButton>();
-		int a = (int)ubutton.userData;
+		int quality = (int)ubutton.userData;
 
 		qualitySetting = gameApplication.m_QualitySettingSystem.GetQualitySetting();
-		if(a == (int)qualitySetting.m_QuilitySetting)
+		if(quality == (int)qualitySetting.m_QuilitySetting)
 		{
 			return;
 		}
 
 		changeQualityFlag = true;
-	    qualitySetting.m_QuilitySetting = (Enum_QuilitySettingType)a;
+	    qualitySetting.m_QuilitySetting = (Enum_QuilitySettingType)quality;
 
 		
 		SetButtonOKState(true);
@@ -319,10 +319,10 @@ public class SystemSettingState : EOA4ScenesState
     void OnSupSkillShowButtonClick(GameObject go)
     {
         UIButton ubutton = go.GetComponent<UIButton>();
-        int a = (int)ubutton.userData;
+        int show = (int)ubutton.userData;
 
         normalSetting = gameApplication.m_NormalSettingSystem.GetNormalSetting();
-        if (a > 0)
+        if (show > 0)
         {
             normalSetting.m_bSupSkillShow = true;
         }
