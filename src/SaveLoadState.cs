@@ -69,7 +69,7 @@ public class SaveLoadState : EOA4ScenesState
         if (IsFirst == true)
         {            
             int vSaveNewSlot = gameApplication.m_SaveloadSystem.GetSaveNewSlot();
-            pageIndex = vSaveNewSlot / 6;
+            pageIndex = vSaveNewSlot / OneFilePage;
             RefreshFileList();
             ClearUIValue();
 
