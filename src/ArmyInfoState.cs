@@ -250,11 +250,11 @@ public class ArmyInfoState : EOA4ScenesState
     
     public void SetRankAndMoney()
     {
-        int m = gameApplication.m_GameDataSystem.GetMoney();
+        int money = gameApplication.m_GameDataSystem.GetMoney();
         int troop = gameApplication.m_GameDataSystem.GetTroop();
         TroopDBF dbf = GameDataDB.TroopDB.GetData(troop);
         string troopName = GameDataDB.GetString(dbf.TroopNameID);
-        uiArmyInfo.LabelMoney.text = m.ToString();
+        uiArmyInfo.LabelMoney.text = money.ToString();
         uiArmyInfo.LabelRankName.text = troopName;
 
         string SpriteName = string.Format("RankStar_{0}",troop);
