@@ -50,13 +50,13 @@ public class PetInfoState : EOA4ScenesState
         System.Collections.Generic.Dictionary<int, RoleData> dict = gameApplication.m_GameDataSystem.GetRolesInParty();
         RoleData[] Partys = new RoleData[dict.Values.Count];
         dict.Values.CopyTo(Partys, 0);
-		PetData MainRole = gameApplication.m_GameDataSystem.pet;
+		PetData pet = gameApplication.m_GameDataSystem.pet;
 
 		int[] myArmysKey = new int[gameApplication.m_GameDataSystem.GetMyArmys().Count];
 		gameApplication.m_GameDataSystem.GetMyArmys().CopyTo(myArmysKey);
 
 		uiArmyInfoPet.Show();
-		uiArmyInfoPet.SetData(Partys, MainRole, myArmysKey);
+		uiArmyInfoPet.SetData(Partys, pet, myArmysKey);
 		
 		uiArmyInfoPet.ButtonChangeArmy.isEnabled = false;
 		
