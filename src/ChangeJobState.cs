@@ -294,8 +294,8 @@ public class ChangeJobState : EOA4ScenesState
             return;
         }
         RoleImageDBF roleImageDBF = role.getRoleImage();
-        GameObject obj1 = ResourceManager.Instance.GetPlayer(roleImageDBF.Hair, true);
-        Renderer[] renders = obj1.GetComponentsInChildren<Renderer>();
+        GameObject hair = ResourceManager.Instance.GetPlayer(roleImageDBF.Hair, true);
+        Renderer[] renders = hair.GetComponentsInChildren<Renderer>();
         for (int i = 0; i < renders.Length; i++)
         {
             List<Material> materials = new List<Material>();
@@ -306,27 +306,27 @@ public class ChangeJobState : EOA4ScenesState
             renders[i].sharedMaterials = materials.ToArray();
         }
 
-        GameObject obj3 = null;
+        GameObject rolePart = null;
 
         switch (roleDBF.GUID)
         {
             case 9:
-                obj3 = ResourceManager.Instance.GetPlayer("a042_p1_changearmy", true);
+                rolePart = ResourceManager.Instance.GetPlayer("a042_p1_changearmy", true);
                 break;
             case 10:
-                obj3 = ResourceManager.Instance.GetPlayer("r010_p1_changearmy", true);
+                rolePart = ResourceManager.Instance.GetPlayer("r010_p1_changearmy", true);
                 break;
             case 13:
-                obj3 = ResourceManager.Instance.GetPlayer("r013_p1_changearmy", true);
+                rolePart = ResourceManager.Instance.GetPlayer("r013_p1_changearmy", true);
                 break;
             case 14:
-                obj3 = ResourceManager.Instance.GetPlayer("r014_p1_changearmy", true);
+                rolePart = ResourceManager.Instance.GetPlayer("r014_p1_changearmy", true);
                 break;
         }
 
         ColorAvatar = Avatar.GenerateAvatar(ResourceManager.Instance.GetPlayer("changearmy_b", true),
-            ResourceManager.Instance.GetPlayer("changearmy_f", true), obj1,
-            null,null,null,obj3, null, null, null, null,armyDBF.isAvatar);
+            ResourceManager.Instance.GetPlayer("changearmy_f", true), hair,
+            null,null,null,rolePart, null, null, null, null,armyDBF.isAvatar);
         GameObject obj = new GameObject("Actor");
         ColorAvatar.transform.parent = obj.transform;
         ColorAvatar.transform.localPosition = Vector3.zero;
