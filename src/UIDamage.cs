@@ -59,8 +59,7 @@ public class UIDamage : NGUIChildGUI
     {
         for (int i = 0; i < TitleBarPrefabs.Length; i++)
         {
-            GameObject pObj = TitleBarPrefabs[i];
-            pObj.SetActive(false);
+            TitleBarPrefabs[i].SetActive(false);
         }
     }
 	private void Start()
