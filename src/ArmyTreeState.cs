@@ -334,9 +334,9 @@ public class ArmyTreeState : EOA4ScenesState
 
     private void SetSelectButton(int val)
     {
-        bool seledSame = uiMemberList.SetSelectButton(val);
+        bool isSelected = uiMemberList.SetSelectButton(val);
 
-        if (seledSame == false)
+        if (isSelected == false)
         {
             return;
         }        
