@@ -107,21 +107,21 @@ public class UIHUD : NGUIChildGUI {
 		
 		petList.Clear();
 		playerList.Clear();
-		Faction failaction = EOA4Application.instance.m_StageSystem.getFaction (0 /*FactionAlliance.PLAYER*/);
-		if( failaction == null ){
+		Faction faction = EOA4Application.instance.m_StageSystem.getFaction (0 /*FactionAlliance.PLAYER*/);
+		if( faction == null ){
 			Debug.LogError("getFaction null");
 			return;
 		}
 
-		for (int i = 0; i < failaction.allUnitList.Count; i++){
-			if (failaction.allUnitList[i].IsPet() || failaction.allUnitList[i].IsPurge())
+		for (int i = 0; i < faction.allUnitList.Count; i++){
+			if (faction.allUnitList[i].IsPet() || faction.allUnitList[i].IsPurge())
 			{
 				//pet
-				petList.Add(failaction.allUnitList[i]);
+				petList.Add(faction.allUnitList[i]);
 			}
 			else{
 				//player
-				playerList.Add(failaction.allUnitList[i]);
+				playerList.Add(faction.allUnitList[i]);
 			}
 		}
 
@@ -354,19 +354,19 @@ public class UIHUD : NGUIChildGUI {
 	public void GetPlayerDataPet(){
 
 		petList.Clear();
-		Faction failaction = EOA4Application.instance.m_StageSystem.getFaction (0 /*FactionAlliance.PLAYER*/);
-		if( failaction == null ){
+		Faction faction = EOA4Application.instance.m_StageSystem.getFaction (0 /*FactionAlliance.PLAYER*/);
+		if( faction == null ){
 			Debug.LogError("GetPlayerDataPet getFaction null");
 			return;
 		}
 
-		for (int i = 0; i < failaction.allUnitList.Count; i++){
-			if (failaction.allUnitList[i].IsPet() || failaction.allUnitList[i].IsPurge())
+		for (int i = 0; i < faction.allUnitList.Count; i++){
+			if (faction.allUnitList[i].IsPet() || faction.allUnitList[i].IsPurge())
 			{
-				petList.Add(failaction.allUnitList[i]);
+				petList.Add(faction.allUnitList[i]);
 			}
 			else{
-				Debug.Log(string.Format("{0} {1}", failaction.allUnitList[i].name, failaction.allUnitList[i].ability.Role.Type));
+				Debug.Log(string.Format("{0} {1}", faction.allUnitList[i].name, faction.allUnitList[i].ability.Role.Type));
 			}
 		}
 
