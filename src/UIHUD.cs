@@ -107,7 +107,7 @@ public class UIHUD : NGUIChildGUI {
 		
 		petList.Clear();
 		playerList.Clear();
-		Faction faction = EOA4Application.instance.m_StageSystem.getFaction (0 /*FactionAlliance.PLAYER*/);
+		Faction faction = EOA4Application.instance.m_StageSystem.getFaction ((int)Faction.FACTION.PLAYER);
 		if( faction == null ){
 			Debug.LogError("getFaction null");
 			return;
@@ -354,7 +354,7 @@ public class UIHUD : NGUIChildGUI {
 	public void GetPlayerDataPet(){
 
 		petList.Clear();
-		Faction faction = EOA4Application.instance.m_StageSystem.getFaction (0 /*FactionAlliance.PLAYER*/);
+		Faction faction = EOA4Application.instance.m_StageSystem.getFaction ((int)Faction.FACTION.PLAYER);
 		if( faction == null ){
 			Debug.LogError("GetPlayerDataPet getFaction null");
 			return;
