@@ -64,8 +64,7 @@ public class UIHUD : NGUIChildGUI {
             Buttons[i].userData = i;
         }
 
-		GameObject memberGO = ResourceManager.Instance.GetGUI("UIMemberList", true);
-		member = memberGO.GetComponent<UIMemberList>();
+		member = ResourceManager.Instance.GetGUI("UIMemberList", true).GetComponent<UIMemberList>();
 
         CreatPetBtns();
     }
@@ -175,8 +174,7 @@ public class UIHUD : NGUIChildGUI {
             }
             else
             {
-                int iconID = typeDBF.SmallIcon;
-                member.SetJobPicSmallByIconID(iconID, SpriteArmyIcons[i]);
+                member.SetJobPicSmallByIconID(typeDBF.SmallIcon, SpriteArmyIcons[i]);
             }
 		}
 	}
@@ -408,8 +406,7 @@ public class UIHUD : NGUIChildGUI {
 				}
 				else
 				{
-					int iconID = typeDBF.SmallIcon;
-					member.SetJobPicSmallByIconID(iconID, PetArmyIcons[i]);
+					member.SetJobPicSmallByIconID(typeDBF.SmallIcon, PetArmyIcons[i]);
 				}
 			}
 			else
