@@ -212,16 +212,14 @@ public class UIUnitInfo : NGUIChildGUI {
             }
         }
 
-        GameObject obj = ResourceManager.Instance.GetGUI("UIMemberList", true);
-        member = obj.GetComponent<UIMemberList>();
+        member = ResourceManager.Instance.GetGUI("UIMemberList", true).GetComponent<UIMemberList>();
     }
 
     public void onHoverOver()
     {
         if (skillInfo.ContainsKey(UIEventTrigger.current) && OnShowTip != null)
         {
-            var skill = skillInfo[UIEventTrigger.current];
-            OnShowTip(skill.GUID);
+            OnShowTip(skillInfo[UIEventTrigger.current].GUID);
         }
     }
 
@@ -526,8 +524,7 @@ public class UIUnitInfo : NGUIChildGUI {
         lFire.text = string.Empty;
         lWind.text = string.Empty;
 
-        float[] pPoints = new float[] { 0,0,0,0,0 };
-        SetPentagon(pPoints);
+        SetPentagon(new float[] { 0,0,0,0,0 });
 
         for (int i = 0; i < skillIcon.Length; i++)
         {
