@@ -154,7 +154,7 @@ public class UIStageMap : NGUIChildGUI
         int id = 0;
         foreach (UnitTB unit in player)
         {
-            if (unit.factionID > 3)
+            if (unit.factionID > (int)Faction.FACTION.OTHER)
             {
                 continue;
             }
@@ -178,19 +178,19 @@ public class UIStageMap : NGUIChildGUI
             UISprite sprite = clone.GetComponent<UISprite>();
              switch (unit.factionID)
              {
-                 case 0:
+                 case (int)Faction.FACTION.PLAYER:
                      sprite.spriteName = "PlayerIcon";
                      playerCount++;
                      break;
-                 case 1:
+                 case (int)Faction.FACTION.FRIEND:
                      sprite.spriteName = "FriendlyIcon";
                      friendlyCount++;
                      break;
-                 case 2:
+                 case (int)Faction.FACTION.ENEMY:
                      sprite.spriteName = "EnemyIcon";
                      enemyCount++;
                      break;
-                 case 3:
+                 case (int)Faction.FACTION.OTHER:
                      sprite.spriteName = "NeutralrIcon";
                      neutralCount++;
                      break;
