@@ -111,10 +111,10 @@ public class UIStageMap : NGUIChildGUI
         width = Column;
         height = Row;
         
-        UISprite button = ClonePlayer.GetComponent<UISprite>();
+        UISprite playerSprite = ClonePlayer.GetComponent<UISprite>();
         MapStartPosition = new Vector2();
-        MapStartPosition.x = Map.transform.localPosition.x - Column * button.width / 2;
-        MapStartPosition.y = Map.transform.localPosition.y - Row * button.height / 2;
+        MapStartPosition.x = Map.transform.localPosition.x - Column * playerSprite.width / 2;
+        MapStartPosition.y = Map.transform.localPosition.y - Row * playerSprite.height / 2;
 
         for (int i = 0; i < Row; i++)
         {
@@ -123,7 +123,7 @@ public class UIStageMap : NGUIChildGUI
                 SquareData data = new SquareData();
                 data.Column = j;
                 data.Row = i;
-                data.range = new Rect(MapStartPosition.x + j * 12, MapStartPosition.y + i * 12, button.width, button.height);
+                data.range = new Rect(MapStartPosition.x + j * 12, MapStartPosition.y + i * 12, playerSprite.width, playerSprite.height);
                 Squares.Add(j + i * Column, data);
             }
         }
@@ -142,9 +142,9 @@ public class UIStageMap : NGUIChildGUI
 
     public void setPlayer(List<UnitTB> player)
     {
-        foreach (GameObject tap in players.Values)
+        foreach (GameObject playerIcon in players.Values)
         {
-            NGUITools.Destroy(tap);
+            NGUITools.Destroy(playerIcon);
         }
         players.Clear();
         int playerCount = 0;
