@@ -259,8 +259,7 @@ public class UIStageMap : NGUIChildGUI
                 continue;
             }
             LoseInfoTexts[index].text = GameDataDB.GetString(stageCondition.DynNoteID);
-            Color color = Color.white;
-            LoseInfoTexts[index].color = color;
+            LoseInfoTexts[index].color = Color.white;
             LoseInfoTexts[index].SetDirty();
             LoseTexts[index].SetDirty();
             LoseTexts[index].gameObject.SetActive(m_LoseConditions[key]);
