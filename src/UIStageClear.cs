@@ -102,17 +102,17 @@ public class UIStageClear : NGUIChildGUI
 
         for (int i = 0; i < victoryInfos.Length; i++)
         {
-            Transform temp = victoryInfos[i].transform.FindChild("Label(Info)");
-            victoryInfoTexts[i] = temp.GetComponent<UILabel>();
-            temp = victoryInfos[i].transform.FindChild("Sprite(Victory)");
-            victorySprites[i] = temp.GetComponent<UISprite>();
+            Transform child = victoryInfos[i].transform.FindChild("Label(Info)");
+            victoryInfoTexts[i] = child.GetComponent<UILabel>();
+            child = victoryInfos[i].transform.FindChild("Sprite(Victory)");
+            victorySprites[i] = child.GetComponent<UISprite>();
         }
         for (int i = 0; i < bonusInfos.Length; i++)
         {
-            Transform temp = bonusInfos[i].transform.FindChild("Label(Info)");
-            bonusInfoTexts[i] = temp.GetComponent<UILabel>();
-            temp = bonusInfos[i].transform.FindChild("Sprite(Victory)");
-            bonusSprites[i] = temp.GetComponent<UISprite>();
+            Transform child = bonusInfos[i].transform.FindChild("Label(Info)");
+            bonusInfoTexts[i] = child.GetComponent<UILabel>();
+            child = bonusInfos[i].transform.FindChild("Sprite(Victory)");
+            bonusSprites[i] = child.GetComponent<UISprite>();
         }
     }
 
@@ -128,13 +128,13 @@ public class UIStageClear : NGUIChildGUI
             int index = 0;
             foreach(UIEvaluationRoleInfo roleinfo in m_EvaluationList)
             {
-                GameObject temp = Instantiate(roleInfo.gameObject) as GameObject;
-                temp.transform.parent = roleInfo.transform.parent;
-                UIPanel panelTemp = temp.GetComponent<UIPanel>();
-                temp.transform.localPosition = new Vector3(roleInfo.transform.localPosition.x, roleInfo.transform.localPosition.y - 80 * index, roleInfo.transform.localPosition.z);
-                temp.transform.rotation = roleInfo.transform.rotation;
-                temp.transform.localScale = roleInfo.transform.localScale;
-                roleinfo.SetGameObject(panelTemp);
+                GameObject clone = Instantiate(roleInfo.gameObject) as GameObject;
+                clone.transform.parent = roleInfo.transform.parent;
+                UIPanel clonePanel = clone.GetComponent<UIPanel>();
+                clone.transform.localPosition = new Vector3(roleInfo.transform.localPosition.x, roleInfo.transform.localPosition.y - 80 * index, roleInfo.transform.localPosition.z);
+                clone.transform.rotation = roleInfo.transform.rotation;
+                clone.transform.localScale = roleInfo.transform.localScale;
+                roleinfo.SetGameObject(clonePanel);
                 index++;
             }
             roleInfo.gameObject.SetActive(false);
@@ -276,8 +276,8 @@ public class UIStageClear : NGUIChildGUI
             panel.gameObject.SetActive(false);
         foreach (UIPanel panel in infoPanel)
             panel.gameObject.SetActive(false);
-        foreach(UIEvaluationRoleInfo infoPanel in m_EvaluationList)
-            infoPanel.m_main.gameObject.SetActive(false);
+        foreach(UIEvaluationRoleInfo evaluation in m_EvaluationList)
+            evaluation.m_main.gameObject.SetActive(false);
         evaluatePanel.gameObject.SetActive(false);
         m_beginCountDown = false;
 
@@ -309,22 +309,22 @@ public class UIStageClear : NGUIChildGUI
         effect.gameObject.SetActive(true);
         yield return new WaitForSeconds(1);
 
-        foreach (UIEvaluationRoleInfo infoPanel in m_EvaluationList)
+        foreach (UIEvaluationRoleInfo evaluation in m_EvaluationList)
         {
-            effect = infoPanel.m_main.gameObject.AddComponent<SmoothCutMove>();
+            effect = evaluation.m_main.gameObject.AddComponent<SmoothCutMove>();
             effect.switchHexVer = true;
             effect.easetype = iTween.EaseType.easeOutExpo;
             effect.time = 1;
-            if (infoPanel.GUID > 0)
-                infoPanel.m_main.gameObject.SetActive(true);
+            if (evaluation.GUID > 0)
+                evaluation.m_main.gameObject.SetActive(true);
             else
-                infoPanel.m_main.gameObject.SetActive(false);
+                evaluation.m_main.gameObject.SetActive(false);
             yield return new WaitForSeconds(0.2f);
         }
         
-        foreach(UIEvaluationRoleInfo infoPanel in m_EvaluationList)
+        foreach(UIEvaluationRoleInfo evaluation in m_EvaluationList)
         {
-            infoPanel.BeginEffect();
+            evaluation.BeginEffect();
         }
 
         m_beginCountDown = true;
