@@ -54,8 +54,7 @@ public class UIStageClear : NGUIChildGUI
         {
             if (m_saveExpChange[i] > m_EvaluationList[i].m_expBar.value)
             {
-                float result = float.Parse(m_EvaluationList[i].m_roleLv.text) + 1;
-                m_EvaluationList[i].m_roleLv.text = result.ToString();
+                m_EvaluationList[i].m_roleLv.text = (float.Parse(m_EvaluationList[i].m_roleLv.text) + 1).ToString();
                 m_EvaluationList[i].m_levelUp.gameObject.SetActive(true);
                 MusicControlSystem.PlaySound("s_sys_uplevel", 1);
             }
