@@ -414,25 +414,25 @@ internal class UIStory : NGUIChildGUI
 			return 0;
 		}
 		DialogueBoxType = (StoryDefine.DIALOGUEBOX_TYPE)data.DialogueBoxType;
-		AudioClip data2;
+		AudioClip clip;
 		if (!string.IsNullOrEmpty(data.EventMusic))
 		{
-			data2 = ResourceManager.Instance.GetMusic(data.EventMusic, true);
-			MusicControlSystem.Fade_PlayBackgroundMusic(data2, 1f, true);
+			clip = ResourceManager.Instance.GetMusic(data.EventMusic, true);
+			MusicControlSystem.Fade_PlayBackgroundMusic(clip, 1f, true);
 		}
 		if (!string.IsNullOrEmpty(data.EventSound))
 		{
-			data2 = ResourceManager.Instance.GetSound(data.EventSound, true);
-			MusicControlSystem.PlaySound(data2, 1);
+			clip = ResourceManager.Instance.GetSound(data.EventSound, true);
+			MusicControlSystem.PlaySound(clip, 1);
 		}
 		float waitTime = 0.1f;
 		if (!string.IsNullOrEmpty(data.OS))
 		{
-			data2 = ResourceManager.Instance.GetOS(data.OS, true);
-			MusicControlSystem.PlaySpeech(data2);
-			if (null != data2)
+			clip = ResourceManager.Instance.GetOS(data.OS, true);
+			MusicControlSystem.PlaySpeech(clip);
+			if (null != clip)
 			{
-				waitTime = data2.length;
+				waitTime = clip.length;
 			}
 		}
 		else
@@ -457,23 +457,23 @@ internal class UIStory : NGUIChildGUI
 			Object.DestroyImmediate(rightRole.gameObject.GetComponent<SpriteSetRestore>());
 		}
 		isFinishEnd = false;
-		RoleDBF data3 = GameDataDB.RoleDB.GetData(data.LeftRole);
-		if (data3 != null)
+		RoleDBF roleDBF = GameDataDB.RoleDB.GetData(data.LeftRole);
+		if (roleDBF != null)
 		{
-			TopRoleDBF = (LeftRoleDBF = data3);
+			TopRoleDBF = (LeftRoleDBF = roleDBF);
 			LeftRoleImageDBF = GameDataDB.RoleImageDB.GetData(LeftRoleDBF.RoleImage);
 			TopRoleImageDBF = GameDataDB.RoleImageDB.GetData(LeftRoleDBF.RoleImage);
 		}
-		data3 = GameDataDB.RoleDB.GetData(data.MiddleRole);
-		if (data3 != null)
+		roleDBF = GameDataDB.RoleDB.GetData(data.MiddleRole);
+		if (roleDBF != null)
 		{
-			MiddleRoleDBF = data3;
+			MiddleRoleDBF = roleDBF;
 			MiddleRoleImageDBF = GameDataDB.RoleImageDB.GetData(MiddleRoleDBF.RoleImage);
 		}
-		data3 = GameDataDB.RoleDB.GetData(data.RightRole);
-		if (data3 != null)
+		roleDBF = GameDataDB.RoleDB.GetData(data.RightRole);
+		if (roleDBF != null)
 		{
-			BottomRoleDBF = (RightRoleDBF = data3);
+			BottomRoleDBF = (RightRoleDBF = roleDBF);
 			RightRoleImageDBF = GameDataDB.RoleImageDB.GetData(RightRoleDBF.RoleImage);
 			BottomRoleImageDBF = GameDataDB.RoleImageDB.GetData(RightRoleDBF.RoleImage);
 		}
@@ -687,28 +687,28 @@ internal class UIStory : NGUIChildGUI
 		{
 			return;
 		}
-		GameObject gameObject = Object.Instantiate(background2.gameObject) as GameObject;
+		GameObject oldBackground = Object.Instantiate(background2.gameObject) as GameObject;
 		string spriteName = background2.spriteName;
 		Utility.ChangeAtlasSprite(background2, atlasName, null);
 		if (spriteName != background2.spriteName)
 		{
-			gameObject.transform.parent = background2.gameObject.transform.parent;
-			gameObject.transform.localPosition = background2.gameObject.transform.localPosition;
-			gameObject.transform.localScale = background2.gameObject.transform.localScale;
-			gameObject.transform.localRotation = background2.gameObject.transform.localRotation;
-			StartCoroutine(FadeOut(gameObject, 0.5f, true));
+			oldBackground.transform.parent = background2.gameObject.transform.parent;
+			oldBackground.transform.localPosition = background2.gameObject.transform.localPosition;
+			oldBackground.transform.localScale = background2.gameObject.transform.localScale;
+			oldBackground.transform.localRotation = background2.gameObject.transform.localRotation;
+			StartCoroutine(FadeOut(oldBackground, 0.5f, true));
 			TweenAlpha tweenAlpha = TweenAlpha.Begin(background2.gameObject, 0.5f, 1f);
 			tweenAlpha.from = 0f;
 			tweenAlpha.ResetToBeginning();
 		}
 		else
 		{
-			Object.Destroy(gameObject);
+			Object.Destroy(oldBackground);
 		}
-		bool flag = !string.IsNullOrEmpty(atlasName) && atlasName != "-1";
-		if (flag)
+		bool hasBackground = !string.IsNullOrEmpty(atlasName) && atlasName != "-1";
+		if (hasBackground)
 		{
-			blackBackground.gameObject.SetActive(flag);
+			blackBackground.gameObject.SetActive(hasBackground);
 			blackBackground.alpha = 0.8f;
 		}
 	}
@@ -723,23 +723,23 @@ internal class UIStory : NGUIChildGUI
 		{
 			return;
 		}
-		GameObject gameObject = Object.Instantiate(background.gameObject) as GameObject;
+		GameObject oldBackground = Object.Instantiate(background.gameObject) as GameObject;
 		string spriteName = background.spriteName;
 		Utility.ChangeAtlasSprite(background, atlasName, null);
 		if (spriteName != background.spriteName)
 		{
-			gameObject.transform.parent = background.gameObject.transform.parent;
-			gameObject.transform.localPosition = background.gameObject.transform.localPosition;
-			gameObject.transform.localScale = background.gameObject.transform.localScale;
-			gameObject.transform.localRotation = background.gameObject.transform.localRotation;
-			StartCoroutine(FadeOut(gameObject, 0.5f, true));
+			oldBackground.transform.parent = background.gameObject.transform.parent;
+			oldBackground.transform.localPosition = background.gameObject.transform.localPosition;
+			oldBackground.transform.localScale = background.gameObject.transform.localScale;
+			oldBackground.transform.localRotation = background.gameObject.transform.localRotation;
+			StartCoroutine(FadeOut(oldBackground, 0.5f, true));
 			TweenAlpha tweenAlpha = TweenAlpha.Begin(background.gameObject, 0.5f, 1f);
 			tweenAlpha.from = 0f;
 			tweenAlpha.ResetToBeginning();
 		}
 		else
 		{
-			Object.Destroy(gameObject);
+			Object.Destroy(oldBackground);
 		}
 		blackBackground.gameObject.SetActive(!string.IsNullOrEmpty(atlasName) && atlasName != "-1");
 		blackBackground.alpha = 1f;
@@ -773,7 +773,7 @@ internal class UIStory : NGUIChildGUI
 
 	private void ChangeRole(bool isShow, UISprite RoleSprite, UISprite RoleCloseEyeSprite, RoleImageDBF dbf, bool flip)
 	{
-		GameObject gameObject = null;
+		GameObject oldRole = null;
 		if (dbf != null)
 		{
 			if (LastCurrentEventType != CurrentEventType)
@@ -784,7 +784,7 @@ internal class UIStory : NGUIChildGUI
 			{
 				if (RoleSprite.spriteName != dbf.SpriteBust)
 				{
-					gameObject = Object.Instantiate(RoleSprite.gameObject) as GameObject;
+					oldRole = Object.Instantiate(RoleSprite.gameObject) as GameObject;
 				}
 			}
 			Utility.ChangeAtlasSprite(RoleSprite, dbf.AtlasBust, dbf.SpriteBust);
@@ -812,15 +812,15 @@ internal class UIStory : NGUIChildGUI
 		{
 			RoleSprite.flip = UIBasicSprite.Flip.Horizontally;
 		}
-		if (null != gameObject)
+		if (null != oldRole)
 		{
 			cooldown = 0.3f;
 			StartCoroutine(FadeIn(RoleSprite.gameObject, cooldown, false));
-			gameObject.transform.parent = RoleSprite.gameObject.transform.parent;
-			gameObject.transform.localPosition = RoleSprite.gameObject.transform.localPosition;
-			gameObject.transform.localScale = Vector3.one;
-			gameObject.GetComponent<UISprite>().depth++;
-			StartCoroutine(FadeOut(gameObject, cooldown, true));
+			oldRole.transform.parent = RoleSprite.gameObject.transform.parent;
+			oldRole.transform.localPosition = RoleSprite.gameObject.transform.localPosition;
+			oldRole.transform.localScale = Vector3.one;
+			oldRole.GetComponent<UISprite>().depth++;
+			StartCoroutine(FadeOut(oldRole, cooldown, true));
 		}
 	}
 
@@ -870,17 +870,17 @@ internal class UIStory : NGUIChildGUI
 				stringBackground1_N.gameObject.SetActive(false);
 				stringBackground1_S.gameObject.SetActive(true);
 				iIndex = 2008;
-				TweenPosition component = stringBackground1_S.GetComponent<TweenPosition>();
-				if (null != component)
+				TweenPosition tweenPosition = stringBackground1_S.GetComponent<TweenPosition>();
+				if (null != tweenPosition)
 				{
-					component.enabled = true;
+					tweenPosition.enabled = true;
 				}
-				TweenScale component2 = stringBackground1_S.GetComponent<TweenScale>();
-				if (null != component2)
+				TweenScale tweenScale = stringBackground1_S.GetComponent<TweenScale>();
+				if (null != tweenScale)
 				{
-					component2.enabled = false;
-					component2.ResetToBeginning();
-					component2.PlayForward();
+					tweenScale.enabled = false;
+					tweenScale.ResetToBeginning();
+					tweenScale.PlayForward();
 				}
 			}
 			else if (stringBackground == stringBackground2)
@@ -901,17 +901,17 @@ internal class UIStory : NGUIChildGUI
 			{
 				stringBackground1_N.gameObject.SetActive(false);
 				stringBackground1_S.gameObject.SetActive(true);
-				TweenPosition component3 = stringBackground1_S.GetComponent<TweenPosition>();
-				if (null != component3)
+				TweenPosition tweenPosition = stringBackground1_S.GetComponent<TweenPosition>();
+				if (null != tweenPosition)
 				{
-					component3.enabled = true;
-					component3.ResetToBeginning();
-					component3.PlayForward();
+					tweenPosition.enabled = true;
+					tweenPosition.ResetToBeginning();
+					tweenPosition.PlayForward();
 				}
-				TweenScale component4 = stringBackground1_S.GetComponent<TweenScale>();
-				if (null != component4)
+				TweenScale tweenScale = stringBackground1_S.GetComponent<TweenScale>();
+				if (null != tweenScale)
 				{
-					component4.enabled = false;
+					tweenScale.enabled = false;
 				}
 				iIndex = 2009;
 			}
