@@ -574,8 +574,7 @@ internal class UIStory : NGUIChildGUI
 		leftRole.gameObject.SetActive(active);
 		middleRole.gameObject.SetActive(active);
 		rightRole.gameObject.SetActive(active);
-		TypeEffect[] componentsInChildren = GetComponentsInChildren<TypeEffect>();
-		foreach (TypeEffect obj in componentsInChildren)
+		foreach (TypeEffect obj in GetComponentsInChildren<TypeEffect>())
 		{
 			Object.DestroyImmediate(obj);
 		}
@@ -606,8 +605,7 @@ internal class UIStory : NGUIChildGUI
 	{
 		ChangeBackground(dbf.BackGround);
 		ChangeBackground2(dbf.BackGround2);
-		TypeEffect[] componentsInChildren = GetComponentsInChildren<TypeEffect>();
-		foreach (TypeEffect obj in componentsInChildren)
+		foreach (TypeEffect obj in GetComponentsInChildren<TypeEffect>())
 		{
 			Object.DestroyImmediate(obj);
 		}
@@ -999,8 +997,7 @@ internal class UIStory : NGUIChildGUI
 
 	public bool isFinishTypeWriteEffect()
 	{
-		TypeEffect[] componentsInChildren = base.gameObject.GetComponentsInChildren<TypeEffect>();
-		if (componentsInChildren.Length > 0)
+		if (base.gameObject.GetComponentsInChildren<TypeEffect>().Length > 0)
 		{
 			return false;
 		}
@@ -1009,8 +1006,7 @@ internal class UIStory : NGUIChildGUI
 
 	public void speedUpTypeWriteEffect()
 	{
-		TypeEffect[] componentsInChildren = base.gameObject.GetComponentsInChildren<TypeEffect>();
-		foreach (TypeEffect obj in componentsInChildren)
+		foreach (TypeEffect obj in base.gameObject.GetComponentsInChildren<TypeEffect>())
 		{
 			obj.charsPerSecond = 999f;
 		}
