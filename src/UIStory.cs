@@ -480,16 +480,16 @@ internal class UIStory : NGUIChildGUI
 		switch ((StoryDefine.TALKROLE_TYPE)data.TalkRole)
 		{
 		case StoryDefine.TALKROLE_TYPE.Left:
-			TalkRoleImageDBF = ((data.EventType == 1) ? LeftRoleImageDBF : TopRoleImageDBF);
-			TalkRoleDBF = ((data.EventType == 1) ? LeftRoleDBF : TopRoleDBF);
+			TalkRoleImageDBF = ((data.EventType == (int)StoryDefine.EVENT_TYPE.SameAsDialogue1) ? LeftRoleImageDBF : TopRoleImageDBF);
+			TalkRoleDBF = ((data.EventType == (int)StoryDefine.EVENT_TYPE.SameAsDialogue1) ? LeftRoleDBF : TopRoleDBF);
 			break;
 		case StoryDefine.TALKROLE_TYPE.Middle:
-			TalkRoleImageDBF = ((data.EventType == 1) ? MiddleRoleImageDBF : null);
-			TalkRoleDBF = ((data.EventType == 1) ? MiddleRoleDBF : null);
+			TalkRoleImageDBF = ((data.EventType == (int)StoryDefine.EVENT_TYPE.SameAsDialogue1) ? MiddleRoleImageDBF : null);
+			TalkRoleDBF = ((data.EventType == (int)StoryDefine.EVENT_TYPE.SameAsDialogue1) ? MiddleRoleDBF : null);
 			break;
 		case StoryDefine.TALKROLE_TYPE.Right:
-			TalkRoleImageDBF = ((data.EventType == 1) ? RightRoleImageDBF : BottomRoleImageDBF);
-			TalkRoleDBF = ((data.EventType == 1) ? RightRoleDBF : BottomRoleDBF);
+			TalkRoleImageDBF = ((data.EventType == (int)StoryDefine.EVENT_TYPE.SameAsDialogue1) ? RightRoleImageDBF : BottomRoleImageDBF);
+			TalkRoleDBF = ((data.EventType == (int)StoryDefine.EVENT_TYPE.SameAsDialogue1) ? RightRoleDBF : BottomRoleDBF);
 			break;
 		case StoryDefine.TALKROLE_TYPE.Unmanned:
 			TalkRoleImageDBF = null;
@@ -498,7 +498,7 @@ internal class UIStory : NGUIChildGUI
 		}
 		CurrentExistTime = data.BGShowTime;
 		LastCurrentEventType = CurrentEventType;
-		if (data.EventType != 0)
+		if (data.EventType != (int)StoryDefine.EVENT_TYPE.SameAsPrevious)
 		{
 			CurrentEventType = (StoryDefine.EVENT_TYPE)data.EventType;
 		}
@@ -558,7 +558,7 @@ internal class UIStory : NGUIChildGUI
 		ChangeDialogueBox(stringBackground1, (StoryDefine.DIALOGUEBOX_TYPE)dbf.DialogueBoxType);
 		ChangeName(showName1);
 		bool active = true;
-		if (dbf.ShowBust != 0)
+		if (dbf.ShowBust != (int)StoryDefine.SHOWBUST_TYPE.SameAsPrevious)
 		{
 			CurrentShowBustType = (StoryDefine.SHOWBUST_TYPE)dbf.ShowBust;
 		}
