@@ -228,22 +228,22 @@ public class UIMemberList : NGUIChildGUI
 	/// </summary>
 	public void RefreshMemberList()
 	{
-		int Nowpage = pageIndex * oneMemberPage;
+		int pageStart = pageIndex * oneMemberPage;
 
 		ClearLabelRoleLvs();
 		//底圖判斷
 		for( int i = 0; i < oneMemberPage; i++ ) 
 		{
 			//依輸入狀況分別顯示
-			if( resultList.Count <= Nowpage + i )
+			if( resultList.Count <= pageStart + i )
 			{
 				Utility.ChangeAtlasSprite(SpriteButtonBGs[i],string.Empty,string.Empty);
 				SpriteLeaderMarks[i].gameObject.SetActive( false );
 				continue;
 			}
-			Utility.ChangeAtlasSprite(SpriteButtonBGs[i],resultList[Nowpage+i].AtlasHeadName,resultList[Nowpage+i].SpriteHeadName);
+			Utility.ChangeAtlasSprite(SpriteButtonBGs[i],resultList[pageStart+i].AtlasHeadName,resultList[pageStart+i].SpriteHeadName);
 
-			if( resultList[Nowpage+i].roledata.roleGUID == EOA4Application.instance.m_GameDataSystem.leaderID )
+			if( resultList[pageStart+i].roledata.roleGUID == EOA4Application.instance.m_GameDataSystem.leaderID )
 			{
 				SpriteLeaderMarks[i].gameObject.SetActive( true );
 			}
@@ -252,7 +252,7 @@ public class UIMemberList : NGUIChildGUI
 				SpriteLeaderMarks[i].gameObject.SetActive( false );
 			}
 
-			SetLabelRoleLv(i,resultList[Nowpage+i].roledata.Lv);
+			SetLabelRoleLv(i,resultList[pageStart+i].roledata.Lv);
 		}
 
 		RefreshSelectMark();
@@ -263,9 +263,9 @@ public class UIMemberList : NGUIChildGUI
 	/// </summary>
 	public void CheckNextPageAndSetButton()
 	{
-		int Nowpage			= ( pageIndex + 1 )* oneMemberPage;
+		int nextPageStart			= ( pageIndex + 1 )* oneMemberPage;
 
-		if( resultList.Count <= Nowpage )
+		if( resultList.Count <= nextPageStart )
 		{
 			ButtonRightArrow.isEnabled	= false;
 		}
