@@ -32,17 +32,17 @@ public class UITileInfo : NGUIChildGUI
 
     public void SetTileInfo(Tile tile)
     {
-        int ret = 0;
+        int tileGUID = 0;
         if (tile.tileEffectGUID == 0)
         {
-            ret = 1;
+            tileGUID = 1;
         }
         else
         {
-            ret = tile.tileEffectGUID;
+            tileGUID = tile.tileEffectGUID;
         }
 
-        TileDBF tileDBF = GameDataDB.TileDB.GetData(ret);
+        TileDBF tileDBF = GameDataDB.TileDB.GetData(tileGUID);
 
         LabelAbilityTypeValue.text = tileDBF.AbilityValue.ToString();
 
