@@ -26,7 +26,7 @@ public class UIShowPic : NGUIChildGUI
     
     public override void Initialize()
     {
-        UIAtlas ws = ResourceManager.Instance.GetAtlas("Atlas_Word01", true);
+        UIAtlas wordAtlas = ResourceManager.Instance.GetAtlas("Atlas_Word01", true);
         if(EOA4Application.instance.m_NowLanguageType == ENUM_LanguageType.SimplifiedChinese)
         {
             for(int i=0;i < PicArray.Length; i++)
@@ -44,7 +44,7 @@ public class UIShowPic : NGUIChildGUI
                     {
                         continue;
                     }
-                    s.atlas = ws;
+                    s.atlas = wordAtlas;
                     s.spriteName = s.spriteName + "(GBK)";
                 }
             }
