@@ -36,9 +36,7 @@ public class UIShowPic : NGUIChildGUI
                 {
                     continue;
                 }
-                UISprite[] t = cur.gameObject.GetComponentsInChildren<UISprite>(); 
-
-                foreach(UISprite s in t)
+                foreach(UISprite s in cur.gameObject.GetComponentsInChildren<UISprite>())
                 {
                     if(null == s.atlas)
                     {
