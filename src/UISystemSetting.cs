@@ -273,18 +273,18 @@ class UISystemSetting : NGUIChildGUI
         if (resolutions == null)
             Debug.LogError("Get Screen Resolution error");
 
-        foreach (var t in resolutions)
+        foreach (var resolution in resolutions)
         {
             // 遊戲解析度至少要大於一定水平
-            if (t.width < 1024)
+            if (resolution.width < 1024)
             {
                 continue;
             }
-            if (t.height < 768)
+            if (resolution.height < 768)
             {
                 continue;
             }
-            string lbText = t.width + "x" + t.height;
+            string lbText = resolution.width + "x" + resolution.height;
             PopupListResolution.items.Add(lbText);
         }
     }
