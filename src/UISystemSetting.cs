@@ -149,9 +149,8 @@ class UISystemSetting : NGUIChildGUI
     {
         get
         {
-            var defaultQuility = DefaultQuility;
             var enableFog = false;
-            switch (defaultQuility)
+            switch (DefaultQuility)
             {
                 case Enum_QuilitySettingType.Fantastic:
                     enableFog = true;
