@@ -526,8 +526,7 @@ public class UIVS : NGUIChildGUI
         do
         {
             yield return null;
-            float value = cloneUI.value + deltaValue * Time.deltaTime;
-            cloneUI.value = value;
+            cloneUI.value = cloneUI.value + deltaValue * Time.deltaTime;
             duration -= Time.deltaTime;
         }
         while (duration > 0);
