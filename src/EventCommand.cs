@@ -137,8 +137,7 @@ public class EventCommand : BaseEventCommand
     /// </summary>
     public static bool AddToRoleAbilityList(int roleGUID)
     {
-        bool refbool = EOA4Application.instance.m_GameDataSystem.AddNewRole(roleGUID);
-        return refbool;
+        return EOA4Application.instance.m_GameDataSystem.AddNewRole(roleGUID);
     }
 
     public static IEnumerator PlayCutscene(string Path)
@@ -411,9 +410,7 @@ public class EventCommand : BaseEventCommand
 
     public static bool IsMoviePlay()
     {
-        bool resultValue = !EOA4Application.instance.m_MovieSystem.IsFinishedPlaying();
-
-        return resultValue;
+        return !EOA4Application.instance.m_MovieSystem.IsFinishedPlaying();
     }
 
     public static IEnumerator WaitForStoryUI(int GUID, bool fade)
