@@ -127,9 +127,9 @@ public class EventCommand : BaseEventCommand
     /// <summary>
     /// 接取任務
     /// </summary>
-    public static void AcceptQuest(int i)
+    public static void AcceptQuest(int questID)
     {
-        EOA4Application.instance.m_QuestSystem.AddAcceptQuest(i);
+        EOA4Application.instance.m_QuestSystem.AddAcceptQuest(questID);
     }
 
     /// <summary>
