@@ -21,16 +21,16 @@ public class EOA4EventSystem
     }
 
 
-    public bool AddScript(string scriptName, object obj , bool now)
+    public bool AddScript(string scriptName, object userData , bool now)
     {
         Component component = eventSystem.AddComponent( scriptName );
         if ( null != component)
         {
             EventObject eventObject = component as EventObject;
-            eventObject.userData = obj;
+            eventObject.userData = userData;
         }
-        bool isReturn = component != null;
-        if( isReturn && now )
+        bool added = component != null;
+        if( added && now )
         {
             (( EventObject )component ).runScriptNow();
         }
