@@ -61,13 +61,13 @@ public class ActSystem
             actObject = new GameObject(actData.name);
         }
 
-        M_ActProcessor pp = actObject.AddComponent<M_ActProcessor>();
+        M_ActProcessor processor = actObject.AddComponent<M_ActProcessor>();
 
-        pp.m_ActData = actData;
+        processor.m_ActData = actData;
         // Resets the data after the processor holds it.
         actData.Reset();
 
-        return pp;
+        return processor;
     }
 
 }
