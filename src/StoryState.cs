@@ -10,7 +10,7 @@ public class StoryState : EOA4ScenesState
     public bool needFadeIn = false;
     public bool needFadeOut = false;
     bool readyToPopState = false;
-    bool starUItStory = false;
+    bool storyStarted = false;
 
     public StoryState(string name, string sceneName, GameApplication gameApplication) 
         : base(name, sceneName, gameApplication)
@@ -45,11 +45,11 @@ public class StoryState : EOA4ScenesState
         if (needFadeIn)
         {
             gameApplication.StartCoroutine(fadeInBegin());
-            starUItStory = false;
+            storyStarted = false;
         }
         else
         {
-            starUItStory = true;
+            storyStarted = true;
             uiStory.BeginStory(iStartGUID);
             uiStory.StartCoroutine(uiStory.AutoLoadNextStory());
         }
@@ -97,7 +97,7 @@ public class StoryState : EOA4ScenesState
 
         if (readyToPopState == false)
         {
-            if (uiStory.getNextGUID == 0 && uiStory.getFinishEnd && starUItStory == true)
+            if (uiStory.getNextGUID == 0 && uiStory.getFinishEnd && storyStarted == true)
             {
                 readyToPopState = true;
                 
@@ -172,7 +172,7 @@ public class StoryState : EOA4ScenesState
         gameApplication.StartToFade(null, 1f, 0f, 1f, null);
         uiStory.BeginStory(iStartGUID);
         uiStory.StartCoroutine(uiStory.AutoLoadNextStory());
-        starUItStory = true;
+        storyStarted = true;
         yield return new WaitForSeconds(1f);
     }
 
