@@ -30,22 +30,22 @@ public class AvatarEditorInfo : MonoBehaviour
     public void RemoveChildObj()
     {
         // 初始化Transform的Array，以Play mode Rebuild
-        Transform[] v = new Transform[transform.childCount];
+        Transform[] children = new Transform[transform.childCount];
         for (int i = 0; i < transform.childCount; i++)
         {
-            v[i] = transform.GetChild(i);
+            children[i] = transform.GetChild(i);
         }
         // 刪除所有舊有模型
-        for (int i = 0; i < v.Length; i++)
+        for (int i = 0; i < children.Length; i++)
         {
-            v[i].gameObject.SetActive(false);
+            children[i].gameObject.SetActive(false);
             if (Application.isPlaying)
             {
-                Object.Destroy(v[i].gameObject);
+                Object.Destroy(children[i].gameObject);
             }
             else
             {
-                Object.DestroyImmediate(v[i].gameObject);
+                Object.DestroyImmediate(children[i].gameObject);
             }
         }
     }
