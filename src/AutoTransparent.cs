@@ -32,9 +32,9 @@ public class AutoTransparent : MonoBehaviour
 
     void OnDisable()
     {
-        Renderer[] tmp = new Renderer[Renderers.Count];
-        Renderers.CopyTo(tmp);
-        restoreMaterial(tmp);
+        Renderer[] renderers = new Renderer[Renderers.Count];
+        Renderers.CopyTo(renderers);
+        restoreMaterial(renderers);
     }
 
     void Awake()
