@@ -110,8 +110,7 @@ public class QuestSystem : ISerializeGameFileStream
         // 更新任務狀態
         foreach (QuestData data in allQuestList.Values)
         {
-            QuestDBF _QuestDBF2 = GameDataDB.QuestDB.GetData(data.GUID);
-            data.isReachCondition = CheckAccessConditions(_QuestDBF2);
+            data.isReachCondition = CheckAccessConditions(GameDataDB.QuestDB.GetData(data.GUID));
         }
         
         // 把能接的任務接下
