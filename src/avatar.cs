@@ -136,17 +136,17 @@ public class Avatar
 
         if (false == Application.isPlaying)
         {
-            bodyObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Body/" + body)) as GameObject;
-            parts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + parts1)) as GameObject;
-            parts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + parts2)) as GameObject;
-            parts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + parts3)) as GameObject;
-            rparts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + rparts1)) as GameObject;
-            rparts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + rparts2)) as GameObject;
-            rparts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + rparts3)) as GameObject;
-            faceObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Face/" + face)) as GameObject;
-            hairObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Hair/" + hair)) as GameObject;
-            fittingObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Fitting/" + fitting)) as GameObject;
-            effectObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Effect/" + effect)) as GameObject;
+            bodyObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Body/" + body));
+            parts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + parts1));
+            parts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + parts2));
+            parts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + parts3));
+            rparts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + rparts1));
+            rparts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + rparts2));
+            rparts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Parts/" + rparts3));
+            faceObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Face/" + face));
+            hairObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Hair/" + hair));
+            fittingObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Fitting/" + fitting));
+            effectObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Effect/" + effect));
         }
         else
         {
@@ -168,7 +168,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                bodyObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Body/default_b")) as GameObject;
+                bodyObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Body/default_b"));
             }
             else
             {
@@ -180,7 +180,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                parts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p")) as GameObject;
+                parts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p"));
             }
             else
             {
@@ -193,7 +193,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                parts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p")) as GameObject;
+                parts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p"));
             }
             else
             {
@@ -205,7 +205,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                parts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p")) as GameObject;
+                parts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p"));
             }
             else
             {
@@ -217,7 +217,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                rparts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p")) as GameObject;
+                rparts1Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p"));
             }
             else
             {
@@ -229,7 +229,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                rparts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p")) as GameObject;
+                rparts2Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p"));
             }
             else
             {
@@ -241,7 +241,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                rparts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p")) as GameObject;
+                rparts3Obj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Back/default_p"));
             }
             else
             {
@@ -253,7 +253,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                faceObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Face/default_f")) as GameObject;
+                faceObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Face/default_f"));
             }
             else
             {
@@ -265,7 +265,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                hairObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Hair/default_h")) as GameObject;
+                hairObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Hair/default_h"));
             }
             else
             {
@@ -277,7 +277,7 @@ public class Avatar
         {
             if (false == Application.isPlaying)
             {
-                fittingObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Fitting/default_f")) as GameObject;
+                fittingObj = Utility.CloneObj(Resources.Load<GameObject>("Art/Character/Fitting/default_f"));
             }
             else
             {
