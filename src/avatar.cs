@@ -666,10 +666,8 @@ public class Avatar
         List<Material> materialList = new List<Material>();
         List<Transform> bonesList = new List<Transform>();
 
-        foreach (SkinnedMeshRenderer currentMesh in renderList)
+        foreach (SkinnedMeshRenderer tempMesh in renderList)
         {
-            SkinnedMeshRenderer tempMesh = currentMesh;
-
             if (Application.isPlaying)
             {
                 if (tempMesh == null)
