@@ -711,19 +711,19 @@ public class Avatar
                     Debug.LogError(tempBodyClone.transform.name + " bone Error!!");
                     continue;
                 }
-                foreach (var g in bones)
+                foreach (var bodyBone in bones)
                 {
-                    if (g == null)
+                    if (bodyBone == null)
                     {
                         Debug.LogError(tempBodyClone.transform.name + " bip Error!!");
                     }
 
-                    if (g.name != bone.name)
+                    if (bodyBone.name != bone.name)
                     {
                         continue;
                     }
 
-                    bonesList.Add(g);
+                    bonesList.Add(bodyBone);
                     break;
                 }
             }
