@@ -376,7 +376,7 @@ public class Avatar
                         newInfo.addPartOfMaterials(Body, materialList1.ToArray());
                     }
                 }
-                goto Job;
+                goto CleanUp;
             }
         }
 
@@ -498,7 +498,7 @@ public class Avatar
         {
             UnityEngine.Object.DestroyImmediate(tempBodyClone);
             tempBodyClone = null;
-            goto Job;
+            goto CleanUp;
         }
 
         Transform[] bones = null;
@@ -768,7 +768,7 @@ public class Avatar
             }            
         }
 
-    Job:
+    CleanUp:
 
         if(Application.isPlaying)
         {
