@@ -343,37 +343,37 @@ public class Avatar
             {
                 tempBodyClone.animation.Play();
 
-                SkinnedMeshRenderer[] meshRenderer = tempBodyClone.GetComponentsInChildren<SkinnedMeshRenderer>();
-                if (null != meshRenderer && meshRenderer.Length > 0)
+                SkinnedMeshRenderer[] skinnedRenderers = tempBodyClone.GetComponentsInChildren<SkinnedMeshRenderer>();
+                if (null != skinnedRenderers && skinnedRenderers.Length > 0)
                 {
-                    List<Material> materialList0 = new List<Material>();
+                    List<Material> bodyMaterials = new List<Material>();
                     if (Application.isPlaying)
                     {
-                        materialList0.AddRange(meshRenderer[0].materials);
+                        bodyMaterials.AddRange(skinnedRenderers[0].materials);
                     }
                     else
                     {
-                        materialList0.AddRange(meshRenderer[0].sharedMaterials);
+                        bodyMaterials.AddRange(skinnedRenderers[0].sharedMaterials);
                     }
 
-                    newInfo.addPartOfMaterials(Body, materialList0.ToArray());
+                    newInfo.addPartOfMaterials(Body, bodyMaterials.ToArray());
                 }
                 else
                 {
-                    MeshRenderer[] meshRenderer1 = tempBodyClone.GetComponentsInChildren<MeshRenderer>();
-                    if (null != meshRenderer1 && meshRenderer1.Length > 0)
+                    MeshRenderer[] meshRenderers = tempBodyClone.GetComponentsInChildren<MeshRenderer>();
+                    if (null != meshRenderers && meshRenderers.Length > 0)
                     {
-                        List<Material> materialList1 = new List<Material>();
+                        List<Material> bodyMaterials = new List<Material>();
                         if (Application.isPlaying)
                         {
-                            materialList1.AddRange(meshRenderer1[0].materials);
+                            bodyMaterials.AddRange(meshRenderers[0].materials);
                         }
                         else
                         {
-                            materialList1.AddRange(meshRenderer1[0].sharedMaterials);
+                            bodyMaterials.AddRange(meshRenderers[0].sharedMaterials);
                         }
 
-                        newInfo.addPartOfMaterials(Body, materialList1.ToArray());
+                        newInfo.addPartOfMaterials(Body, bodyMaterials.ToArray());
                     }
                 }
                 goto CleanUp;
