@@ -348,11 +348,11 @@ public class AvatarInfo : MonoBehaviour
         {
             Material[] materialsArray = new Material[1] { tragetMaterial };
             replaceMaterial(render, key, materialsArray);
-            MaterialData mariterialData = this.getPartOfMaterialData(key);
-            if (mariterialData != null)
+            MaterialData materialData = this.getPartOfMaterialData(key);
+            if (materialData != null)
             {
-                mariterialData.materialName = materialName;
-                mariterialData.Materials = materialsArray;
+                materialData.materialName = materialName;
+                materialData.Materials = materialsArray;
             }
         }
     }
