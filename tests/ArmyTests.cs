@@ -1,5 +1,5 @@
 /*
- * The big map's menu jobs (issue 9): the army screen, the army tree and class change, the pet,
+ * The big map's menu jobs: the army screen, the army tree and class change, the pet,
  * the unit info panel and the angel guide. The big map's scene is not written, so each test
  * opens the state over a loaded game as the big map's buttons would.
  */
