@@ -39,8 +39,8 @@ public class ArmyTests
         Assert.Equal("750", info.LabelMoney.text);
         Assert.Equal(GameDataDB.GetString(17001), info.LabelRankName.text);
         UIUnitInfo unit = Gui<UIUnitInfo>(app);
-        RoleAbility ab = app.m_GameDataSystem.CreateRoleAbility(1, 2, 1);
-        Assert.Equal(Mathf.Round(ab.ATK).ToString(), unit.LabelAdvanceATKValue.text);
+        RoleAbility ability = app.m_GameDataSystem.CreateRoleAbility(1, 2, 1);
+        Assert.Equal(Mathf.Round(ability.ATK).ToString(), unit.LabelAdvanceATKValue.text);
 
         UIMemberList members = Gui<UIMemberList>(app);
         int second = members.GetResultList()[0].roledata.roleGUID == 1 ? 1 : 0;
