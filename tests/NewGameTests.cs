@@ -157,22 +157,22 @@ public class NewGameTests
     static Node[] Zones()
     {
         Vector3[] places = { Vector3.zero, Vector3.zero, new Vector3(6f, 0f, 0f), new Vector3(12f, 0f, 0f), new Vector3(8f, 0f, 2f), new Vector3(8f, 0f, 8f) };
-        Node[] n = new Node[6];
+        Node[] nodes = new Node[6];
         for (int id = 1; id <= 5; id++)
         {
             GameObject go = new GameObject("zone" + id);
             go.transform.position = places[id];
             go.AddComponent<BoxCollider>().size = new Vector3(1f, 4f, 4f);
             new GameObject("LevelPos").transform.parent = go.transform;
-            n[id] = go.AddComponent<Node>();
-            n[id].ZoneDBFGUID = id;
+            nodes[id] = go.AddComponent<Node>();
+            nodes[id].ZoneDBFGUID = id;
         }
-        n[1].neighbours.AddRange(new[] { n[2], n[4] });
-        n[2].neighbours.AddRange(new[] { n[1], n[3] });
-        n[3].neighbours.AddRange(new[] { n[2], n[4] });
-        n[4].neighbours.AddRange(new[] { n[1], n[3], n[5] });
-        n[5].neighbours.Add(n[4]);
-        return n;
+        nodes[1].neighbours.AddRange(new[] { nodes[2], nodes[4] });
+        nodes[2].neighbours.AddRange(new[] { nodes[1], nodes[3] });
+        nodes[3].neighbours.AddRange(new[] { nodes[2], nodes[4] });
+        nodes[4].neighbours.AddRange(new[] { nodes[1], nodes[3], nodes[5] });
+        nodes[5].neighbours.Add(nodes[4]);
+        return nodes;
     }
 
     // Where the map stands the avatar (and its moveObject) on a zone.
@@ -190,13 +190,13 @@ public class NewGameTests
     public void ZoneSearchWalksOnlyThroughOpenZones()
     {
         GameRun.Boot(1f);
-        Node[] n = Zones();
-        Assert.Equal(new[] { 1, 4, 3 }, Ids(MapAStar.SearchWalkableNode(n[1], n[3], new List<int> { 1, 2, 3, 4 })));
-        Assert.Equal(new[] { 1, 2, 3 }, Ids(MapAStar.SearchWalkableNode(n[1], n[3], new List<int> { 1, 2, 3 })));
+        Node[] nodes = Zones();
+        Assert.Equal(new[] { 1, 4, 3 }, Ids(MapAStar.SearchWalkableNode(nodes[1], nodes[3], new List<int> { 1, 2, 3, 4 })));
+        Assert.Equal(new[] { 1, 2, 3 }, Ids(MapAStar.SearchWalkableNode(nodes[1], nodes[3], new List<int> { 1, 2, 3 })));
         // The destination is admitted though it is not open; a zone cut off has no route.
-        Assert.Equal(new[] { 1, 4 }, Ids(MapAStar.SearchWalkableNode(n[1], n[4], new List<int> { 1 })));
-        Assert.Empty(MapAStar.SearchWalkableNode(n[1], n[3], new List<int> { 1 }));
-        Assert.Equal(new[] { 3 }, Ids(MapAStar.SearchWalkableNode(n[3], n[3], new List<int> { 3 })));
+        Assert.Equal(new[] { 1, 4 }, Ids(MapAStar.SearchWalkableNode(nodes[1], nodes[4], new List<int> { 1 })));
+        Assert.Empty(MapAStar.SearchWalkableNode(nodes[1], nodes[3], new List<int> { 1 }));
+        Assert.Equal(new[] { 3 }, Ids(MapAStar.SearchWalkableNode(nodes[3], nodes[3], new List<int> { 3 })));
     }
 
     // The zones of the last BigMap, by ID.
