@@ -113,7 +113,7 @@ public class BattleTests
         }
     }
 
-    static Tile T(int r, int c) { return stage.gridManager.GetTile(r, c); }
+    static Tile TileAt(int r, int c) { return stage.gridManager.GetTile(r, c); }
 
     // Places the party's first role (Aren) as the player does: the roster's toggle puts it on the open
     // Tile_0_0, clicked again takes it off, a third time puts it back; OK, then Sortie starts the battle.
@@ -126,7 +126,7 @@ public class BattleTests
             foreach (GameObject label in EngineLoop.ActiveObjects())
                 if (label.name == "Label(Name)" && label.GetComponent<UILabel>().text == "Aren") EngineLoop.Click(label.transform.parent.gameObject);
             EngineLoop.Run(1);
-            Assert.Equal(i != 1, null != T(0, 0).unit);
+            Assert.Equal(i != 1, null != TileAt(0, 0).unit);
         }
         UnitTB unit = stage.getUnit(1);
         GameRun.Click("UIRoleList/ok");
@@ -165,11 +165,11 @@ public class BattleTests
         EnterStage(() => SetData("ArmyAbility", 2, "Critical", 0));
         Assert.Equal("SelectRolesState", GameRun.StateName(app));
         Assert.Equal(101, stage.stageGUID);
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         Assert.NotNull(enemy);
 
         UnitTB player = PlaceAndStart();
-        Assert.Same(player, T(0, 0).unit);
+        Assert.Same(player, TileAt(0, 0).unit);
         Assert.Equal(1, stage.roundID);
         // The player phase selects the only unit by itself.
         Assert.Equal("MoveState", GameRun.StateName(app));
@@ -178,9 +178,9 @@ public class BattleTests
 
         // From Tile_1_2 the blow comes from behind the enemy (facing +z): Hit 90 - AVE 10 + 25 lands for sure.
         int hp = enemy.ability.HP, playerHP = player.ability.HP;
-        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        MoveAndAttack(TileAt(1, 2), 1, TileAt(2, 2));
         Assert.Empty(EngineLoop.Errors);
-        Assert.Same(player, T(1, 2).unit);
+        Assert.Same(player, TileAt(1, 2).unit);
         // The melee attack does the attacker's ATK (22 at level 1; element and army type factors 1).
         Assert.Equal(22, hp - enemy.ability.HP);
         // The enemy's army type has no counter-attack flag, so the player is not hit back.
@@ -191,8 +191,8 @@ public class BattleTests
     public void ACounterAttackComesBackWhereTheDefendersArmyTypeAllowsIt()
     {
         UnitTB player = StartBattle(() => { SureBlows(); SetData("ArmyTypeDB", 1, "ArmyTypeflag", 1); });
-        UnitTB enemy = T(2, 2).unit;
-        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        UnitTB enemy = TileAt(2, 2).unit;
+        MoveAndAttack(TileAt(1, 2), 1, TileAt(2, 2));
         Assert.Empty(EngineLoop.Errors);
         // The melee skill allows a counter (its flag 0x20) and the enemy's army type does (0x1): one blow each way.
         Assert.Equal(enemy.ability.MaxHP - 22, enemy.ability.HP);
@@ -203,7 +203,7 @@ public class BattleTests
     public void TheHitChanceGrowsFromTheSideAndFromBehind()
     {
         UnitTB player = StartBattle();
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         SkillState melee = new SkillState(GameDataDB.SkillDB.GetData(1));
         float[] expected = { 80, 90, 100, 90 };
         // The enemy faces the player (yaw 225), then turns its side, its back, its other side.
@@ -245,9 +245,9 @@ public class BattleTests
     public void KillingTheLastEnemyClearsTheStageWithItsRewardsAndAFeatCrossingATroopThresholdRanksUp(int nextQuest, int feat, int troop, string leaveTo)
     {
         UnitTB player = StartBattle(() => { SetData("Quest", 101, "NextQuest", nextQuest); SetData("Quest", 101, "Feat", feat); });
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         enemy.AddHP(1 - enemy.ability.HP, false, false);
-        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        MoveAndAttack(TileAt(1, 2), 1, TileAt(2, 2));
         Assert.True(enemy.IsDestroyed());
         Assert.True(RunUntil("StageClearState", 20));
         // The fallen level-1 enemy gives the one fighter 10 experience.
@@ -279,9 +279,9 @@ public class BattleTests
     public void AfterThePlayerEndsTheTurnTheEnemyMovesAndAttacks()
     {
         UnitTB player = StartBattle(SureBlows);
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         // The player's unit waits where it is (the idle command); OK on the end-phase box ends the turn.
-        EngineLoop.Click(T(0, 0).gameObject);
+        EngineLoop.Click(TileAt(0, 0).gameObject);
         EngineLoop.Run(2);
         GameRun.Click("nodes1/root(Clone)");
         EngineLoop.Run(2);
@@ -294,8 +294,8 @@ public class BattleTests
         Assert.True(RunUntil("MoveState", 20, 2));
         Assert.Empty(EngineLoop.Errors);
         Assert.True(stage.isPlayerPhase());
-        Assert.Equal(3, AStar.Distance(T(2, 2), enemy.occupiedTile));
-        Assert.Equal(1, AStar.Distance(T(0, 0), enemy.occupiedTile));
+        Assert.Equal(3, AStar.Distance(TileAt(2, 2), enemy.occupiedTile));
+        Assert.Equal(1, AStar.Distance(TileAt(0, 0), enemy.occupiedTile));
         Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
     }
 
@@ -337,7 +337,7 @@ public class BattleTests
         // Retry's stage 101: its placement, before round 1, and a fresh enemy.
         SkipStories();
         Assert.Equal(101, stage.stageGUID);
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
         Assert.Equal(0, stage.roundID);
     }
@@ -354,12 +354,12 @@ public class BattleTests
             ai.AttackTriggerBySight = 0;
         });
         UnitTB player = PlaceAndStart();
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         WaitOutTheRound();
-        Assert.Same(enemy, T(2, 2).unit);
+        Assert.Same(enemy, TileAt(2, 2).unit);
         WaitOutTheRound();
-        Assert.Equal(2, AStar.Distance(T(2, 2), enemy.occupiedTile));
-        Assert.Equal(2, AStar.Distance(T(0, 0), enemy.occupiedTile));
+        Assert.Equal(2, AStar.Distance(TileAt(2, 2), enemy.occupiedTile));
+        Assert.Equal(2, AStar.Distance(TileAt(0, 0), enemy.occupiedTile));
         Assert.Equal(player.ability.MaxHP, player.ability.HP);
         Assert.Empty(EngineLoop.Errors);
     }
@@ -381,7 +381,7 @@ public class BattleTests
             SetData("Skill", 12, "skillType", (int)_SkillType.Debuff);
         }, enemyObj => enemyObj.AddComponent<AIInfo>().Type = type);
         PlaceAndStart();
-        AIInfo ai = T(2, 2).unit.GetAIInfo();
+        AIInfo ai = TileAt(2, 2).unit.GetAIInfo();
         ai.reset();
         int[] order = ai.GetSkillOrder();
         System.Array.Sort(order);
@@ -402,7 +402,7 @@ public class BattleTests
         UnitTB player = PlaceAndStart();
         app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow = false;
         // Struck, it strikes back in its own phase, once OK on the end-phase box ends the player's turn.
-        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        MoveAndAttack(TileAt(1, 2), 1, TileAt(2, 2));
         GameRun.Click("ButtonOK");
         Assert.True(RunUntil("MoveState", 30, 2));
         Assert.Equal(player.ability.MaxHP - 22, player.ability.HP);
@@ -424,22 +424,22 @@ public class BattleTests
     {
         // Move 2, and Tile_0_1 blocked: Tile_0_2 is 2 away, but the path round the block takes 4.
         EnterStage(() => SetData("ArmyAbility", 2, "AP", 2));
-        T(0, 1).walkable = false;
+        TileAt(0, 1).walkable = false;
         UnitTB player = PlaceAndStart();
-        foreach (Tile unreachable in new[] { T(0, 2), T(1, 2), T(0, 1) })
+        foreach (Tile unreachable in new[] { TileAt(0, 2), TileAt(1, 2), TileAt(0, 1) })
         {
             EngineLoop.Click(unreachable.gameObject);
             EngineLoop.Run(3);
-            Assert.Same(player, T(0, 0).unit);
+            Assert.Same(player, TileAt(0, 0).unit);
         }
-        EngineLoop.Click(T(1, 1).gameObject);
+        EngineLoop.Click(TileAt(1, 1).gameObject);
         EngineLoop.Run(5);
-        Assert.Same(player, T(1, 1).unit);
+        Assert.Same(player, TileAt(1, 1).unit);
         // Esc takes the move back; a second Esc, with no move to undo, opens the system menu.
         EngineLoop.PressKey(KeyCode.Escape);
         EngineLoop.Run(2);
-        Assert.Same(player, T(0, 0).unit);
-        Assert.Null(T(1, 1).unit);
+        Assert.Same(player, TileAt(0, 0).unit);
+        Assert.Null(TileAt(1, 1).unit);
         EngineLoop.PressKey(KeyCode.Escape);
         EngineLoop.Run(2);
         Assert.Equal("SysOptionState", GameRun.StateName(app));
@@ -479,7 +479,7 @@ public class BattleTests
         // Tile_2_2 (the enemy's) is out of the move range: a plain tile, drawn without its grid line.
         GameObject titleBars = stage.uiDamage.TitleBarRoot.gameObject;
         Assert.True(titleBars.activeSelf);
-        Assert.Equal("SqTile_InVisible", T(2, 2).GetComponent<Renderer>().material.name);
+        Assert.Equal("SqTile_InVisible", TileAt(2, 2).GetComponent<Renderer>().material.name);
         // V and Alt (the left one, then the right) hide the bars and draw the lines, then undo it.
         foreach (KeyCode alt in new[] { KeyCode.LeftAlt, KeyCode.RightAlt })
         {
@@ -487,7 +487,7 @@ public class BattleTests
             EngineLoop.PressKey(alt);
             EngineLoop.Run(1);
             Assert.Equal(KeyCode.RightAlt == alt, titleBars.activeSelf);
-            Assert.Equal(KeyCode.RightAlt == alt ? "SqTile_InVisible" : "SqTile_Default", T(2, 2).GetComponent<Renderer>().material.name);
+            Assert.Equal(KeyCode.RightAlt == alt ? "SqTile_InVisible" : "SqTile_Default", TileAt(2, 2).GetComponent<Renderer>().material.name);
         }
         Assert.Empty(EngineLoop.Errors);
     }
@@ -511,8 +511,8 @@ public class BattleTests
         StartBattle(SureBlows);
         WaitOutTheRound();
         WaitOutTheRound();
-        Assert.Equal(T(0, 0).unit.ability.MaxHP - 44, T(0, 0).unit.ability.HP);
-        T(1, 1).tileEffectGUID = 1;
+        Assert.Equal(TileAt(0, 0).unit.ability.MaxHP - 44, TileAt(0, 0).unit.ability.HP);
+        TileAt(1, 1).tileEffectGUID = 1;
         // F2 lists the rounds, newest first; picking round 2 reloads it.
         EngineLoop.PressKey(KeyCode.F2);
         EngineLoop.Run(1);
@@ -522,10 +522,10 @@ public class BattleTests
         Assert.Empty(EngineLoop.Errors);
         Assert.Equal(2, stage.roundID);
         Assert.True(stage.isPlayerPhase());
-        UnitTB back = T(0, 0).unit, enemy = Assert.Single(stage.getFaction((int)Faction.FACTION.ENEMY).allUnitList);
-        Assert.Equal(1, AStar.Distance(T(0, 0), enemy.occupiedTile));
+        UnitTB back = TileAt(0, 0).unit, enemy = Assert.Single(stage.getFaction((int)Faction.FACTION.ENEMY).allUnitList);
+        Assert.Equal(1, AStar.Distance(TileAt(0, 0), enemy.occupiedTile));
         Assert.Equal(back.ability.MaxHP - 22, back.ability.HP);
-        Assert.Equal(0, T(1, 1).tileEffectGUID);
+        Assert.Equal(0, TileAt(1, 1).tileEffectGUID);
         Assert.Equal(2, stage.getBackupData().History.Count);
     }
 
@@ -551,7 +551,7 @@ public class BattleTests
     {
         // Skill 11 (the role's own, third button): ATK +5 on the caster's side for 3 rounds, cooldown 2, 3 MP.
         UnitTB player = StartBattle(SureBlows);
-        MoveAndAttack(T(0, 0), 2, T(0, 0));
+        MoveAndAttack(TileAt(0, 0), 2, TileAt(0, 0));
         Assert.True(RunUntil("OKCancelBoxState", 10));
         Assert.Equal(27, player.ability.ATK);
         Assert.Equal(player.ability.MaxMP - 3, player.ability.MP);
@@ -559,7 +559,7 @@ public class BattleTests
         Assert.True(RunUntil("MoveState", 30, 2));
 
         // Round 2: still cooling down, the button is refused and the command menu stays.
-        EngineLoop.Click(T(0, 0).gameObject);
+        EngineLoop.Click(TileAt(0, 0).gameObject);
         EngineLoop.Run(2);
         GameRun.Click("nodes3/root(Clone)");
         EngineLoop.Run(2);
@@ -578,9 +578,9 @@ public class BattleTests
     {
         // Skill 12 (given to army 2 as its second skill, the third button): 4 MP, reach 3 tiles.
         UnitTB player = StartBattle(() => { SureBlows(); SetData("ArmyAbility", 2, "Skill2", 12); });
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         player.AddMP(-7, false);
-        EngineLoop.Click(T(0, 0).gameObject);
+        EngineLoop.Click(TileAt(0, 0).gameObject);
         EngineLoop.Run(2);
         GameRun.Click("nodes3/root(Clone)");
         EngineLoop.Run(2);
@@ -591,7 +591,7 @@ public class BattleTests
         GameRun.Click("nodes3/root(Clone)");
         EngineLoop.Run(2);
         Assert.Equal("SelectTargetState", GameRun.StateName(app));
-        EngineLoop.Click(T(2, 2).gameObject);
+        EngineLoop.Click(TileAt(2, 2).gameObject);
         EngineLoop.Run(2);
         Assert.Equal("SelectTargetState", GameRun.StateName(app));
         EngineLoop.PressKey(KeyCode.Escape);
@@ -601,9 +601,9 @@ public class BattleTests
         // From Tile_2_0 it is 2 away, but a wall on Tile_2_1 blocks the line.
         GameObject wall = new GameObject("Wall");
         wall.layer = 14;
-        wall.transform.position = T(2, 1).transform.position + new Vector3(0, 2, 0);
+        wall.transform.position = TileAt(2, 1).transform.position + new Vector3(0, 2, 0);
         wall.AddComponent<BoxCollider>();
-        MoveAndAttack(T(2, 0), 2, T(2, 2));
+        MoveAndAttack(TileAt(2, 0), 2, TileAt(2, 2));
         Assert.Equal("SelectTargetState", GameRun.StateName(app));
         Assert.Equal(enemy.ability.MaxHP, enemy.ability.HP);
 
@@ -613,7 +613,7 @@ public class BattleTests
         EngineLoop.Run(2);
         GameRun.Click("nodes3/root(Clone)");
         EngineLoop.Run(2);
-        EngineLoop.Click(T(2, 2).gameObject);
+        EngineLoop.Click(TileAt(2, 2).gameObject);
         EngineLoop.Run(20);
         Assert.True(enemy.ability.HP < enemy.ability.MaxHP);
         Assert.Equal(player.ability.MaxMP - 4, player.ability.MP);
@@ -624,14 +624,14 @@ public class BattleTests
     public void AnObstacleAcrossTheLineBlocksTheGridsLineOfSight()
     {
         EnterStage();
-        Assert.True(GridManager.IsInLOS(T(0, 1), T(2, 1)));
+        Assert.True(GridManager.IsInLOS(TileAt(0, 1), TileAt(2, 1)));
         // A wall on the obstacle layer along the middle row, wider than the three rays (the centre and
         // 0.6 of a tile to either side) that the check sends.
         GameObject wall = new GameObject("Wall");
         wall.layer = LayerManager.GetLayerObstacle();
-        wall.transform.position = T(1, 1).pos;
+        wall.transform.position = TileAt(1, 1).pos;
         wall.AddComponent<BoxCollider>().size = new Vector3(3 * stage.gridManager.gridSize, 1, 0.5f);
-        Assert.False(GridManager.IsInLOS(T(0, 1), T(2, 1)));
+        Assert.False(GridManager.IsInLOS(TileAt(0, 1), TileAt(2, 1)));
     }
 
     [Fact]
@@ -640,14 +640,14 @@ public class BattleTests
         EnterStage();
         GridManager gm = stage.gridManager;
         gm.InitializeindicatorHostile();
-        gm.hostileList.Add(T(2, 2));
-        gm.hostileList.Add(T(1, 2));
+        gm.hostileList.Add(TileAt(2, 2));
+        gm.hostileList.Add(TileAt(1, 2));
         gm.PlaceIndicatorH();
         System.Func<List<Vector3>> markers = () => EngineLoop.ActiveObjects().FindAll(g => g.name.StartsWith("SqIndicatorHostile")).ConvertAll(g => g.transform.position);
-        Assert.Equal(new[] { T(2, 2).pos, T(1, 2).pos }, markers());
-        GridManager.ClearIndicatorH(T(2, 2));
+        Assert.Equal(new[] { TileAt(2, 2).pos, TileAt(1, 2).pos }, markers());
+        GridManager.ClearIndicatorH(TileAt(2, 2));
         EngineLoop.Frame();
-        Assert.Equal(new[] { T(1, 2).pos }, markers());
+        Assert.Equal(new[] { TileAt(1, 2).pos }, markers());
     }
 
     [Fact]
@@ -664,8 +664,8 @@ public class BattleTests
         });
         PlaceAndStart();
         app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow = false;
-        UnitTB[] enemies = { T(2, 2).unit, T(2, 1).unit };
-        MoveAndAttack(T(1, 1), 2, T(2, 2));
+        UnitTB[] enemies = { TileAt(2, 2).unit, TileAt(2, 1).unit };
+        MoveAndAttack(TileAt(1, 1), 2, TileAt(2, 2));
         Assert.Empty(EngineLoop.Errors);
         foreach (UnitTB enemy in enemies) Assert.Equal(enemy.ability.MaxHP - 44, enemy.ability.HP);
     }
@@ -676,9 +676,9 @@ public class BattleTests
         // The melee skill 1 chains the heal skill 3 over all its reach (flag 0x2): the heal's reach from
         // Tile_1_2 holds the attacker's own tile, the melee's does not, so the hurt attacker gains its Heal 10.
         UnitTB player = StartBattle(() => { SureBlows(); SetData("Skill", 1, "NextSkill", 3); SetData("Skill", 3, "Flag", 2); });
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         player.AddHP(-30, false, false);
-        MoveAndAttack(T(1, 2), 1, T(2, 2));
+        MoveAndAttack(TileAt(1, 2), 1, TileAt(2, 2));
         Assert.Empty(EngineLoop.Errors);
         Assert.Equal(enemy.ability.MaxHP - 22, enemy.ability.HP);
         Assert.Equal(player.ability.MaxHP - 20, player.ability.HP);
@@ -691,13 +691,13 @@ public class BattleTests
         EnterStage(() => SetData("ArmyAbility", 2, "Critical", 0));
         PlaceAndStart();
         Assert.True(app.m_NormalSettingSystem.GetNormalSetting().m_bSupSkillShow);
-        UnitTB enemy = T(2, 2).unit;
+        UnitTB enemy = TileAt(2, 2).unit;
         int hp = enemy.ability.HP;
-        EngineLoop.Click(T(1, 2).gameObject);
+        EngineLoop.Click(TileAt(1, 2).gameObject);
         EngineLoop.Run(5);
         GameRun.Click("nodes2/root(Clone)");
         EngineLoop.Run(1);
-        EngineLoop.Click(T(2, 2).gameObject);
+        EngineLoop.Click(TileAt(2, 2).gameObject);
         EngineLoop.Run(1);
         Assert.Contains(EngineLoop.ActiveObjects(), g => g.name == "Fight_Melee");
         EngineLoop.Run(20);
